@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of damage a hit can carry.
+/// </summary>
+public enum DamageType {
+    Fire,
+    Projectile,
+}

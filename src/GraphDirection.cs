@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction of travel along a graph.
+/// </summary>
+public enum GraphDirection
+{
+	Left,
+	Right
+}

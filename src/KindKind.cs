@@ -1,0 +1,9 @@
+/// <summary>
+/// Category of a "kind" value.
+/// </summary>
+public enum KindKind {
+	Monster,
+	Spell,
+	Building,
+	Artifact,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// States of a monster's life and activity.
+/// </summary>
+public enum MonsterState
+{
+    Idle, Walk, Casting, Death
+}

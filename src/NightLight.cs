@@ -1,0 +1,6 @@
+using UnityEngine;
+
+class NightLight : MonoBehaviour
+{
+    public Color FadeColor = Color.gray;
+}

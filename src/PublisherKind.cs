@@ -1,0 +1,9 @@
+/// <summary>
+/// Publisher build variant.
+/// </summary>
+public enum PublisherKind
+{
+    Default,
+    Eva,
+    Fog
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Kinds of reward.
+/// </summary>
+public enum RewardType
+{
+	RUBIES,
+	GOLD,
+    ITEM,
+	LIFE
+}

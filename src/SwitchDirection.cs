@@ -1,0 +1,4 @@
+/// <summary>
+/// Direction in which to switch.
+/// </summary>
+public enum SwitchDirection {Up, Down}

@@ -1,0 +1,11 @@
+using UnityEngine;                		
+    
+/// <summary>
+/// Who is allowed to build.
+/// </summary>
+public enum WhoCanBuildEnum{
+	All,
+	Human,
+	Computer,
+	None
+}		
