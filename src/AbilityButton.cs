@@ -107,7 +107,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
     /// prefix.
     /// </summary>
     void SetShortcutLabel() {      
-      if (spellKind != SpellKind.NULL)
+      if (spellKind != SpellKind.None)
       {
           keyName = string.Format("Spell{0}",abilityIndex+1);
       }
@@ -242,7 +242,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 }
             }
         }
-        else if (monsterKind != MonsterKind.NULL)
+        else if (monsterKind != MonsterKind.None)
         {
             // A unit needs both the unlock and a researched tier. The second argument to
             // ResearchMonster is passed as true here, and the price animation runs only when
@@ -275,7 +275,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 }
             }
         }
-        else if (spellKind != SpellKind.NULL)
+        else if (spellKind != SpellKind.None)
         {
             if (The.Players.Local.IsAvailableForResearch(spellKind))
             {
@@ -387,7 +387,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 DisableShortcut();
                 break;
             case SpellState.Unlocked:                
-                if(monsterKind != MonsterKind.NULL){
+                if(monsterKind != MonsterKind.None){
                     // Unlocked and Researched both use the disabled icon; the full-colour icon
                     // appears only from Researching onward.
                     Texture.spriteName = monsterKind.ToString().ToLower()+ "-disabled-monster-icon90";                    
@@ -397,7 +397,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                         return;
                     }
                 }else
-                if(spellKind != SpellKind.NULL){
+                if(spellKind != SpellKind.None){
                     Texture.spriteName = spellKind.ToString().ToLower()+ "-disabled-spell-icon90";
                 }
 
@@ -410,7 +410,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 EnableShortcut();
 
 
-                if (monsterKind != MonsterKind.NULL)
+                if (monsterKind != MonsterKind.None)
                 {
                     Texture.spriteName = monsterKind.ToString().ToLower() + "-disabled-monster-icon90";
                     if (PrefabLibrary.GetMonsterPrefabConfig(monsterKind, false) == null)
@@ -420,7 +420,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                     }
                 }
                 else
-                    if (spellKind != SpellKind.NULL)
+                    if (spellKind != SpellKind.None)
                     {
                         Texture.spriteName = spellKind.ToString().ToLower() + "-disabled-spell-icon90";
                     }
@@ -430,12 +430,12 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 NGUITools.SetActive(Lock.gameObject, false);
                 EnableShortcut();
 
-                if (monsterKind != MonsterKind.NULL)
+                if (monsterKind != MonsterKind.None)
                 {
                     Texture.spriteName = Utils.GetSpriteName (monsterKind, "icon90");
                 }
                 else
-                    if (spellKind != SpellKind.NULL)
+                    if (spellKind != SpellKind.None)
                     {
                         Texture.spriteName = Utils.GetSpriteName (spellKind, "icon90");
                     }
@@ -444,7 +444,7 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 NGUITools.SetActive(Lock.gameObject, false);
                 EnableShortcut();
 
-                if (monsterKind != MonsterKind.NULL)
+                if (monsterKind != MonsterKind.None)
                 {
                     Texture.spriteName = Utils.GetSpriteName (monsterKind, "icon90");
                 }

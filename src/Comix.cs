@@ -171,14 +171,14 @@ public abstract class Comix : MonoBehaviour
     }
 
     /// <summary>
-    /// The old page slides up to y 2000, unless alpha is set, and always fades. A pageNr of -1 only
+    /// The old page slides up to y 2000, unless animated is set, and always fades. A pageNr of -1 only
     /// removes the old page. The method then waits for the latest tweens and any pending wait.
     /// </summary>
-    protected IEnumerator ShowPage(int pageNr, float animTime = 0.6f, bool alpha = false)
+    protected IEnumerator ShowPage(int pageNr, float animTime = 0.6f, bool animated = false)
     {
         if (activePage >= 0)
         {
-            if (!alpha)
+            if (!animated)
             {
                 if (tweenPos != null)
                 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using NATIVE;
 
 /// <summary>
 /// Mission script: hero start, an invulnerable-looking ally tree that vanishes on a trigger, and a

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using NATIVE;
 
 /// <summary>
 /// Mission script: two patrolling copters, a saw boss, and a trapped Ape that must be freed and

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using NATIVE;
 
 /// <summary>
 /// Mission script: eight stationary RevoGirls and four Hammers. It has no scripted events beyond

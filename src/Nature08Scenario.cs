@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using NATIVE;
 
 /// <summary>
 /// Mission script: break a wall to free a hostile Ent, lead it through three checkpoints to where

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using NATIVE;
 
 /// <summary>
 /// Mission script: a fixed enemy force of six Hammers, three RevoGirls and a saw machine. Only the

@@ -276,7 +276,7 @@ public class NetworkLogic : Script
     {
         The.gameLogic.EndGame();
         PlayerClass winner = The.Players.GetPlayer(winnerPlayer);
-        Session.FinishLevel(winner == The.Players.Local ? FinishState.Win : FinishState.Loose);
+        Session.FinishLevel(winner == The.Players.Local ? FinishState.Win : FinishState.Lose);
     }
 
     static void RemoveNetwork()

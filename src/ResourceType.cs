@@ -12,4 +12,6 @@ public enum ResourceType
 	Star,
 	PremiumAccount,
 	Gift,
+	Mana,
+	Ammo,
 }

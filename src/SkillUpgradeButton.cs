@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using ExitGames.Client.Photon.LoadBalancing;
-using ExitGames.Client.Photon;
 
 
 #if UNITY_STANDALONE

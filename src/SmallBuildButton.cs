@@ -4,8 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-using ExitGames.Client.Photon.LoadBalancing;
-using ExitGames.Client.Photon;
 
 
 public class SmallBuildButton : MonoBehaviour

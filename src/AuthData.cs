@@ -1,0 +1,18 @@
+public class AuthData
+{
+	public string loginToken;
+
+	public AuthData ()
+	{
+	}
+
+	public AuthData (string loginToken)
+	{
+		this.loginToken = loginToken;
+	}
+
+	public void WrapRequest (Request request)
+	{
+		request.token = loginToken;
+	}
+}

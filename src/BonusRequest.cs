@@ -1,0 +1,9 @@
+public class BonusRequest : Request
+{
+	public string bonusId;
+
+	public BonusRequest (string bonusId) : base ("bonus/report")
+	{
+		this.bonusId = bonusId;
+	}
+}

@@ -1,0 +1,9 @@
+public class BonusResponse
+{
+	public string id;
+	public string name;
+	public BonusType bonusType;
+	public RewardType rewardType;
+	public int amount;
+	public bool completed;
+}

@@ -1,0 +1,6 @@
+public enum BonusType
+{
+	ONE_TIME,
+	PER_DAY,
+	PER_DAY_CHAINED
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class BuildingLevelLimit
+{
+	public BuildingKind building;
+	public int limit;
+}

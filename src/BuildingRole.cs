@@ -1,0 +1,9 @@
+public enum BuildingRole
+{
+	None,
+	Main,
+	WoodGenerator,
+	CrystalGenerator,
+	Tower,
+	Barracks,
+}

@@ -1,0 +1,5 @@
+public enum BundlesKind
+{
+	BundlesDisabled,
+	BundlesEnabled,
+}

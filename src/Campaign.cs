@@ -1,0 +1,7 @@
+public enum Campaign
+{
+    HumanCampaign,
+    NatureCampaign,
+    AliensCampaign,
+    DemoCampaign,
+}

@@ -1,0 +1,8 @@
+public class CheckGame : Request
+{
+	public string playerToken;
+
+	public CheckGame () : base ("game/check")
+	{
+	}
+}

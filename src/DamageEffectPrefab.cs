@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DamageEffectPrefab : MonoBehaviour
+{
+	public DamageEffect DamageEffect;
+}

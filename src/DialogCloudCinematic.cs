@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DialogCloudCinematic : MonoBehaviour
+{
+    public UILabel text;
+    public UILabel speakerName;
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class DroppedResource : AbstractDroppedResource
+{
+    internal GameResources resources;
+    internal ResourceType resourceType;
+
+    public void ManualStart(GameResources droppedResources, GraphPosition position, ResourceType type)
+    {
+        resources = droppedResources;
+        graphPosition = position;
+        resourceType = type;
+    }
+
+    public override void Collect(PlayerClass player)
+    {
+        if (collected)
+            return;
+        The.gameLogic.CollectResource(player, this, resources);
+    }
+
+    public void CollectResource(PlayerClass player, GameResources collectedResources)
+    {
+        if (collected)
+            return;
+        collected = true;
+        player.Increase(collectedResources);
+        Destroy(gameObject);
+    }
+}

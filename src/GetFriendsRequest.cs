@@ -1,0 +1,7 @@
+public class GetFriendsRequest : Request
+{
+
+	public GetFriendsRequest () : base ("friends/list")
+	{
+	}
+}

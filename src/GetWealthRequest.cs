@@ -1,0 +1,7 @@
+public class GetWealthRequest : Request
+{
+
+	public GetWealthRequest () : base (GlobalSetup.LobbyServerAddressPayments, "wealth/get")
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LivingCreature : Script
+{
+    public Vector3 Position
+    {
+        get { return transform.position; }
+    }
+}

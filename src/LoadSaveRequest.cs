@@ -1,0 +1,7 @@
+public class LoadSaveRequest : Request
+{
+
+	public LoadSaveRequest () : base ("save/load")
+	{
+	}
+}

@@ -1,0 +1,4 @@
+public class LoginToken
+{
+	public string loginToken;
+}

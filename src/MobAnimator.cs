@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MobAnimator : MonoBehaviour
+{
+    public bool Walking;
+    public bool Idle = true;
+    public bool Death;
+    internal readonly HashSet<SpellKind> casting = new HashSet<SpellKind>();
+    internal readonly HashSet<SpellKind> shooting = new HashSet<SpellKind>();
+    internal readonly List<IMobAnimatorEffect> effects = new List<IMobAnimatorEffect>();
+
+    public void Casting(SpellKind spellKind, bool value)
+    {
+        if (value)
+            casting.Add(spellKind);
+        else
+            casting.Remove(spellKind);
+    }
+
+    public void Shooting(SpellKind spellKind, bool value)
+    {
+        if (value)
+            shooting.Add(spellKind);
+        else
+            shooting.Remove(spellKind);
+    }
+
+    public void PlayEffect(IMobAnimatorEffect effect, Attackable target = null)
+    {
+        effects.Add(effect);
+        effect.Play(this, target);
+    }
+
+    public void StopEffect(IMobAnimatorEffect effect, Attackable target = null)
+    {
+        effects.Remove(effect);
+        effect.Stop(this, target);
+    }
+}

@@ -1,0 +1,199 @@
+using System;
+using UnityEngine;
+
+public class Monster : Script
+{
+    internal AbstractAI ai;
+    internal MobAnimator animator;
+    internal Attackable attackable;
+    internal GraphTraveler graphTraveler;
+    internal HealthBar healthBar;
+    internal SpellContainer SpellContainer;
+    internal SpellContainer DeathSpellContainer;
+    internal MonsterKind MonsterKind;
+    internal MonsterLevelConfig config;
+    internal MonsterState State;
+    internal bool SeeTarget;
+    internal Attackable CurrentTarget;
+    internal bool IsHero;
+    internal int level;
+    internal Node targetNode;
+    internal Attackable lookAtTarget;
+    internal Vector3? aimPoint;
+    internal GraphDirection direction;
+    internal float scale = 1;
+
+    public static bool IsAlive(Monster monster)
+    {
+        return monster != null && monster.IsAlive();
+    }
+
+    public bool IsAlive()
+    {
+        return this != null && attackable != null && attackable.HP > 0 && State != MonsterState.Death;
+    }
+
+    public void ConfigureComponents(PlayerClass player, MonsterKind monsterKind, MonsterLevelConfig monsterConfig, string unitName, int level, bool hero, Node spawn, bool idle)
+    {
+        name = unitName;
+        gameObject.name = unitName;
+        MonsterKind = monsterKind;
+        config = monsterConfig;
+        this.level = level;
+        IsHero = hero;
+        attackable = GetComponent<Attackable>() ?? gameObject.AddComponent<Attackable>();
+        attackable.monster = this;
+        attackable.SetPlayer(player);
+        graphTraveler = GetComponent<GraphTraveler>() ?? gameObject.AddComponent<GraphTraveler>();
+        graphTraveler.monster = this;
+        animator = GetComponent<MobAnimator>() ?? gameObject.AddComponent<MobAnimator>();
+        healthBar = GetComponent<HealthBar>() ?? gameObject.AddComponent<HealthBar>();
+        healthBar.attackable = attackable;
+        ai = GetComponent<AbstractAI>();
+        DeathSpellContainer = new SpellContainer(attackable, animator, player);
+        direction = player.DefaultDirection;
+        Node start = spawn ?? player.DefaultSpawn;
+        if (start != null && start.GetAnyEdge() != null)
+            graphTraveler.SetGraphPosition(new GraphPosition(start));
+        else if (start != null)
+            transform.position = start.transform.position;
+        State = idle ? MonsterState.Idle : MonsterState.Walk;
+        if (hero)
+            player.Hero = this;
+    }
+
+    [RPC]
+    void ConfigureMonsterRPC(NetworkPlayer owner, int monsterKind, int level, string unitName, float offset, bool hero)
+    {
+        PlayerClass player = The.Players.GetPlayer(owner);
+        var kind = (MonsterKind)monsterKind;
+        ConfigureComponents(player, kind, MonstersSetup.GetMonsterLevelConfig(kind, level), unitName, level, hero, null, false);
+        graphTraveler.offset = offset;
+        player.AddToNewGroup(attackable);
+    }
+
+    public T AddAI<T>() where T : AbstractAI
+    {
+        T newAi = gameObject.AddComponent<T>();
+        newAi.monster = this;
+        newAi.attackable = attackable;
+        newAi.SpellContainer = SpellContainer;
+        ai = newAi;
+        if (attackable != null)
+            attackable.ai = newAi;
+        newAi.ManualStart(false);
+        return newAi;
+    }
+
+    public void SetSimpleAi()
+    {
+        if (ai is SimpleMobAI)
+            return;
+        if (ai != null)
+        {
+            ai.StopAI();
+            Destroy(ai);
+        }
+        AddAI<SimpleMobAI>();
+    }
+
+    public void SetPlayer(PlayerClass player)
+    {
+        attackable.SetPlayer(player);
+        direction = player.DefaultDirection;
+    }
+
+    public void SetScale(float newScale)
+    {
+        scale = newScale;
+        transform.localScale = Vector3.one * newScale;
+    }
+
+    public void SetTargetNode(Node node)
+    {
+        targetNode = node;
+        State = MonsterState.Walk;
+    }
+
+    public void ClearTargetNode()
+    {
+        targetNode = null;
+    }
+
+    public void Follow(GraphTraveler leader, float distance)
+    {
+        graphTraveler.Follow(leader, distance);
+    }
+
+    public void Unfollow()
+    {
+        graphTraveler.Unfollow();
+    }
+
+    public void StartMove(GraphDirection moveDirection)
+    {
+        direction = moveDirection;
+        State = MonsterState.Walk;
+        animator.Walking = true;
+        animator.Idle = false;
+    }
+
+    public void StopMove()
+    {
+        State = MonsterState.Idle;
+        animator.Walking = false;
+        animator.Idle = true;
+    }
+
+    public void MoveStep(GraphDirection moveDirection)
+    {
+        StartMove(moveDirection);
+        graphTraveler.Move(moveDirection, graphTraveler.speed * Time.deltaTime);
+    }
+
+    public void Turn(GraphDirection newDirection)
+    {
+        direction = newDirection;
+    }
+
+    public void StartLookAtTarget(Attackable target)
+    {
+        lookAtTarget = target;
+    }
+
+    public void AimAt(Vector3? point)
+    {
+        aimPoint = point;
+    }
+
+    public void ApplyHeroSkills(SessionPlayer session)
+    {
+        throw new NotImplementedException();
+    }
+
+    public void Die(float delay = 2f)
+    {
+        if (State == MonsterState.Death)
+            return;
+        State = MonsterState.Death;
+        attackable.HP = 0;
+        animator.Death = true;
+        if (ai != null)
+            ai.StopAI();
+        if (attackable.player != null && attackable.player.Hero == this)
+            attackable.player.Hero = null;
+        The.Cells.Remove(attackable);
+        NetworkLogic.NetworkDestroy(gameObject, delay);
+    }
+
+    public void Destroy()
+    {
+        State = MonsterState.Death;
+        if (attackable != null)
+        {
+            attackable.HP = 0;
+            The.Cells.Remove(attackable);
+        }
+        NetworkLogic.NetworkDestroy(gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MusicConfig
+{
+    public MusicTrackKind TrackKind;
+    public AudioClip Clip;
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class Node : MonoBehaviour
+{
+    public NodeKind NodeKind;
+    public NodeAccess Access;
+    public List<Node> Links = new List<Node>();
+    internal int Id = -1;
+    internal List<Edge> edges = new List<Edge>();
+
+    public Edge GetAnyEdge()
+    {
+        return edges.FirstOrDefault();
+    }
+
+    public Edge GetEdge(Node other)
+    {
+        return edges.FirstOrDefault(e => e.Other(this) == other);
+    }
+
+    public IEnumerable<Node> Neighbours
+    {
+        get { return edges.Select(e => e.Other(this)); }
+    }
+
+    public void SyncronizeId()
+    {
+        Id = The.AllGraph.nodes.IndexOf(this);
+    }
+
+    public static Node Find(int id)
+    {
+        var nodes = The.AllGraph.nodes;
+        return nodes.FirstOrDefault(n => n.Id == id) ?? (id >= 0 && id < nodes.Count ? nodes[id] : null);
+    }
+}

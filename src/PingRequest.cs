@@ -1,0 +1,7 @@
+public class PingRequest : Request
+{
+
+	public PingRequest () : base ("ping")
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class PlayerInfoRequest : Request
+{
+
+	public PlayerInfoRequest () : base ("player/info")
+	{
+	}
+}

@@ -1,0 +1,5 @@
+public class PlayerInfoResponse
+{
+	public string nick;
+	public int rating;
+}

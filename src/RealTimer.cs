@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts down real time (Time.realtimeSinceStartup), unaffected by Time.timeScale.
+/// </summary>
+public class RealTimer : Timer
+{
+	public RealTimer (float seconds) : base (seconds, Time.realtimeSinceStartup)
+	{
+	}
+
+	protected override float Now
+	{
+		get { return Time.realtimeSinceStartup; }
+	}
+}

@@ -1,0 +1,7 @@
+public class SaveInfoRequest : Request
+{
+
+	public SaveInfoRequest () : base ("save/info")
+	{
+	}
+}

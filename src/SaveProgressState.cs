@@ -1,0 +1,5 @@
+public class SaveProgressState
+{
+	public string localSaveHash;
+	public string remoteSaveHash;
+}

@@ -1,0 +1,9 @@
+using System;
+
+public class SendMassGiftPopup : IngamePopup
+{
+    public void ReloadFriends()
+    {
+        throw new NotImplementedException();
+    }
+}

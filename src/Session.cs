@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Session
+{
+    public static GameType GameType = GameType.None;
+    public static SessionPlayer sessionPlayer;
+    public static SessionPlayer Save;
+    public static IntegrationService IntegrationService;
+    public static LevelConfig CurrentLevel;
+    public static Language CurrentLanguage = Language.English;
+    public static DifficultyLevel SelectedDifficultyLevel = DifficultyLevel.Normal;
+    public static MultiplayerKind MultiplayerKind = MultiplayerKind.Deathmatch;
+    public static bool LuckyRandom;
+    public static bool ShowHints = true;
+    public static bool UseLobby;
+    public static string SceneToLoad;
+    public static readonly List<string> MessageBoxes = new List<string>();
+
+    public static NetworkPlayer serverNetworkPlayer;
+    public static NetworkPlayer clientNetworkPlayer;
+    public static string serverPlayerName;
+    public static string clientPlayerName;
+    public static Race serverRace = Race.None;
+    public static Race clientRace = Race.None;
+
+    private const int MaxErrors = 10;
+    private static readonly List<string> errors = new List<string>();
+
+    public static CampaignSetup CurrentCampaign
+    {
+        get { return sessionPlayer == null ? null : CampaignSetup.Campaigns[sessionPlayer.CurrentCampaign]; }
+    }
+
+    public static DifficultyLevel DifficultyLevel
+    {
+        get
+        {
+            if (sessionPlayer == null || GameType == GameType.Skirmish || GameType == GameType.Network || GameType == GameType.AfterNetwork)
+            {
+                return SelectedDifficultyLevel;
+            }
+            return sessionPlayer.DifficultyLevel;
+        }
+    }
+
+    public static int ToStars(DifficultyLevel difficultyLevel)
+    {
+        return (int)difficultyLevel;
+    }
+
+    public static void Log(string text)
+    {
+        Debug.Log(text);
+    }
+
+    public static void LogWarning(string text)
+    {
+        Debug.LogWarning(text);
+    }
+
+    public static void LogError(string text)
+    {
+        Debug.LogError(text);
+        AddError(text);
+    }
+
+    public static void LogFatal(string text)
+    {
+        Debug.LogError("FATAL: " + text);
+        AddError(text);
+        ShowMessageBox(text);
+    }
+
+    private static void AddError(string text)
+    {
+        errors.Add(text);
+        if (errors.Count > MaxErrors)
+        {
+            errors.RemoveAt(0);
+        }
+    }
+
+    public static void PrintErrors()
+    {
+        foreach (string error in errors)
+        {
+            GUILayout.Label(error);
+        }
+    }
+
+    public static void ShowMessageBox(string text)
+    {
+        MessageBoxes.Add(text);
+    }
+
+    public static void LoadScene(string scene, bool showHints = true)
+    {
+        SceneToLoad = scene;
+        ShowHints = showHints;
+        Application.LoadLevel("Loading");
+    }
+
+    public static void LoadGameLevel()
+    {
+        LoadScene(CurrentLevel.Scene);
+    }
+
+    public static void LoadLevel(LevelConfig level)
+    {
+        CurrentLevel = level;
+        SaveProgressToServerIfNeeded();
+        LoadGameLevel();
+    }
+
+    public static void LoadNextUnlockedLevel()
+    {
+        LevelConfig level = sessionPlayer.DetectNextUnlockedLevel();
+        if (level.DefaultDifficulty == DifficultyLevel.None)
+        {
+            GuiBase.ShowDifficultySelector(level);
+        }
+        else
+        {
+            sessionPlayer.DifficultyLevel = level.DefaultDifficulty;
+            LoadLevel(level);
+        }
+    }
+
+    public static void ChooseEndlessLevel()
+    {
+        CampaignSetup campaign = CurrentCampaign;
+        int endlessIndex = sessionPlayer.GetNextEndlessLevel();
+        int count = campaign.Levels.Count;
+        LevelConfig source = campaign.Levels[UnityEngine.Random.Range(Math.Max(0, count - 6), count)];
+        CurrentLevel = new LevelConfig
+        {
+            Name = source.Name,
+            Scene = source.Scene,
+            Index = count + endlessIndex,
+            EndlessIndex = endlessIndex,
+            Music = source.Music,
+        };
+    }
+
+    public static void StartSingleplayerWithCampaign(Campaign campaign)
+    {
+        SessionPlayer player = LoadSave() ?? SessionPlayer.CreateDefaultSave(campaign);
+        GameType = GameType.Campaign;
+        if (player.CurrentCampaign != campaign)
+        {
+            player.ChangeCampaign(campaign);
+        }
+        Save = sessionPlayer = player;
+        SoftSave();
+        player.LoadUpgradeScreenOrLevel();
+    }
+
+    public static void FinishLevel(FinishState finishState)
+    {
+        throw new NotImplementedException();
+    }
+
+    public static void ShowFinalScreen()
+    {
+        LoadScene("FinalScreen", false);
+    }
+
+    public static SessionPlayer LoadSave()
+    {
+        if (Save == null)
+        {
+            Save = SessionPlayer.LoadLocalProgress();
+        }
+        return Save;
+    }
+
+    public static void SoftSave()
+    {
+        if (Save != null)
+        {
+            Save.SaveProgress(false, false, true, false, true);
+        }
+    }
+
+    public static void SaveToServer(bool overwrite = false, bool backup = false, bool force = false)
+    {
+        if (Save != null)
+        {
+            Save.SaveProgress(true, overwrite, true, backup, true, force);
+        }
+    }
+
+    public static void SaveProgressToServerIfNeeded()
+    {
+        if (Save != null && Save.ChangedSinceServerSave)
+        {
+            SaveToServer();
+        }
+    }
+}

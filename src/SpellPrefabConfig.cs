@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpellPrefabConfig : MonoBehaviour
+{
+	public SpellKind SpellKind;
+}

@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+
+public class StandartItemSlot : MonoBehaviour
+{
+    public enum ItemSlotMode
+    {
+        Menu,
+        Equip
+    }
+
+    internal static ItemSlotMode SlotMode = ItemSlotMode.Menu;
+    internal static Action modeAction;
+    internal static Artifact draggedArtifact;
+    internal static bool cursorHidden;
+
+    public ArtifactKind slot = ArtifactKind.None;
+    public UISprite icon;
+
+    internal Artifact artifact;
+
+    public static void SetDraggedArtifact(Artifact item)
+    {
+        draggedArtifact = item;
+        UpdateCursor(cursorHidden);
+    }
+
+    public static void UpdateCursor(bool hide)
+    {
+        cursorHidden = hide;
+    }
+
+    public virtual void SetArtifact(Artifact item)
+    {
+        if (artifact != null && artifact.CurrentSlot == this)
+        {
+            artifact.CurrentSlot = null;
+        }
+        artifact = item;
+        if (item != null)
+        {
+            item.CurrentSlot = this;
+        }
+        UpdateArtifact();
+    }
+
+    public void UpdateArtifact()
+    {
+        if (icon == null)
+        {
+            return;
+        }
+        NGUITools.SetActive(icon.gameObject, artifact != null);
+        if (artifact != null)
+        {
+            icon.spriteName = Utils.GetSpriteName(artifact.ArtifactKind, "icon90");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+public class StorageSlot : StandartItemSlot
+{
+    internal Backpack backpack;
+    internal int slotNumber;
+
+    public void reset()
+    {
+        SetArtifact(null);
+    }
+}

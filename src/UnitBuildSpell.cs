@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class UnitBuildSpell : Spell
+{
+    internal MonsterKind monsterKind;
+    internal MonsterLevelConfig monsterConfig;
+
+    public static UnitBuildSpell Create(MonsterKind kind, PlayerClass owner, SpellContainer spellContainer)
+    {
+        var spell = new GameObject("UnitBuild" + kind).AddComponent<UnitBuildSpell>();
+        spell.monsterKind = kind;
+        spell.container = spellContainer;
+        spell.player = owner;
+        spell.monsterConfig = MonstersSetup.GetMonsterLevelConfig(kind, owner.GetMonsterUpgradeLevel(kind));
+        return spell;
+    }
+
+    public override GameResources CastCost
+    {
+        get { return monsterConfig.BuyCost; }
+    }
+
+    protected override void Apply(Attackable castTarget, GraphPosition position)
+    {
+        The.gameLogic.AddMonster(player, monsterKind);
+    }
+}

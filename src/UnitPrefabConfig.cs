@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UnitPrefabConfig : MonoBehaviour
+{
+	public MonsterKind MonsterKind;
+	public SoundPool SpawnSounds;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Waves : MonoBehaviour
+{
+    internal bool started;
+
+    public void StartWaves()
+    {
+        started = true;
+    }
+}

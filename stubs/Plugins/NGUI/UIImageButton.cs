@@ -1,0 +1,6 @@
+// Stands in for NGUI's UIImageButton: a button that swaps its sprite on hover.
+using UnityEngine;
+
+public class UIImageButton : MonoBehaviour
+{
+}

@@ -1,0 +1,20 @@
+// Stands in for NGUI's UIPanel: the group its child widgets are drawn in, with alpha and clipping.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+    float mAlpha = 1f;
+    Vector4 mClipRange;
+
+    public float alpha
+    {
+        get { return mAlpha; }
+        set { mAlpha = Mathf.Clamp01(value); }
+    }
+
+    public Vector4 clipRange
+    {
+        get { return mClipRange; }
+        set { mClipRange = value; }
+    }
+}

@@ -1,0 +1,27 @@
+// Stands in for NGUI's UITexture: a widget drawing a whole texture.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+    [SerializeField] Texture mTexture;
+    [SerializeField] Material mMat;
+    Rect mRect = new Rect(0f, 0f, 1f, 1f);
+
+    public Texture mainTexture
+    {
+        get { return mTexture; }
+        set { mTexture = value; }
+    }
+
+    public Material material
+    {
+        get { return mMat; }
+        set { mMat = value; }
+    }
+
+    public Rect uvRect
+    {
+        get { return mRect; }
+        set { mRect = value; }
+    }
+}

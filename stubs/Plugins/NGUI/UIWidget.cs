@@ -1,0 +1,50 @@
+// Stands in for NGUI's UIWidget: the base of every drawn element, keeping its colour, pivot and depth.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+    public enum Pivot
+    {
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Center,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight,
+    }
+
+    Color mColor = Color.white;
+    Pivot mPivot = Pivot.Center;
+
+    public Color color
+    {
+        get { return mColor; }
+        set { mColor = value; }
+    }
+
+    public float alpha
+    {
+        get { return mColor.a; }
+        set { mColor.a = value; }
+    }
+
+    public Pivot pivot
+    {
+        get { return mPivot; }
+        set { mPivot = value; }
+    }
+
+    public virtual void MakePixelPerfect()
+    {
+        Vector3 pos = transform.localPosition;
+        pos.x = Mathf.Round(pos.x);
+        pos.y = Mathf.Round(pos.y);
+        pos.z = Mathf.Round(pos.z);
+        transform.localPosition = pos;
+        Vector3 scale = transform.localScale;
+        transform.localScale = new Vector3(Mathf.Round(scale.x), Mathf.Round(scale.y), 1f);
+    }
+}

@@ -1,0 +1,24 @@
+// Stands in for UnityEngine.AssetBundle: a downloaded pack of assets (the build has none).
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        AssetBundle()
+        {
+        }
+
+        public Object mainAsset
+        {
+            get { return null; }
+        }
+
+        public bool Contains(string name)
+        {
+            return false;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+}

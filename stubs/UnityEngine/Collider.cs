@@ -1,0 +1,21 @@
+// Stands in for UnityEngine.Collider: the shape that takes clicks and touches.
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set { enabledFlag = value; }
+        }
+
+        public bool isTrigger { get; set; }
+
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+    }
+}

@@ -1,0 +1,134 @@
+// Stands in for UnityEngine.Network, the legacy networking API: plain local state (no peers are reached yet).
+namespace UnityEngine
+{
+    public static class Network
+    {
+        static int lastViewId;
+        static int listenPort;
+
+        public static NetworkPeerType peerType { get; private set; }
+
+        public static string natFacilitatorIP { get; set; } = "";
+        public static int natFacilitatorPort { get; set; } = 50005;
+        public static string connectionTesterIP { get; set; } = "";
+        public static int connectionTesterPort { get; set; } = 10737;
+        public static string incomingPassword { get; set; } = "";
+        public static bool isMessageQueueRunning { get; set; } = true;
+        public static float sendRate { get; set; } = 15f;
+        public static int minimumAllocatableViewIDs { get; set; } = 100;
+
+        public static bool isServer
+        {
+            get { return peerType == NetworkPeerType.Server; }
+        }
+
+        public static bool isClient
+        {
+            get { return peerType == NetworkPeerType.Client; }
+        }
+
+        public static NetworkPlayer player
+        {
+            get { return new NetworkPlayer(peerType == NetworkPeerType.Client ? 1 : 0, "127.0.0.1", listenPort); }
+        }
+
+        public static NetworkPlayer[] connections
+        {
+            get { return new NetworkPlayer[0]; }
+        }
+
+        public static double time
+        {
+            get { return Time.realtimeSinceStartup; }
+        }
+
+        public static bool HavePublicAddress()
+        {
+            return false;
+        }
+
+        public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
+        {
+            if (peerType != NetworkPeerType.Disconnected)
+                return NetworkConnectionError.AlreadyConnectedToAnotherServer;
+            Network.listenPort = listenPort;
+            peerType = NetworkPeerType.Server;
+            return NetworkConnectionError.NoError;
+        }
+
+        public static NetworkConnectionError Connect(string IP, int remotePort)
+        {
+            return Connect(new[] { IP }, remotePort);
+        }
+
+        public static NetworkConnectionError Connect(string[] IPs, int remotePort)
+        {
+            if (peerType != NetworkPeerType.Disconnected)
+                return NetworkConnectionError.AlreadyConnectedToAnotherServer;
+            if (IPs == null || IPs.Length == 0 || string.IsNullOrEmpty(IPs[0]))
+                return NetworkConnectionError.EmptyConnectTarget;
+            peerType = NetworkPeerType.Connecting;
+            return NetworkConnectionError.NoError;
+        }
+
+        public static NetworkConnectionError Connect(HostData hostData)
+        {
+            return Connect(hostData.ip, hostData.port);
+        }
+
+        public static void Disconnect()
+        {
+            Disconnect(200);
+        }
+
+        public static void Disconnect(int timeout)
+        {
+            peerType = NetworkPeerType.Disconnected;
+            listenPort = 0;
+        }
+
+        public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification)
+        {
+        }
+
+        public static NetworkViewID AllocateViewID()
+        {
+            return new NetworkViewID(++lastViewId, player);
+        }
+
+        public static void Destroy(GameObject gameObject)
+        {
+            Object.Destroy(gameObject);
+        }
+
+        public static void Destroy(NetworkViewID viewID)
+        {
+            NetworkView view = NetworkView.Find(viewID);
+            if (view != null)
+                Object.Destroy(view.gameObject);
+        }
+
+        public static void DestroyPlayerObjects(NetworkPlayer playerID)
+        {
+        }
+
+        public static void RemoveRPCs(NetworkPlayer playerID)
+        {
+        }
+
+        public static void RemoveRPCs(NetworkViewID viewID)
+        {
+        }
+
+        public static void SetLevelPrefix(int prefix)
+        {
+        }
+
+        internal static void Reset()
+        {
+            peerType = NetworkPeerType.Disconnected;
+            listenPort = 0;
+            lastViewId = 0;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stands in for UnityEngine.NetworkDisconnection: why a connection ended.
+namespace UnityEngine
+{
+    public enum NetworkDisconnection
+    {
+        Disconnected = 19,
+        LostConnection = 20
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for UnityEngine.RequireComponent: AddComponent adds the named components first.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type[] types;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            types = new[] { requiredComponent };
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            types = new[] { requiredComponent, requiredComponent2 };
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
+        }
+    }
+}

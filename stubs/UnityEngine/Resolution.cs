@@ -1,0 +1,15 @@
+// Stands in for UnityEngine.Resolution: a screen mode.
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+
+        public override string ToString()
+        {
+            return width + " x " + height + " @ " + refreshRate + "Hz";
+        }
+    }
+}
