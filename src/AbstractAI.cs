@@ -34,6 +34,7 @@ public abstract class AbstractAI : MonoBehaviour
 
     public void Enable()
     {
+        StopAI();
         enabled = true;
         RunAI();
     }

@@ -17,6 +17,19 @@ public class Attackable : LivingCreature
     internal bool invulnerable;
     internal bool hidden;
     internal bool autoMedPack;
+    internal Attackable lastAttacker;
+
+    public void Configure(UnitLevelConfig unit)
+    {
+        if (unit == null)
+            return;
+        MaxHP = HP = unit.MaxHP;
+        AutoHealSpeed = unit.HpRegenSpeed;
+        MaxEnergy = unit.MaxEnergy;
+        Energy = unit.InitialEnergy;
+        Armor = unit.Armor;
+        Category = originalCategory = unit.Category;
+    }
 
     public float HpPercent
     {
@@ -57,6 +70,8 @@ public class Attackable : LivingCreature
 
     public void SetInvul()
     {
+        if (!invulnerable)
+            originalCategory = Category;
         invulnerable = true;
     }
 
@@ -86,6 +101,8 @@ public class Attackable : LivingCreature
         if (invulnerable || HP <= 0)
             return;
         HP -= Mathf.Max(0, damage - Armor);
+        if (attacker != null)
+            lastAttacker = attacker;
         if (ai != null)
             ai.OnHit(damage);
         if (HP <= 0)

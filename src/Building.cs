@@ -43,6 +43,7 @@ public class Building : Script
     internal int level;
     internal int maxLevel;
     internal Process upgradeProcess;
+    internal bool dead;
     internal List<IBuildingStateListener> listeners = new List<IBuildingStateListener>();
 
     public static bool IsAlive(Building building)
@@ -65,11 +66,13 @@ public class Building : Script
         attackable = GetComponent<Attackable>() ?? gameObject.AddComponent<Attackable>();
         attackable.building = this;
         attackable.SetPlayer(player);
+        attackable.Configure(levelConfig.UnitLevelConfig);
         healthBar = GetComponent<HealthBar>() ?? gameObject.AddComponent<HealthBar>();
         healthBar.attackable = attackable;
         childRenderer = GetComponentInChildren<Renderer>();
         if (buildingRole == BuildingRole.Main)
             player.Main = this;
+        Count(player.gameInfo.BuildingsBuilt, buildingKind);
         RecalculateMaxLevel(player);
     }
 
@@ -191,10 +194,25 @@ public class Building : Script
         }
     }
 
+    static void Count(Dictionary<BuildingKind, int> table, BuildingKind kind)
+    {
+        int count;
+        table.TryGetValue(kind, out count);
+        table[kind] = count + 1;
+    }
+
     public void Die(bool sold)
     {
-        if (attackable != null)
-            attackable.HP = 0;
+        if (dead || attackable == null)
+            return;
+        dead = true;
+        attackable.HP = 0;
+        PlayerClass owner = attackable.player;
+        PlayerClass killer = attackable.lastAttacker != null ? attackable.lastAttacker.player : null;
+        if (!sold && owner != null)
+            Count(owner.gameInfo.BuildingsLost, buildingKind);
+        if (!sold && killer != null && killer != owner)
+            Count(killer.gameInfo.BuildingsKilled, buildingKind);
         foreach (var listener in listeners.ToArray())
             listener.OnDestroyBuilding(sold);
         if (attackable != null && attackable.player != null && attackable.player.Main == this)

@@ -2,6 +2,4 @@ using UnityEngine;
 
 public class DialogCloudCinematic : MonoBehaviour
 {
-    public UILabel text;
-    public UILabel speakerName;
 }

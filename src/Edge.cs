@@ -23,11 +23,6 @@ public class Edge
         return node == A ? B : A;
     }
 
-    public bool Contains(Node node)
-    {
-        return node == A || node == B;
-    }
-
     public Vector3 GetPosition(Node from, float fraction)
     {
         return Vector3.Lerp(from.transform.position, Other(from).transform.position, fraction);

@@ -26,9 +26,4 @@ public class GraphPosition
     {
         return edge != null ? edge.GetPosition(node, position) : node.transform.position;
     }
-
-    public GraphPosition Clone()
-    {
-        return new GraphPosition(edge, node, position);
-    }
 }

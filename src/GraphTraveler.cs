@@ -40,8 +40,51 @@ public class GraphTraveler : MonoBehaviour
         leader = null;
     }
 
-    public void Move(GraphDirection direction, float distance)
+    PlayerGraph WalkGraph
     {
-        throw new System.NotImplementedException();
+        get
+        {
+            var owner = monster != null && monster.attackable != null ? monster.attackable.player : null;
+            return owner != null && owner.HeroGraph != null ? owner.HeroGraph : The.Graph;
+        }
+    }
+
+    public bool Move(GraphDirection direction, float distance)
+    {
+        if (detached || graphPosition == null || graphPosition.edge == null)
+            return false;
+        if (Graph.GetDirection(graphPosition.node, graphPosition.Target) != direction)
+            graphPosition = new GraphPosition(graphPosition.edge, graphPosition.Target, 1 - graphPosition.position);
+        foreach (var graphObject in graphPosition.edge.objects.ToArray())
+            if (graphObject.OnWalked(this) == WalkResult.Blocked)
+                return false;
+        float length = Mathf.Max(0.0001f, graphPosition.edge.Length);
+        float fraction = graphPosition.position + distance / length;
+        while (fraction >= 1)
+        {
+            Node arrived = graphPosition.Target;
+            Node next = WalkGraph != null ? WalkGraph.NextNode(graphPosition.node, arrived, direction) : null;
+            if (next == null)
+            {
+                fraction = 1;
+                break;
+            }
+            fraction = (fraction - 1) * length;
+            graphPosition = new GraphPosition(arrived.GetEdge(next), arrived, 0);
+            length = Mathf.Max(0.0001f, graphPosition.edge.Length);
+            fraction /= length;
+        }
+        graphPosition.position = fraction;
+        transform.position = graphPosition.GetGraphPosition();
+        return true;
+    }
+
+    void Update()
+    {
+        if (leader == null || graphPosition == null || detached)
+            return;
+        float gap = leader.transform.position.x - transform.position.x;
+        if (Mathf.Abs(gap) > followDistance)
+            Move(gap > 0 ? GraphDirection.Right : GraphDirection.Left, Mathf.Min(Mathf.Abs(gap) - followDistance, speed * Time.deltaTime));
     }
 }

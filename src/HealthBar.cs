@@ -5,9 +5,4 @@ public class HealthBar : MonoBehaviour
     public bool visible = true;
     internal Attackable attackable;
     internal HPListener hpListener;
-
-    public float Percent
-    {
-        get { return attackable != null ? attackable.HpPercent : 0; }
-    }
 }

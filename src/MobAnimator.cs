@@ -8,7 +8,6 @@ public class MobAnimator : MonoBehaviour
     public bool Death;
     internal readonly HashSet<SpellKind> casting = new HashSet<SpellKind>();
     internal readonly HashSet<SpellKind> shooting = new HashSet<SpellKind>();
-    internal readonly List<IMobAnimatorEffect> effects = new List<IMobAnimatorEffect>();
 
     public void Casting(SpellKind spellKind, bool value)
     {
@@ -24,17 +23,5 @@ public class MobAnimator : MonoBehaviour
             shooting.Add(spellKind);
         else
             shooting.Remove(spellKind);
-    }
-
-    public void PlayEffect(IMobAnimatorEffect effect, Attackable target = null)
-    {
-        effects.Add(effect);
-        effect.Play(this, target);
-    }
-
-    public void StopEffect(IMobAnimatorEffect effect, Attackable target = null)
-    {
-        effects.Remove(effect);
-        effect.Stop(this, target);
     }
 }

@@ -44,12 +44,21 @@ public class Monster : Script
         attackable = GetComponent<Attackable>() ?? gameObject.AddComponent<Attackable>();
         attackable.monster = this;
         attackable.SetPlayer(player);
+        if (monsterConfig != null)
+            attackable.Configure(monsterConfig.UnitLevelConfig);
         graphTraveler = GetComponent<GraphTraveler>() ?? gameObject.AddComponent<GraphTraveler>();
         graphTraveler.monster = this;
+        if (monsterConfig != null && monsterConfig.UnitLevelConfig != null && monsterConfig.UnitLevelConfig.Speed > 0)
+            graphTraveler.speed = monsterConfig.UnitLevelConfig.Speed;
         animator = GetComponent<MobAnimator>() ?? gameObject.AddComponent<MobAnimator>();
         healthBar = GetComponent<HealthBar>() ?? gameObject.AddComponent<HealthBar>();
         healthBar.attackable = attackable;
         ai = GetComponent<AbstractAI>();
+        if (ai == null && !hero)
+        {
+            ai = gameObject.AddComponent<SimpleMobAI>();
+            ai.enabled = false;
+        }
         DeathSpellContainer = new SpellContainer(attackable, animator, player);
         direction = player.DefaultDirection;
         Node start = spawn ?? player.DefaultSpawn;
@@ -151,6 +160,31 @@ public class Monster : Script
         graphTraveler.Move(moveDirection, graphTraveler.speed * Time.deltaTime);
     }
 
+    internal GraphDirection MoveDirection
+    {
+        get
+        {
+            if (targetNode == null)
+                return attackable.player.DefaultDirection;
+            if (Mathf.Abs(targetNode.transform.position.x - transform.position.x) < 0.5f)
+                return direction;
+            return targetNode.transform.position.x < transform.position.x ? GraphDirection.Left : GraphDirection.Right;
+        }
+    }
+
+    void Update()
+    {
+        if (State != MonsterState.Walk || ai == null || ai.enabled || !IsAlive())
+            return;
+        if (targetNode != null && Mathf.Abs(targetNode.transform.position.x - transform.position.x) < 0.5f)
+        {
+            StopMove();
+            return;
+        }
+        GraphDirection moveDirection = targetNode != null ? MoveDirection : direction;
+        graphTraveler.Move(moveDirection, graphTraveler.speed * Time.deltaTime);
+    }
+
     public void Turn(GraphDirection newDirection)
     {
         direction = newDirection;
@@ -180,10 +214,33 @@ public class Monster : Script
         animator.Death = true;
         if (ai != null)
             ai.StopAI();
-        if (attackable.player != null && attackable.player.Hero == this)
-            attackable.player.Hero = null;
+        PlayerClass owner = attackable.player;
+        PlayerClass killer = attackable.lastAttacker != null ? attackable.lastAttacker.player : null;
+        if (owner != null)
+        {
+            if (IsHero)
+                owner.gameInfo.heroLost++;
+            else
+                Count(owner.gameInfo.Lost);
+        }
+        if (killer != null && killer != owner)
+        {
+            if (IsHero)
+                killer.gameInfo.heroKilled++;
+            else
+                Count(killer.gameInfo.Killed);
+        }
+        if (owner != null && owner.Hero == this)
+            owner.Hero = null;
         The.Cells.Remove(attackable);
         NetworkLogic.NetworkDestroy(gameObject, delay);
+    }
+
+    void Count(System.Collections.Generic.Dictionary<MonsterKind, int> table)
+    {
+        int count;
+        table.TryGetValue(MonsterKind, out count);
+        table[MonsterKind] = count + 1;
     }
 
     public void Destroy()

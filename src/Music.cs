@@ -22,7 +22,6 @@ public class Music : MonoBehaviour
         MusicConfig config;
         if (!PrefabLibrary.musics.TryGetValue(kind, out config) || config == null)
         {
-            Debug.LogWarning("No music for " + kind);
             return;
         }
         AudioSource audioSource = GetSource();
@@ -51,7 +50,6 @@ public class Music : MonoBehaviour
         {
             var go = new GameObject("Music");
             DontDestroyOnLoad(go);
-            go.AddComponent<Music>();
             source = go.AddComponent<AudioSource>();
         }
         return source;

@@ -5,7 +5,6 @@ using UnityEngine;
 public class Node : MonoBehaviour
 {
     public NodeKind NodeKind;
-    public NodeAccess Access;
     public List<Node> Links = new List<Node>();
     internal int Id = -1;
     internal List<Edge> edges = new List<Edge>();

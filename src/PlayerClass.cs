@@ -227,10 +227,7 @@ public class PlayerClass : IGameResources
             generated[i] -= whole;
             resources[i] += whole;
             if (gameInfo != null && gameInfo.TotalResourcesGenerated != null)
-            {
-                var type = (ResourceType)i;
-                gameInfo.TotalResourcesGenerated[type] = (gameInfo.TotalResourcesGenerated.ContainsKey(type) ? gameInfo.TotalResourcesGenerated[type] : 0) + whole;
-            }
+                gameInfo.TotalResourcesGenerated[(ResourceType)i] += whole;
         }
     }
 

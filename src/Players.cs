@@ -47,7 +47,10 @@ public class Players
             Add(Player.AgainstAll, PlayerControl.Computer, Race.Neutral, "AgainstAll");
         }
         foreach (var player in players.Values)
+        {
             player.Local = player == Local;
+            player.gameInfo = new GameInfo();
+        }
     }
 
     PlayerClass Add(Player player, PlayerControl control, Race race, string name)

@@ -31,6 +31,25 @@ public class SimpleMobAI : AbstractAI
 
     IEnumerator AI()
     {
-        throw new NotImplementedException();
+        while (IsAlive())
+        {
+            yield return null;
+            Spell spell = SpellContainer != null ? SpellContainer.DefaultSpell : null;
+            Attackable target = spell != null ? SearchTarget(spell, true) : null;
+            monster.SeeTarget = target != null;
+            monster.CurrentTarget = target;
+            if (target != null)
+            {
+                isIdle = false;
+                monster.StopMove();
+                monster.StartLookAtTarget(target);
+                if (spell.CanCast())
+                    spell.Cast(target, true);
+            }
+            else if (AllowMove && !isIdle && !SpellContainer.IsCasting())
+            {
+                monster.MoveStep(monster.MoveDirection);
+            }
+        }
     }
 }

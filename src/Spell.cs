@@ -105,7 +105,9 @@ public class Spell : MonoBehaviour
 
     protected virtual void Apply(Attackable castTarget, GraphPosition position)
     {
-        throw new NotImplementedException();
+        if (castTarget == null || config == null)
+            throw new NotImplementedException();
+        castTarget.OnHit(config.AttackDamage, caster);
     }
 
     public void ProcessGraphTouchInput(GraphPosition position)

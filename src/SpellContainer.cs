@@ -61,14 +61,4 @@ public class SpellContainer
             listener.SpellAdded(spell);
         return spell;
     }
-
-    public void RemoveSpell(Spell spell)
-    {
-        if (!allSpells.Remove(spell))
-            return;
-        if (DefaultSpell == spell)
-            DefaultSpell = null;
-        if (listener != null)
-            listener.SpellRemoved(spell);
-    }
 }

@@ -30,12 +30,6 @@ public static class The
 
     public static void OnGameEnd()
     {
-        Players = null;
         Cells = new Cells();
-        gameLogic = null;
-        networkLogic = null;
-        AllGraph = null;
-        Graph = null;
-        ui = null;
     }
 }

@@ -22,6 +22,10 @@ public class UnitBuildSpell : Spell
 
     protected override void Apply(Attackable castTarget, GraphPosition position)
     {
-        The.gameLogic.AddMonster(player, monsterKind);
+        if (The.gameLogic.AddMonster(player, monsterKind) == null)
+            return;
+        int count;
+        player.gameInfo.Built.TryGetValue(monsterKind, out count);
+        player.gameInfo.Built[monsterKind] = count + 1;
     }
 }

@@ -8,6 +8,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         static LogCallback logCallback;
+        static bool inLogCallback;
 
         public static RuntimePlatform platform
         {
@@ -98,12 +99,23 @@ namespace UnityEngine
 
         internal static void CallLogCallbacks(string condition, string stackTrace, LogType type)
         {
-            logCallback?.Invoke(condition, stackTrace, type);
+            if (inLogCallback || logCallback == null)
+                return;
+            inLogCallback = true;
+            try
+            {
+                logCallback(condition, stackTrace, type);
+            }
+            finally
+            {
+                inLogCallback = false;
+            }
         }
 
         internal static void Reset()
         {
             logCallback = null;
+            inLogCallback = false;
             runInBackground = false;
         }
     }

@@ -51,13 +51,7 @@ namespace UnityEngine
             get { return GetComponent<NetworkView>(); }
         }
 
-
         public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
         {
             return owner.GetComponent(type);
         }
@@ -67,29 +61,14 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return owner.GetComponents(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return owner.GetComponentInChildren(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return owner.GetComponentsInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -110,16 +89,6 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.BroadcastMessage(methodName, parameter, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            owner.BroadcastMessage(methodName, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessageUpwards(methodName, value, options);
         }
     }
 }

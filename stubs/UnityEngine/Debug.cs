@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return false; }
-        }
-
         public static void Log(object message)
         {
             Write(LogType.Log, message);
@@ -50,30 +45,6 @@ namespace UnityEngine
             LogException(exception);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void Break()
-        {
-        }
-
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -93,7 +64,7 @@ namespace UnityEngine
                     Console.WriteLine("Error: " + text);
                     break;
                 case LogType.Exception:
-                    Console.WriteLine("Exception: " + text);
+                    Console.WriteLine("Exception: " + text + Environment.NewLine + stackTrace);
                     break;
                 default:
                     Console.WriteLine(text);

@@ -242,15 +242,9 @@ namespace UnityEngine
             return found;
         }
 
-        static object Call(Component c, string name, object value, bool hasValue)
+        static bool Call(Component c, string name, object value, bool hasValue)
         {
-            Call(c, name, value, hasValue, out object result);
-            return result;
-        }
-
-        static bool Call(Component c, string name, object value, bool hasValue, out object result)
-        {
-            result = null;
+            object result = null;
             if (c.destroyed)
                 return false;
             MethodInfo[] found = Methods(c.GetType(), name);
@@ -272,7 +266,7 @@ namespace UnityEngine
                 Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": " + e.Message);
             }
             if (result is IEnumerator routine && c is MonoBehaviour behaviour && !c.destroyed)
-                result = StartCoroutine(behaviour, routine, name);
+                StartCoroutine(behaviour, routine, name);
             return true;
         }
 
@@ -431,7 +425,7 @@ namespace UnityEngine
                 if (target.activeInHierarchy)
                     foreach (Component c in target.components.ToList())
                         if (c is MonoBehaviour)
-                            received |= Call(c, name, value, value != null, out object ignored);
+                            received |= Call(c, name, value, value != null);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
@@ -480,10 +474,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
+        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in coroutines.ToList())
-                if (co.owner == (object)owner && (which == null || which == (object)co || which == co.routine || which is string name && name == co.methodName))
+                if (co.owner == (object)owner && (methodName == null || methodName == co.methodName))
                 {
                     co.done = true;
                     coroutines.Remove(co);
@@ -724,7 +718,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo field in t.GetFields(AllInstance))
                 {
-                    if (IsStub(t) ? field.IsStatic : !(Serialized(field) && SerializableType(field.FieldType)))
+                    if (field.IsStatic || !SerializableType(field.FieldType) || !IsStub(t) && !Serialized(field))
                         continue;
                     field.SetValue(to, CloneValue(field.GetValue(from), map, depth));
                 }
@@ -754,7 +748,7 @@ namespace UnityEngine
             }
             if (UserSerializable(type) && depth < 7)
             {
-                object copy = RuntimeHelpers.GetUninitializedObject(type);
+                object copy = New(type);
                 CopyFields(value, copy, map, depth + 1);
                 return copy;
             }
@@ -778,17 +772,21 @@ namespace UnityEngine
         {
             if (type.IsAbstract)
                 return null;
-            Object blank;
+            Object blank = (Object)New(type);
+            blank.name = name;
+            return blank;
+        }
+
+        static object New(Type type)
+        {
             try
             {
-                blank = (Object)Activator.CreateInstance(type, true);
+                return Activator.CreateInstance(type, true);
             }
             catch (MissingMethodException)
             {
-                blank = (Object)RuntimeHelpers.GetUninitializedObject(type);
+                return RuntimeHelpers.GetUninitializedObject(type);
             }
-            blank.name = name;
-            return blank;
         }
 
         static void FillFields(Component c)
@@ -829,7 +827,7 @@ namespace UnityEngine
             {
                 if (depth >= 7)
                     return null;
-                object value = Activator.CreateInstance(type, true);
+                object value = New(type);
                 FillObject(value, c, go, depth + 1);
                 return value;
             }

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool placeholder;
         internal bool asset;
         internal bool dontDestroyOnLoad;
-        Transform transformComponent;
 
         public GameObject() : this("New Game Object")
         {
@@ -27,13 +26,10 @@ namespace UnityEngine
             this.placeholder = placeholder;
             this.asset = asset;
             EngineHost.Register(this);
-            transformComponent = (Transform)AddComponent(typeof(Transform));
+            transform = (Transform)AddComponent(typeof(Transform));
         }
 
-        public Transform transform
-        {
-            get { return transformComponent; }
-        }
+        public Transform transform { get; private set; }
 
         public GameObject gameObject
         {
@@ -84,9 +80,6 @@ namespace UnityEngine
             get { return GetComponent<Renderer>(); }
         }
 
-
-
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -113,22 +106,9 @@ namespace UnityEngine
             return EngineHost.GetComponent(this, type, true);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type)
-                    return c;
-            return null;
-        }
-
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return EngineHost.GetComponents(this, type, false, false).ToArray();
         }
 
         public T[] GetComponents<T>()
@@ -144,11 +124,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return (T)(object)GetComponentInChildren(typeof(T));
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return EngineHost.GetComponents(this, type, true, includeInactive).ToArray();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

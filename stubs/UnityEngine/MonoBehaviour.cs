@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.MonoBehaviour: script components, coroutines and Invoke.
+// Stands in for UnityEngine.MonoBehaviour: script components and their coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -18,16 +18,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             EngineHost.StopCoroutines(this, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineHost.StopCoroutines(this, routine);
         }
 
         public void StopAllCoroutines()

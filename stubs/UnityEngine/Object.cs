@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Object: identity, null-on-destroy, Destroy, Instantiate and object search.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -84,7 +83,6 @@ namespace UnityEngine
             return EngineHost.Clone(original, position, rotation);
         }
 
-
         public static Object FindObjectOfType(Type type)
         {
             foreach (Object o in EngineHost.FindObjects(type))
@@ -97,9 +95,7 @@ namespace UnityEngine
             return EngineHost.FindObjects(type).ToArray();
         }
 
-
-
-        internal virtual Object CloneAlone()
+        internal Object CloneAlone()
         {
             Object copy = (Object)MemberwiseClone();
             copy.destroyed = false;

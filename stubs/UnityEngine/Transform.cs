@@ -50,7 +50,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get
             {
@@ -76,7 +76,7 @@ namespace UnityEngine
             return new List<Transform>(children).GetEnumerator();
         }
 
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        internal void SetParent(Transform newParent, bool worldPositionStays)
         {
             if ((object)newParent == parentTransform)
                 return;
