@@ -24,6 +24,7 @@ namespace GamePlayer
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             Scenes.Register();
+            Prefabs.Prepare();
             Guard(() => EngineHost.LoadScene(firstScene ?? BuildSetup.InstantScenes[0].Key));
             Frame(1);
         }
