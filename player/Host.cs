@@ -23,10 +23,38 @@ namespace GamePlayer
         {
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            EngineHost.PrefsPath = Environment.GetEnvironmentVariable("GAME_PREFS") ?? Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LaneGame", "PlayerPrefs.json");
+            MapServers();
             Scenes.Register();
             Prefabs.Prepare();
             Guard(() => EngineHost.LoadScene(firstScene ?? BuildSetup.InstantScenes[0].Key));
             Frame(1);
+        }
+
+        /// <summary>Where the code's server names go: this machine, on a port where nothing listens unless a server stand-in is put there.</summary>
+        public static string ServerAuthority = "127.0.0.1:9";
+
+        /// <summary>Sends every server name the code holds (GlobalSetup's addresses, each publisher's asset-bundle servers) to ServerAuthority.</summary>
+        static void MapServers()
+        {
+            const BindingFlags any = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            var names = typeof(GlobalSetup).GetFields(any).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(null)).ToList();
+            MethodInfo create = typeof(PartnerSetup).GetMethod("CreatePublisherConfig", any);
+            foreach (PublisherKind publisher in Enum.GetValues(typeof(PublisherKind)))
+            {
+                object config = create.Invoke(null, new object[] { publisher });
+                foreach (FieldInfo servers in config.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    names.AddRange((IEnumerable<string>)servers.GetValue(config));
+            }
+            foreach (string name in names.Where(n => n != null))
+            {
+                Uri uri;
+                if (Uri.TryCreate(name, UriKind.Absolute, out uri) && uri.Scheme.StartsWith("http"))
+                    EngineHost.HostMap[uri.Host] = ServerAuthority;
+                else if (name.Contains(".") && Uri.CheckHostName(name) == UriHostNameType.Dns)
+                    EngineHost.HostMap[name] = ServerAuthority;
+            }
         }
 
         public void Execute(string line)
@@ -41,9 +69,14 @@ namespace GamePlayer
                 case "click": Deliver(argument, "OnClick"); break;
                 case "mouse": Deliver(argument, "OnMouseDown"); break;
                 case "key":
-                    KeyCode key;
-                    if (!Enum.TryParse(argument, true, out key)) { output.WriteLine("no key " + argument); return; }
-                    EngineHost.PressKey(key);
+                    var keys = new List<KeyCode>();
+                    foreach (string name in argument.Split('+'))
+                    {
+                        KeyCode key;
+                        if (!Enum.TryParse(name, true, out key)) { output.WriteLine("no key " + name); return; }
+                        keys.Add(key);
+                    }
+                    keys.ForEach(EngineHost.PressKey);
                     Frame(2);
                     break;
                 case "gui": EngineHost.ClickGui(argument); Frame(1); break;
@@ -55,7 +88,7 @@ namespace GamePlayer
                     break;
                 case "scene": Guard(() => Application.LoadLevel(argument)); Frame(1); break;
                 case "show": Show(); break;
-                case "quit": Guard(Application.Quit); break;
+                case "quit": Guard(Application.Quit); Frame(1); break;
                 default: output.WriteLine("unknown command " + command); return;
             }
             if (EngineHost.QuitRequested) Ended = true;
@@ -63,7 +96,12 @@ namespace GamePlayer
 
         void Frame(int count)
         {
-            for (int i = 0; i < count && !EngineHost.QuitRequested; i++) Guard(EngineHost.Frame);
+            // The frame in which the game asks to quit still ends, sending OnApplicationQuit; none follows it.
+            for (int i = 0; i < count; i++)
+            {
+                Guard(EngineHost.Frame);
+                if (EngineHost.QuitRequested) break;
+            }
         }
 
         void Guard(Action action)

@@ -10,12 +10,15 @@ namespace GamePlayer
     {
         static readonly Type[] Common = { typeof(CommonScript), typeof(ScreenManager) };
 
+        /// <summary>Scenes loaded only additively into another: they hold no common components of their own.</summary>
+        static readonly HashSet<string> Additive = new HashSet<string> { "MainMenuAdditive" };
+
         public static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
         {
             { "LogoScene", new[] { typeof(LogoScene) } },
             { "Loader", new[] { typeof(LoaderUI), typeof(AssetBundleLoader) } },
             { "ResourceLoadStub", new[] { typeof(PrefabConfig) } },
-            { "MainMenu", new[] { typeof(MainMenu), typeof(AdditiveLoader) } },
+            { "MainMenu", new[] { typeof(MainMenu), typeof(Multiplayer), typeof(AdditiveLoader) } },
             { "MainMenuAdditive", new Type[0] },
             { "Loading", new[] { typeof(Loading) } },
             { "UpgradeScreen", new[] { typeof(UpgradeScreen) } },
@@ -24,6 +27,24 @@ namespace GamePlayer
             { "level01comix", new[] { typeof(Level01Comixx) } },
             { "level04comix", new[] { typeof(Level04Comix) } },
             { "level05comix", new Type[0] },
+        };
+
+        /// <summary>Components a scene holds switched off, as saved in it: a script switches them on.</summary>
+        static readonly Dictionary<string, Type[]> Disabled = new Dictionary<string, Type[]>
+        {
+            { "MainMenu", new[] { typeof(Multiplayer) } },
+        };
+
+        /// <summary>Objects on a scene's root that the scene holds hidden, as saved in it: a script shows them.</summary>
+        static readonly Dictionary<string, string[]> Hidden = new Dictionary<string, string[]>
+        {
+            { "Loader", new[] { "Loading", "SkipButton", "SkipStepButton" } },
+        };
+
+        /// <summary>Objects of their own in a scene beside its root, each with its components.</summary>
+        static readonly Dictionary<string, Type[][]> Objects = new Dictionary<string, Type[][]>
+        {
+            { "MainMenu", new[] { new[] { typeof(IntegrationService) } } },
         };
 
         /// <summary>Every scene BuildSetup names: the table's, and each level with its GameLogic.</summary>
@@ -48,9 +69,25 @@ namespace GamePlayer
             GameObject root = EngineHost.CreateSceneRoot(scene);
             Type[] own;
             if (!Table.TryGetValue(scene, out own)) own = new[] { typeof(GameLogic) };
-            foreach (var type in Common.Concat(own))
+            Type[] disabled;
+            Disabled.TryGetValue(scene, out disabled);
+            foreach (var type in (Additive.Contains(scene) ? own : Common.Concat(own)))
             {
-                root.AddComponent(type);
+                Component component = root.AddComponent(type);
+                if (disabled != null && disabled.Contains(type)) ((Behaviour)component).enabled = false;
+            }
+            string[] hidden;
+            if (Hidden.TryGetValue(scene, out hidden))
+                foreach (var name in hidden) root.transform.FindChild(name).gameObject.SetActive(false);
+            Type[][] objects;
+            if (!Objects.TryGetValue(scene, out objects)) return;
+            foreach (var types in objects)
+            {
+                GameObject go = EngineHost.CreateSceneRoot(types[0].Name);
+                foreach (var type in types)
+                {
+                    go.AddComponent(type);
+                }
             }
         }
     }

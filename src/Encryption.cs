@@ -9,7 +9,7 @@ using JsonFx.Json;
 /// </summary>
 public static class Encryption
 {
-	static readonly byte[] key = SHA256.HashData (Encoding.UTF8.GetBytes ("SteamDefense.Save.Key.2074121925"));
+	static readonly byte[] key = SHA256.HashData (Encoding.UTF8.GetBytes ("LaneGame.Save.Key.2074121925"));
 	static readonly byte[] defaultIv = { 100, 221, 56, 37, 249, 255, 60, 199, 57, 0, 233, 122, 123, 95, 95, 5 };
 
 	public static byte[] Md5 (string text)

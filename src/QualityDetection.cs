@@ -71,6 +71,7 @@ public static class QualityDetection
     private static void Apply(Quality quality)
     {
         current = quality;
+        QualitySettings.SetQualityLevel((int)quality);
         QualitySettings.pixelLightCount = quality >= Quality.Good ? 1 : 0;
     }
 }

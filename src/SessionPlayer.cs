@@ -547,7 +547,7 @@ public class SessionPlayer
     public static bool IsValidSaveVersion(int format, out string newFormat)
     {
         newFormat = format.ToString();
-        return format > 0 && format <= GlobalSetup.CurrentSaveFormatVersion;
+        return format == GlobalSetup.CurrentSaveFormatVersion;
     }
 
     public static void DeleteLocalProgress()
@@ -624,27 +624,40 @@ public class SessionPlayer
 
     private static SessionPlayer FromText(string text)
     {
-        string json;
+        SessionPlayer player;
         try
         {
-            json = Encryption.AutoDecryptJson(text);
+            string json = Encryption.AutoDecryptJson(text);
+            player = json == null ? null : JsonReader.Deserialize<SessionPlayer>(json);
         }
-        catch (FormatException e)
+        catch (Exception e)
         {
-            Debug.LogWarning(e);
+            // Text encrypted on another device decrypts to garbage that is no JSON.
+            Debug.LogWarning("Save is broken: " + e.Message);
             return null;
         }
-        if (json == null)
-        {
-            return null;
-        }
-        var player = JsonReader.Deserialize<SessionPlayer>(json);
-        if (player == null || player.Version > GlobalSetup.CurrentSaveFormatVersion)
+        string format;
+        if (player == null || !IsValidSaveVersion(player.Version, out format))
         {
             return null;
         }
-        player.Version = GlobalSetup.CurrentSaveFormatVersion;
         return player;
+    }
+
+    private static void Backup(string text, string description)
+    {
+        string suffix = DateTime.UtcNow.ToString("yyyyMMddHHmmssfff");
+        PlayerPrefs.SetString(SaveFileName(suffix, RWMode.Write), text);
+        PlayerPrefs.SetString(SaveFileName(suffix, RWMode.Read), description ?? string.Empty);
+        var backups = GetSaveBackups().Where(b => b != suffix).ToList();
+        backups.Add(suffix);
+        while (backups.Count > MaxBackups)
+        {
+            PlayerPrefs.DeleteKey(SaveFileName(backups[0], RWMode.Write));
+            PlayerPrefs.DeleteKey(SaveFileName(backups[0], RWMode.Read));
+            backups.RemoveAt(0);
+        }
+        PlayerPrefs.SetString(BackupListKey, string.Join(",", backups.ToArray()));
     }
 
     private static string Hash(string text)
@@ -660,23 +673,14 @@ public class SessionPlayer
         string hash = Hash(text);
         if (local)
         {
+            string previous = PlayerPrefs.GetString(SaveFileName(string.Empty, RWMode.Write), null);
+            if ((backup || overwrite) && !string.IsNullOrEmpty(previous) && previous != text)
+            {
+                // The save this one replaces (a reset profile, another account's) stays restorable.
+                Backup(previous, LoadDescription(string.Empty));
+            }
             PlayerPrefs.SetString(SaveFileName(string.Empty, RWMode.Write), text);
             PlayerPrefs.SetString(SaveFileName(string.Empty, RWMode.Read), description);
-        }
-        if (backup)
-        {
-            string suffix = DateTime.UtcNow.ToString("yyyyMMddHHmmss");
-            PlayerPrefs.SetString(SaveFileName(suffix, RWMode.Write), text);
-            PlayerPrefs.SetString(SaveFileName(suffix, RWMode.Read), description);
-            var backups = GetSaveBackups().ToList();
-            backups.Add(suffix);
-            while (backups.Count > MaxBackups)
-            {
-                PlayerPrefs.DeleteKey(SaveFileName(backups[0], RWMode.Write));
-                PlayerPrefs.DeleteKey(SaveFileName(backups[0], RWMode.Read));
-                backups.RemoveAt(0);
-            }
-            PlayerPrefs.SetString(BackupListKey, string.Join(",", backups.ToArray()));
         }
         PlayerPrefs.Save();
         if (updateHash && Session.IntegrationService != null)

@@ -5,16 +5,9 @@ namespace UnityEngine
     {
         string playing;
 
-        public bool playAutomatically { get; set; } = true;
-
         public bool isPlaying
         {
             get { return playing != null; }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            return playing == name;
         }
 
         public bool Play()

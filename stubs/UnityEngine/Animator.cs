@@ -11,17 +11,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public string currentState { get; private set; } = "";
 
-        public void SetBool(string name, bool value)
-        {
-            parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is bool b && b;
-        }
-
         public void SetFloat(string name, float value)
         {
             parameters[name] = value;
@@ -31,27 +20,6 @@ namespace UnityEngine
         {
             object v;
             return parameters.TryGetValue(name, out v) && v is float f ? f : 0f;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is int i ? i : 0;
-        }
-
-        public void SetTrigger(string name)
-        {
-            parameters[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            parameters.Remove(name);
         }
 
         public void Play(string stateName)

@@ -7,18 +7,9 @@ namespace UnityEngine
         {
         }
 
-        public Object mainAsset
-        {
-            get { return null; }
-        }
-
         public bool Contains(string name)
         {
             return false;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
         }
     }
 }

@@ -8,14 +8,9 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerVolume { get; set; }
-        public float panLevel { get; set; } = 1f;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
         public int priority { get; set; } = 128;
 
         public bool isPlaying
@@ -37,12 +32,6 @@ namespace UnityEngine
         public void Play(ulong delay)
         {
             Play();
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            playing = true;
-            startTime = Time.time + delay;
         }
 
         public void Stop()

@@ -11,8 +11,6 @@ namespace UnityEngine
             set { enabledFlag = value; }
         }
 
-        public bool isTrigger { get; set; }
-
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }

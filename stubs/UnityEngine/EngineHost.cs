@@ -67,11 +67,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in objects)
+            foreach (GameObject go in objects.ToList())
             {
+                foreach (Component c in go.components.ToList())
+                    DestroyComponent(c);
                 go.destroyed = true;
-                foreach (Component c in go.components)
-                    c.destroyed = true;
             }
             objects.Clear();
             sceneNames.Clear();
@@ -100,6 +100,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            WWW.Pace(Time.step);
             Time.Advance();
             for (int pass = 0; pass < 10; pass++)
             {

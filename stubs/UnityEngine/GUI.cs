@@ -125,11 +125,6 @@ namespace UnityEngine
             EngineHost.RecordGui("Box", text);
         }
 
-        public static void DrawTexture(Rect position, Texture image)
-        {
-            EngineHost.RecordGui("Image", image != null ? image.name : "");
-        }
-
         public static bool Button(Rect position, string text)
         {
             return DoButton(text);
@@ -203,19 +198,6 @@ namespace UnityEngine
 
         public static void DragWindow(Rect position)
         {
-        }
-
-        public static void SetNextControlName(string name)
-        {
-        }
-
-        public static void FocusControl(string name)
-        {
-        }
-
-        public static string GetNameOfFocusedControl()
-        {
-            return "";
         }
     }
 }

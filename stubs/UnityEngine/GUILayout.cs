@@ -143,12 +143,6 @@ namespace UnityEngine
             return GUI.DoGrid("Toolbar", selected, texts);
         }
 
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
-        {
-            EngineHost.RecordGui("Slider", value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            return value;
-        }
-
         public static void Space(float pixels)
         {
         }
@@ -212,10 +206,6 @@ namespace UnityEngine
             BeginArea(screenRect, text);
         }
 
-        public static void EndArea()
-        {
-        }
-
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
         {
             return scrollPosition;
@@ -224,10 +214,6 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options)
         {
             return scrollPosition;
-        }
-
-        public static void EndScrollView()
-        {
         }
 
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)

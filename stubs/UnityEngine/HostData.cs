@@ -6,11 +6,8 @@ namespace UnityEngine
         public bool useNat { get; set; }
         public string gameType { get; set; } = "";
         public string gameName { get; set; } = "";
-        public int connectedPlayers { get; set; }
-        public int playerLimit { get; set; }
         public string[] ip { get; set; } = new string[0];
         public int port { get; set; }
-        public bool passwordProtected { get; set; }
         public string comment { get; set; } = "";
         public string guid { get; set; } = "";
     }

@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.Input: keys, buttons and mouse as the host feeds them, one frame at a time.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -45,11 +44,6 @@ namespace UnityEngine
             return Any(buttonName, down);
         }
 
-        public static bool GetButtonUp(string buttonName)
-        {
-            return Any(buttonName, up);
-        }
-
         static bool Any(string buttonName, HashSet<KeyCode> set)
         {
             KeyCode[] keys;
@@ -63,39 +57,9 @@ namespace UnityEngine
             return false;
         }
 
-        public static float GetAxis(string axisName)
-        {
-            return 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return 0f;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return held.Contains(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return down.Contains(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return up.Contains(KeyCode.Mouse0 + button);
-        }
-
         public static bool anyKey
         {
             get { return held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return down.Count > 0; }
         }
 
         public static Vector3 mousePosition
@@ -111,13 +75,6 @@ namespace UnityEngine
         public static Touch[] touches
         {
             get { return new Touch[0]; }
-        }
-
-        public static bool multiTouchEnabled { get; set; }
-
-        public static Touch GetTouch(int index)
-        {
-            throw new ArgumentException("Index out of bounds.");
         }
     }
 }

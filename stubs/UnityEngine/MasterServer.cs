@@ -9,8 +9,6 @@ namespace UnityEngine
 
         public static string ipAddress { get; set; } = "";
         public static int port { get; set; } = 23466;
-        public static bool dedicatedServer { get; set; }
-        public static int updateRate { get; set; } = 60;
 
         internal static string registeredType { get; private set; }
         internal static string registeredName { get; private set; }

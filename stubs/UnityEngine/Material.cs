@@ -72,10 +72,5 @@ namespace UnityEngine
         {
             floats[propertyName] = value;
         }
-
-        public bool HasProperty(string propertyName)
-        {
-            return textures.ContainsKey(propertyName) || colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName);
-        }
     }
 }

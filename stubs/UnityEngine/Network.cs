@@ -10,21 +10,10 @@ namespace UnityEngine
 
         public static string natFacilitatorIP { get; set; } = "";
         public static int natFacilitatorPort { get; set; } = 50005;
-        public static string connectionTesterIP { get; set; } = "";
-        public static int connectionTesterPort { get; set; } = 10737;
-        public static string incomingPassword { get; set; } = "";
-        public static bool isMessageQueueRunning { get; set; } = true;
-        public static float sendRate { get; set; } = 15f;
-        public static int minimumAllocatableViewIDs { get; set; } = 100;
 
         public static bool isServer
         {
             get { return peerType == NetworkPeerType.Server; }
-        }
-
-        public static bool isClient
-        {
-            get { return peerType == NetworkPeerType.Client; }
         }
 
         public static NetworkPlayer player
@@ -117,10 +106,6 @@ namespace UnityEngine
         }
 
         public static void RemoveRPCs(NetworkViewID viewID)
-        {
-        }
-
-        public static void SetLevelPrefix(int prefix)
         {
         }
 

@@ -26,16 +26,6 @@ namespace UnityEngine
             get { return portNumber; }
         }
 
-        public string externalIP
-        {
-            get { return ipAddress; }
-        }
-
-        public int externalPort
-        {
-            get { return portNumber; }
-        }
-
         public string guid
         {
             get { return index.ToString(); }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public NetworkViewID viewID { get; set; }
         public int group { get; set; }
         public Component observed { get; set; }
-        public NetworkStateSynchronization stateSynchronization { get; set; } = NetworkStateSynchronization.ReliableDeltaCompressed;
 
         public NetworkPlayer owner
         {

@@ -14,11 +14,6 @@ namespace UnityEngine
             ownerPlayer = owner;
         }
 
-        public static NetworkViewID unassigned
-        {
-            get { return new NetworkViewID(); }
-        }
-
         public NetworkPlayer owner
         {
             get { return ownerPlayer; }

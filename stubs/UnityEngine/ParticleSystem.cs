@@ -6,25 +6,14 @@ namespace UnityEngine
         bool playing;
 
         public Color startColor { get; set; } = Color.white;
-        public float startSize { get; set; } = 1f;
-        public float startSpeed { get; set; } = 5f;
-        public float startLifetime { get; set; } = 5f;
         public float startDelay { get; set; }
-        public float emissionRate { get; set; } = 10f;
-        public bool enableEmission { get; set; } = true;
         public bool loop { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
-        public float playbackSpeed { get; set; } = 1f;
         public float duration { get; set; } = 5f;
 
         public bool isPlaying
         {
             get { return playing; }
-        }
-
-        public bool isStopped
-        {
-            get { return !playing; }
         }
 
         public void Play()

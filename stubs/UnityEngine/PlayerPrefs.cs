@@ -144,10 +144,5 @@ namespace UnityEngine
         {
             Values.Remove(key);
         }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
     }
 }

@@ -26,20 +26,7 @@ namespace UnityEngine
             level = Mathf.Clamp(index, 0, levelNames.Length - 1);
         }
 
-        public static void IncreaseLevel()
-        {
-            SetQualityLevel(level + 1);
-        }
-
-        public static void DecreaseLevel()
-        {
-            SetQualityLevel(level - 1);
-        }
-
         public static int pixelLightCount { get; set; } = 2;
         public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; } = 1;
-        public static float shadowDistance { get; set; } = 40f;
-        public static int masterTextureLimit { get; set; }
     }
 }

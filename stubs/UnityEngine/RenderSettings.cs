@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
     }
 }

@@ -18,16 +18,6 @@ namespace UnityEngine
             get { return enabledFlag && (object)gameObject != null && gameObject.activeInHierarchy; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set
-            {
-                shared = value;
-                instanced = false;
-            }
-        }
-
         public Material material
         {
             get
@@ -46,12 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return shared != null ? new[] { shared } : new Material[0]; }
-            set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-        }
-
         public Material[] materials
         {
             get { return new[] { material }; }
@@ -62,9 +46,5 @@ namespace UnityEngine
         {
             get { return new Bounds(transform.position, Vector3.zero); }
         }
-
-        public bool castShadows { get; set; } = true;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
     }
 }

@@ -20,13 +20,6 @@ namespace UnityEngine
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
-        public static bool showCursor { get; set; } = true;
-
         public static Resolution currentResolution
         {
             get { return new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 }; }

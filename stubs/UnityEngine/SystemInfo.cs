@@ -13,11 +13,6 @@ namespace UnityEngine
             get { return Environment.MachineName; }
         }
 
-        public static string deviceModel
-        {
-            get { return RuntimeInformation.OSArchitecture.ToString(); }
-        }
-
         public static string deviceUniqueIdentifier
         {
             get
@@ -32,34 +27,14 @@ namespace UnityEngine
             get { return RuntimeInformation.OSDescription; }
         }
 
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
-
         public static int systemMemorySize
         {
             get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
         }
 
-        public static string graphicsDeviceName
-        {
-            get { return "Null Device"; }
-        }
-
         public static int graphicsMemorySize
         {
             get { return 0; }
-        }
-
-        public static int graphicsShaderLevel
-        {
-            get { return 0; }
-        }
-
-        public static bool supportsImageEffects
-        {
-            get { return false; }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Texture: an image asset's size and sampling settings.
+// Stands in for UnityEngine.Texture: an image asset's size.
 namespace UnityEngine
 {
     public class Texture : Object
@@ -21,9 +21,5 @@ namespace UnityEngine
             get { return texHeight; }
             set { texHeight = value; }
         }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Texture2D : Texture
     {
-        byte[] encoded;
-
         Texture2D()
             : this(8, 8)
         {
@@ -31,18 +29,11 @@ namespace UnityEngine
             {
                 texWidth = 8;
                 texHeight = 8;
-                encoded = null;
                 return false;
             }
             texWidth = w;
             texHeight = h;
-            encoded = (byte[])data.Clone();
             return true;
-        }
-
-        public byte[] EncodeToPNG()
-        {
-            return encoded == null ? null : (byte[])encoded.Clone();
         }
 
         public void Apply()

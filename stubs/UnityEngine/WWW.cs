@@ -13,12 +13,12 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        static int inFlight;
 
         readonly string requestUrl;
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         byte[] data;
         string errorText;
-        Dictionary<string, string> receivedHeaders = new Dictionary<string, string>();
         Texture2D loadedTexture;
         volatile bool done;
 
@@ -64,7 +64,16 @@ namespace UnityEngine
                 Finish(null, "Couldn't resolve host '" + uri.Host + "'");
                 return;
             }
+            Interlocked.Increment(ref inFlight);
             Task.Run(() => Send(uri, postData, headers));
+        }
+
+        /// <summary>While an http request is in flight, holds the frame until its step has passed in real time, as a real frame takes.</summary>
+        internal static void Pace(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (Volatile.Read(ref inFlight) > 0 && clock.Elapsed.TotalSeconds < seconds)
+                Thread.Sleep(1);
         }
 
         void ReadFile(string path)
@@ -104,13 +113,6 @@ namespace UnityEngine
                     using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token))
                     {
                         byte[] body = await response.Content.ReadAsByteArrayAsync(cancel.Token);
-                        var received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                        received["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                        foreach (var h in response.Headers)
-                            received[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        foreach (var h in response.Content.Headers)
-                            received[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        receivedHeaders = received;
                         Finish(body, response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
                     }
                 }
@@ -122,6 +124,10 @@ namespace UnityEngine
             catch (HttpRequestException e)
             {
                 Finish(null, e.Message);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref inFlight);
             }
         }
 
@@ -152,16 +158,6 @@ namespace UnityEngine
             get { return done ? 1f : 0f; }
         }
 
-        public float uploadProgress
-        {
-            get { return done ? 1f : 0f; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return done ? data.Length : 0; }
-        }
-
         public string error
         {
             get { return done ? errorText : null; }
@@ -181,11 +177,6 @@ namespace UnityEngine
                 string s = Encoding.UTF8.GetString(data);
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return done ? receivedHeaders : new Dictionary<string, string>(); }
         }
 
         public Texture2D texture
@@ -212,11 +203,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WebUtility.UrlDecode(s);
         }
     }
 }

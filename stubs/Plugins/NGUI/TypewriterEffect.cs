@@ -12,13 +12,17 @@ public class TypewriterEffect : MonoBehaviour
     int mOffset;
     float mNextChar;
 
+    void OnEnable()
+    {
+        mLabel = GetComponent<UILabel>();
+        mText = mLabel.text ?? "";
+        mLabel.text = "";
+        mOffset = 0;
+        mNextChar = 0f;
+    }
+
     void Update()
     {
-        if (mLabel == null)
-        {
-            mLabel = GetComponent<UILabel>();
-            mText = mLabel.text;
-        }
         if (mOffset < mText.Length)
         {
             if (mNextChar <= Time.time)
