@@ -33,7 +33,7 @@ namespace GamePlayer
         }
 
         /// <summary>Where the code's server names go: this machine, on a port where nothing listens unless a server stand-in is put there.</summary>
-        public static string ServerAuthority = "127.0.0.1:9";
+        const string ServerAuthority = "127.0.0.1:9";
 
         /// <summary>Sends every server name the code holds (GlobalSetup's addresses, each publisher's asset-bundle servers) to ServerAuthority.</summary>
         static void MapServers()
@@ -139,7 +139,7 @@ namespace GamePlayer
         /// <summary>A component the object holds; unlike GetComponent, never adds one to a placeholder.</summary>
         static T Own<T>(GameObject go) where T : Component
         {
-            return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
+            return go.GetComponents<T>().FirstOrDefault();
         }
 
         static bool Receives(GameObject go, string message)

@@ -14,7 +14,7 @@ namespace GamePlayer
         {
             var uiRoot = (GameObject)Resources.Load("ui/UIRoot");
             uiRoot.transform.FindChild("UIRoot").gameObject.AddComponent<UIRoot>();
-            PrepareComix<InitialComix>("comix/InitialComix", 9);
+            PrepareComix("comix/InitialComix", 9);
             EngineHost.FieldFiller = Fill;
         }
 
@@ -36,10 +36,10 @@ namespace GamePlayer
         }
 
         /// <summary>A comic of that many pages, each with a frame and a bubble whose label types its text.</summary>
-        static void PrepareComix<T>(string path, int pages) where T : Comix
+        static void PrepareComix(string path, int pages)
         {
             var asset = (GameObject)Resources.Load(path);
-            Comix comix = asset.AddComponent<T>();
+            Comix comix = asset.AddComponent<InitialComix>();
             comix.comixPages = new GameObject[pages];
             comix.comixFrames = new UIWidget[pages];
             comix.comixFramesPanels = new UIPanel[pages];

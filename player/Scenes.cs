@@ -13,7 +13,7 @@ namespace GamePlayer
         /// <summary>Scenes loaded only additively into another: they hold no common components of their own.</summary>
         static readonly HashSet<string> Additive = new HashSet<string> { "MainMenuAdditive" };
 
-        public static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
+        static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
         {
             { "LogoScene", new[] { typeof(LogoScene) } },
             { "Loader", new[] { typeof(LoaderUI), typeof(AssetBundleLoader) } },
@@ -48,7 +48,7 @@ namespace GamePlayer
         };
 
         /// <summary>Every scene BuildSetup names: the table's, and each level with its GameLogic.</summary>
-        public static IEnumerable<string> All()
+        static IEnumerable<string> All()
         {
             var names = BuildSetup.InstantScenes.Select(p => p.Key)
                 .Concat(BuildSetup.OtherPacks.SelectMany(p => p.Keys));

@@ -1,27 +1,37 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
 using UnityEngine;
 
 /// <summary>
-/// What every partner's payment service shares: it keeps the callbacks and the user id, authorises the player at the game's server
+/// What every partner's payment service shares: it keeps the integration callback and the user id, authorises the player at the game's server
 /// (AuthRequest -> LoginToken -> IntegrationService.CurrentAuth) and mirrors the partner's friend list. Billing is not reachable
 /// from this build, so every purchase answers unpaid.
 /// </summary>
 public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 {
-	protected IPurchaseCallback purchaseCallback;
-	protected IntegrationCallback callback;
-	protected string userId = string.Empty;
+	IntegrationCallback callback;
+	string userId = string.Empty;
 
 	public abstract string GetPartnerName ();
 
 	public abstract AuthRequest GetAuthRequest ();
 
-	public virtual void Init (IPurchaseCallback anPurchaseCallback, IntegrationCallback aCallback, string userid)
+	/// <summary>
+	/// The request of a partner that vouches for its user id with data.
+	/// </summary>
+	protected AuthRequest PartnerAuthRequest (string data)
 	{
-		purchaseCallback = anPurchaseCallback;
+		AuthRequest request = new AuthRequest ();
+		request.email = userId;
+		request.uid = userId;
+		request.source = GetPartnerName ();
+		request.data = data;
+		return request;
+	}
+
+	public void Init (IPurchaseCallback anPurchaseCallback, IntegrationCallback aCallback, string userid)
+	{
 		callback = aCallback;
 		if (!string.IsNullOrEmpty (userid))
 		{
@@ -33,7 +43,7 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		}
 	}
 
-	public virtual void ParseParams (string userid = "")
+	public void ParseParams (string userid = "")
 	{
 		userId = userid ?? string.Empty;
 	}
@@ -43,7 +53,7 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		callback = aCallback;
 	}
 
-	public virtual void Auth (string userID)
+	public void Auth (string userID)
 	{
 		userId = userID ?? string.Empty;
 		AuthRequest request = GetAuthRequest ();
@@ -86,7 +96,7 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		StatisticCollector.GenericEvent ("purchase_unpaid_" + type, true);
 	}
 
-	public virtual string GetItemPrice (ItemType type)
+	public string GetItemPrice (ItemType type)
 	{
 		return string.Empty;
 	}
@@ -101,9 +111,9 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		return userId;
 	}
 
-	public virtual string GetClientName ()
+	public string GetClientName ()
 	{
-		return userId;
+		return GetClientId ();
 	}
 
 	public virtual bool IsFriendsSupported ()
@@ -116,12 +126,12 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		Application.ExternalCall ("inviteFriends");
 	}
 
-	public virtual void OnFirstRun ()
+	public void OnFirstRun ()
 	{
 		StatisticCollector.GenericEvent ("first_run", true);
 	}
 
-	public virtual void OnWealthChanged (WealthType type, int newValue, int delta, TransactionType txType)
+	public void OnWealthChanged (WealthType type, int newValue, int delta, TransactionType txType)
 	{
 	}
 

@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class ArtifactMenuPopup : IngamePopup
+public class ArtifactMenuPopup : ArtifactItemPopup
 {
-    public UILabel nameLabel;
-
-    internal Artifact artifact;
-
-    public void SetArtifact(Artifact item)
-    {
-        artifact = item;
-        nameLabel.text = Localization.Localize(item.ArtifactKind.ToString());
-    }
 }

@@ -16,26 +16,18 @@ public class ArtifactPopup : IngamePopup
     public GameObject repairButton;
     public GameObject shareButton;
 
-    internal Artifact artifact;
-    internal BuildingKind buildingKind;
-    internal int buildingLevel;
-    internal PopupType popupType;
     internal Action onRepairSuccess;
 
     public void SetArtifact(Artifact item)
     {
-        artifact = item;
     }
 
     public void SetBuilding(BuildingKind kind, int level)
     {
-        buildingKind = kind;
-        buildingLevel = level;
     }
 
     public void SetText(PopupType type, string header, string description, string iconName, bool showRepair, bool showShare)
     {
-        popupType = type;
         headerLabel.text = header;
         descriptionLabel.text = description;
         iconSprite.spriteName = iconName;

@@ -9,13 +9,10 @@ public class Attackable : LivingCreature
     public float HP = 100;
     public float MaxHP = 100;
     public float Energy;
-    public float MaxEnergy;
     public float Armor;
     public float AutoHealSpeed;
     public UnitCategory Category;
-    internal UnitCategory originalCategory;
     internal bool invulnerable;
-    internal bool hidden;
     internal bool autoMedPack;
     internal Attackable lastAttacker;
 
@@ -25,10 +22,9 @@ public class Attackable : LivingCreature
             return;
         MaxHP = HP = unit.MaxHP;
         AutoHealSpeed = unit.HpRegenSpeed;
-        MaxEnergy = unit.MaxEnergy;
         Energy = unit.InitialEnergy;
         Armor = unit.Armor;
-        Category = originalCategory = unit.Category;
+        Category = unit.Category;
     }
 
     public float HpPercent
@@ -70,8 +66,6 @@ public class Attackable : LivingCreature
 
     public void SetInvul()
     {
-        if (!invulnerable)
-            originalCategory = Category;
         invulnerable = true;
     }
 
@@ -82,13 +76,11 @@ public class Attackable : LivingCreature
 
     public void RestoreCategory()
     {
-        invulnerable = false;
-        Category = originalCategory;
+        ClearInvul();
     }
 
     public void HideForced()
     {
-        hidden = true;
     }
 
     public void EnableAutoMedPack()

@@ -2,10 +2,6 @@ public class AuthData
 {
 	public string loginToken;
 
-	public AuthData ()
-	{
-	}
-
 	public AuthData (string loginToken)
 	{
 		this.loginToken = loginToken;

@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class BonusPopupLife : IngamePopup
+public class BonusPopupLife : BonusPopup
 {
-    public UILabel descriptionLabel;
-
-    internal BonusResponse bonus;
-
-    public void SetBonus(BonusResponse bonusResponse)
-    {
-        bonus = bonusResponse;
-        descriptionLabel.text = string.Format(Localization.Localize("BonusPopupLifeDescr"), bonusResponse.amount, bonusResponse.name);
-    }
 }

@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class BonusPopupRuby : IngamePopup
+public class BonusPopupRuby : BonusPopup
 {
-    public UILabel descriptionLabel;
-
-    internal BonusResponse bonus;
-
-    public void SetBonus(BonusResponse bonusResponse)
-    {
-        bonus = bonusResponse;
-        descriptionLabel.text = string.Format(Localization.Localize("BonusPopupRubyDescr"), bonusResponse.amount, bonusResponse.name);
-    }
 }

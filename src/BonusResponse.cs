@@ -1,6 +1,5 @@
 public class BonusResponse
 {
-	public string id;
 	public string name;
 	public BonusType bonusType;
 	public RewardType rewardType;

@@ -35,10 +35,7 @@ public class Building : Script
     internal BuildingSpawn Spawn;
     internal BuildingKind buildingKind;
     internal BuildingRole buildingRole;
-    internal BuildingPrefabConfig prefabConfig;
-    internal BuildingConfig buildingConfig;
     internal BuildingLevelConfig levelConfig;
-    internal Node node;
     internal State state;
     internal int level;
     internal int maxLevel;
@@ -54,12 +51,9 @@ public class Building : Script
     public void ConfigureBuilding(PlayerClass player, string id, BuildingPrefabConfig prefab, BuildingConfig config, BuildingLevelConfig levelConfig, Vector3 offset, Node node, bool immediate, int constructionLevel)
     {
         name = id;
-        prefabConfig = prefab;
-        buildingConfig = config;
         this.levelConfig = levelConfig;
         buildingKind = prefab.BuildingKind;
         buildingRole = levelConfig.BuildingRole;
-        this.node = node;
         level = constructionLevel;
         Spawn = node.GetComponent<BuildingSpawn>();
         transform.position = node.transform.position + offset;
@@ -194,7 +188,7 @@ public class Building : Script
         }
     }
 
-    static void Count(Dictionary<BuildingKind, int> table, BuildingKind kind)
+    internal static void Count<TKind>(Dictionary<TKind, int> table, TKind kind)
     {
         int count;
         table.TryGetValue(kind, out count);

@@ -16,7 +16,6 @@ public class BuildingConfig
 	public GameResourcesLevel ResourceGeneration = new GameResourcesLevel();
 	public UnitConfig UnitConfig;
 	public List<SpellConfig> SpellConfig = new List<SpellConfig>();
-	public float BuildTime;
 	public float Zoffset;
 
 	public BuildingLevelConfig MakeLevel(int level)

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class BuildingUnlockButton : DefaultUnlockButton
 {
-    internal BuildingRole buildingRole;
     internal BuildingKind buildingKind;
 
     private void Awake()
@@ -13,7 +12,6 @@ public class BuildingUnlockButton : DefaultUnlockButton
     public void SetBuildingRole(BuildingRole role)
     {
         initialized = true;
-        buildingRole = role;
         buildingKind = BuildingsSetup.GetBuildingKind(Session.sessionPlayer.Race, role);
         buttonName.text = Localization.Localize(buildingKind.ToString());
         name = buildingKind.ToString();
@@ -29,12 +27,11 @@ public class BuildingUnlockButton : DefaultUnlockButton
     {
         SessionPlayer player = Session.sessionPlayer;
         currentLevel = player.GetBuildingUnlockedLevel(buildingKind);
-        currentHeroLevel = player.CurrentHeroLevel;
         nextLevel = player.GetNextUpgradeLevel(buildingKind);
         maxLevel = BuildingsSetup.GetMaxLevel(buildingKind);
         upgradeCost = nextLevel <= maxLevel ? (int)BuildingsSetup.GetBuildingLevelConfig(buildingKind, nextLevel).ResearchUnlockCost : -1;
         var reqs = BuildingsSetup.GetBuildingConfig(buildingKind).Reqs;
-        unlockButtonState = DetectState(reqs.Fits(player), reqs.FitsAtLeastOne(player), player.IsUnlocked(buildingKind), player.EnoughGold(upgradeCost));
+        unlockButtonState = DetectState(currentLevel, maxLevel, reqs.Fits(player), reqs.FitsAtLeastOne(player), player.IsUnlocked(buildingKind), player.EnoughGold(upgradeCost));
         ShowState(Utils.GetSpriteName(buildingKind, "icon90"), reqs.ToString(player));
     }
 

@@ -14,30 +14,30 @@ public static class BuildingsSetup
 		var wood = new GameResourcesLevel(wood: new lfloat(4, 2));
 		var crystal = new GameResourcesLevel(crystal: new lfloat(2, 1));
 
-		Add(BuildingKind.HumanMain, BuildingRole.Main, Race.Human, 5000, 5, new GameResources(), 0, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
-		Add(BuildingKind.Lumbermill, BuildingRole.WoodGenerator, Race.Human, 1000, 2, new GameResources(wood: 50), 10, wood);
-		Add(BuildingKind.CrystalMine, BuildingRole.CrystalGenerator, Race.Human, 1000, 2, new GameResources(wood: 100), 15, crystal);
-		Add(BuildingKind.Boiler, BuildingRole.Tower, Race.Human, 1500, 4, new GameResources(wood: 150, crystal: 50), 20, null, MonstersSetup.Ranged(SpellKind.WaveOfSteam, 60, 10, 1.5f));
-		Add(BuildingKind.Bastion, BuildingRole.Barracks, Race.Human, 2500, 6, new GameResources(wood: 200, crystal: 100), 25, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 40, 8, 1));
-		Add(BuildingKind.Cage, BuildingRole.None, Race.Neutral, 1500, 2, new GameResources(), 0).MaxLevel = 1;
+		Add(BuildingKind.HumanMain, BuildingRole.Main, Race.Human, 5000, 5, new GameResources(), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
+		Add(BuildingKind.Lumbermill, BuildingRole.WoodGenerator, Race.Human, 1000, 2, new GameResources(wood: 50), wood);
+		Add(BuildingKind.CrystalMine, BuildingRole.CrystalGenerator, Race.Human, 1000, 2, new GameResources(wood: 100), crystal);
+		Add(BuildingKind.Boiler, BuildingRole.Tower, Race.Human, 1500, 4, new GameResources(wood: 150, crystal: 50), null, MonstersSetup.Ranged(SpellKind.WaveOfSteam, 60, 10, 1.5f));
+		Add(BuildingKind.Bastion, BuildingRole.Barracks, Race.Human, 2500, 6, new GameResources(wood: 200, crystal: 100), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 40, 8, 1));
+		Add(BuildingKind.Cage, BuildingRole.None, Race.Neutral, 1500, 2, new GameResources()).MaxLevel = 1;
 
-		Add(BuildingKind.NatureMain, BuildingRole.Main, Race.Nature, 5000, 5, new GameResources(), 0, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
-		Add(BuildingKind.BloomingWood, BuildingRole.WoodGenerator, Race.Nature, 1000, 2, new GameResources(wood: 50), 10, wood);
-		Add(BuildingKind.CrystalTemple, BuildingRole.CrystalGenerator, Race.Nature, 1000, 2, new GameResources(wood: 100), 15, crystal);
-		Add(BuildingKind.PredatorFlower, BuildingRole.Tower, Race.Nature, 1500, 4, new GameResources(wood: 150, crystal: 50), 20, null, MonstersSetup.Melee(SpellKind.DefaultMeleeAttack, 80, 1.5f, 3));
-		Add(BuildingKind.ElfCamp, BuildingRole.Barracks, Race.Nature, 2500, 6, new GameResources(wood: 200, crystal: 100), 25, null, MonstersSetup.Ranged(SpellKind.ArcherAttack, 40, 8, 1));
+		Add(BuildingKind.NatureMain, BuildingRole.Main, Race.Nature, 5000, 5, new GameResources(), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
+		Add(BuildingKind.BloomingWood, BuildingRole.WoodGenerator, Race.Nature, 1000, 2, new GameResources(wood: 50), wood);
+		Add(BuildingKind.CrystalTemple, BuildingRole.CrystalGenerator, Race.Nature, 1000, 2, new GameResources(wood: 100), crystal);
+		Add(BuildingKind.PredatorFlower, BuildingRole.Tower, Race.Nature, 1500, 4, new GameResources(wood: 150, crystal: 50), null, MonstersSetup.Melee(SpellKind.DefaultMeleeAttack, 80, 1.5f, 3));
+		Add(BuildingKind.ElfCamp, BuildingRole.Barracks, Race.Nature, 2500, 6, new GameResources(wood: 200, crystal: 100), null, MonstersSetup.Ranged(SpellKind.ArcherAttack, 40, 8, 1));
 
-		Add(BuildingKind.InvadersMain, BuildingRole.Main, Race.Aliens, 5000, 5, new GameResources(), 0, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
-		Add(BuildingKind.WoodPowerStation, BuildingRole.WoodGenerator, Race.Aliens, 1000, 2, new GameResources(wood: 50), 10, wood);
-		Add(BuildingKind.PrismaticEnergiser, BuildingRole.CrystalGenerator, Race.Aliens, 1000, 2, new GameResources(wood: 100), 15, crystal);
-		Add(BuildingKind.PrismaticTower, BuildingRole.Tower, Race.Aliens, 1500, 4, new GameResources(wood: 150, crystal: 50), 20, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 60, 10, 1.5f));
-		Add(BuildingKind.WarpGate, BuildingRole.Barracks, Race.Aliens, 2500, 6, new GameResources(wood: 200, crystal: 100), 25, null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 40, 8, 1));
+		Add(BuildingKind.InvadersMain, BuildingRole.Main, Race.Aliens, 5000, 5, new GameResources(), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 30, 8, 1));
+		Add(BuildingKind.WoodPowerStation, BuildingRole.WoodGenerator, Race.Aliens, 1000, 2, new GameResources(wood: 50), wood);
+		Add(BuildingKind.PrismaticEnergiser, BuildingRole.CrystalGenerator, Race.Aliens, 1000, 2, new GameResources(wood: 100), crystal);
+		Add(BuildingKind.PrismaticTower, BuildingRole.Tower, Race.Aliens, 1500, 4, new GameResources(wood: 150, crystal: 50), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 60, 10, 1.5f));
+		Add(BuildingKind.WarpGate, BuildingRole.Barracks, Race.Aliens, 2500, 6, new GameResources(wood: 200, crystal: 100), null, MonstersSetup.Ranged(SpellKind.DefaultRangedAttack, 40, 8, 1));
 	}
 
 	/// <summary>
 	/// Main buildings grow to 4 levels, one per tier; upgrades of the main cost three times as much.
 	/// </summary>
-	static BuildingConfig Add(BuildingKind kind, BuildingRole role, Race race, float hp, float armor, GameResources cost, float buildTime,
+	static BuildingConfig Add(BuildingKind kind, BuildingRole role, Race race, float hp, float armor, GameResources cost,
 		GameResourcesLevel generation = null, SpellConfig attack = null)
 	{
 		bool main = role == BuildingRole.Main;
@@ -49,7 +49,6 @@ public static class BuildingsSetup
 			ConstructionCost = cost,
 			UpgradeCost = main ? new GameResourcesLevel(new lfloat(300, 150), new lfloat(150, 75)) : new GameResourcesLevel(new lfloat(100, 50), new lfloat(50, 25)),
 			ResourceGeneration = generation ?? new GameResourcesLevel(),
-			BuildTime = buildTime,
 			UnitConfig = new UnitConfig
 			{
 				Race = race,

@@ -15,7 +15,6 @@ public class CampaignSetup
 
     public readonly Campaign Campaign;
     public readonly Race Race;
-    public readonly Race EnemyRace;
     public readonly MusicTrackKind MusicTrack;
     public readonly List<LevelConfig> Levels = new List<LevelConfig>();
     public readonly bool ComingSoon;
@@ -30,7 +29,6 @@ public class CampaignSetup
     {
         Campaign = campaign;
         Race = race;
-        EnemyRace = enemyRace;
         MusicTrack = music;
         unlockedByDefault = unlocked;
         endlessEnabled = endless;

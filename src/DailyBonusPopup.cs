@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class DailyBonusPopup : IngamePopup
+public class DailyBonusPopup : BonusPopup
 {
-    public UILabel descriptionLabel;
-
-    internal BonusResponse bonus;
-
-    public void SetBonus(BonusResponse bonusResponse)
-    {
-        bonus = bonusResponse;
-        descriptionLabel.text = string.Format(Localization.Localize("DailyBonusPopupDescr"), bonusResponse.amount, bonusResponse.name);
-    }
 }

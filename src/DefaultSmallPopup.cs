@@ -29,6 +29,13 @@ public class DefaultSmallPopup : IngamePopup
         popupDetails.text = details == null ? string.Empty : string.Join("\n", details);
     }
 
+    protected static void SetButton(GameObject button, SmallPopupButton.ButtonType type, string text)
+    {
+        var label = button.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
+        label.text = text;
+        SmallPopupButton.SetButtonColor(type, label, button.transform.FindChild("ButtonBg").GetComponent<UISprite>(), button.transform);
+    }
+
     protected void RunSuccessParticles(GameObject button)
     {
         if (successParticlesPrefab != null)

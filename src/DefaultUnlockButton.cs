@@ -35,7 +35,7 @@ public abstract class DefaultUnlockButton : MonoBehaviour
 
     protected abstract void Activate(GameObject go);
 
-    protected UnlockButtonState DetectState(bool fits, bool fitsAtLeastOne, bool unlocked, bool enoughGold)
+    internal static UnlockButtonState DetectState(int currentLevel, int maxLevel, bool fits, bool fitsAtLeastOne, bool unlocked, bool enoughGold)
     {
         if (currentLevel >= maxLevel)
         {

@@ -12,8 +12,6 @@ public static class DevSetup
 			progress.MonsterLevels[kind] = MonstersSetup.GetMonsterConfig(kind).MaxLevel;
 		foreach (SpellKind kind in TiersSetup.Spells[race].Values.SelectMany(tier => tier))
 			progress.SpellLevels[kind] = SpellsSetup.GetMaxLevel(kind);
-		foreach (BuildingConfig config in BuildingsSetup.Buildings.Values.Where(b => b.UnitConfig.Race == race))
-			progress.BuildingLevels[config.BuildingKind] = config.MaxLevel;
 		return progress;
 	}
 }

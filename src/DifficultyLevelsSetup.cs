@@ -10,13 +10,13 @@ public static class DifficultyLevelsSetup
 	{
 		DefaultMonsterLevelByScene = new Dictionary<Campaign, Dictionary<Player, lfloat>>
 		{
-			{Campaign.HumanCampaign, ByPlayer(new lfloat(1, 0.4f) {new Curve(DifficultyLevel.Easy, 2, int.MaxValue, -1), new Curve(DifficultyLevel.Hard, 1, int.MaxValue, 1), new Curve(DifficultyLevel.Insane, 1, int.MaxValue, 2)})},
-			{Campaign.NatureCampaign, ByPlayer(new lfloat(1, 0.4f) {new Curve(DifficultyLevel.Easy, 2, int.MaxValue, -1), new Curve(DifficultyLevel.Hard, 1, int.MaxValue, 1), new Curve(DifficultyLevel.Insane, 1, int.MaxValue, 2)})},
-			{Campaign.AliensCampaign, ByPlayer(new lfloat(1, 0.4f) {new Curve(DifficultyLevel.Easy, 2, int.MaxValue, -1), new Curve(DifficultyLevel.Hard, 1, int.MaxValue, 1), new Curve(DifficultyLevel.Insane, 1, int.MaxValue, 2)})},
+			{Campaign.HumanCampaign, ByPlayer(CampaignEnemy())},
+			{Campaign.NatureCampaign, ByPlayer(CampaignEnemy())},
+			{Campaign.AliensCampaign, ByPlayer(CampaignEnemy())},
 			{Campaign.DemoCampaign, ByPlayer(1)}
 		};
 
-		// The bosses keep one level over the rest of the wave from the middle of a campaign on.
+		// From scene 12 on, the bosses of the human campaign follow a curve of their own, whatever the difficulty.
 		OvrrideMonsterLevelByScene = new Dictionary<Campaign, Dictionary<Player, Dictionary<MonsterKind, nfloat>>>
 		{
 			{Campaign.HumanCampaign, new Dictionary<Player, Dictionary<MonsterKind, nfloat>>
@@ -29,6 +29,14 @@ public static class DifficultyLevelsSetup
 				}}
 			}}
 		};
+	}
+
+	/// <summary>
+	/// The campaigns' enemy level: one below on Easy, one or two above on Hard and Insane.
+	/// </summary>
+	static lfloat CampaignEnemy()
+	{
+		return new lfloat(1, 0.4f) {new Curve(DifficultyLevel.Easy, 2, int.MaxValue, -1), new Curve(DifficultyLevel.Hard, 1, int.MaxValue, 1), new Curve(DifficultyLevel.Insane, 1, int.MaxValue, 2)};
 	}
 
 	static Dictionary<Player, lfloat> ByPlayer(lfloat enemy)

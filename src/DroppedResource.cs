@@ -3,13 +3,11 @@ using UnityEngine;
 public class DroppedResource : AbstractDroppedResource
 {
     internal GameResources resources;
-    internal ResourceType resourceType;
 
     public void ManualStart(GameResources droppedResources, GraphPosition position, ResourceType type)
     {
         resources = droppedResources;
         graphPosition = position;
-        resourceType = type;
     }
 
     public override void Collect(PlayerClass player)

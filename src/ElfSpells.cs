@@ -12,24 +12,7 @@ public class ElfSpells
     {
         Spells = new List<SpellConfig>
         {
-            new SpellConfig
-            {
-                SpellKind = SpellKind.Lightning,
-                Race = Race.Nature,
-                SpellRange = SpellRange.Ranged,
-                ShowInUI = true,
-                CanCancelCast = true,
-                CanWalkAndCast = true,
-                RequiredTouchPhase = TouchPhase.Stationary,
-                DefaultAttack = true,
-                MaxFireAngle = 50,
-                DamageEffects = DamageEffect.Blood | DamageEffect.Sparks,
-                CastCost = new GameResources(food: 7),
-                AttackRange = 7,
-                AttackDamage = 40,
-                CooldownDelay = new lfloat(0.15f, -0.0025f, 0),
-                GlobalCooldown = new lfloat(0.075f, -0.00125f, 0)
-            },
+            SpellConfig.HeroShot(SpellKind.Lightning, Race.Nature),
             new SpellConfig
             {
                 SpellKind = SpellKind.ChainLightning,

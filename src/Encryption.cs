@@ -34,8 +34,7 @@ public static class Encryption
 
 	public static bool IsDecrypted (string text)
 	{
-		string trimmed = text.TrimStart ();
-		return trimmed.StartsWith ("{") || trimmed.StartsWith ("[");
+		return text.TrimStart ().StartsWith ("{");
 	}
 
 	public static string Encrypt (string text)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class FriendList : MonoBehaviour
@@ -14,20 +13,16 @@ public class FriendList : MonoBehaviour
     internal int windowHeight;
     internal WorldMap worldMap;
     internal UpgradeScreen upgradeScreen;
-    internal MainMenu mainMenu;
-    internal Multiplayer multiplayer;
     internal ChatWindow chatWindow;
     internal bool minimized = true;
     internal bool friendsEnabled;
 
     public void SetMainMenu(MainMenu menu)
     {
-        mainMenu = menu;
     }
 
     public void SetMultiplayer(Multiplayer multiplayer1)
     {
-        multiplayer = multiplayer1;
     }
 
     public void SetPreChat()
@@ -55,14 +50,8 @@ public class FriendList : MonoBehaviour
     public void UpdateFriendSupported()
     {
         bool supported = Session.IntegrationService != null && Session.IntegrationService.IsFriendsSupported();
-        if (friendsPanel != null)
-        {
-            NGUITools.SetActive(friendsPanel.gameObject, friendsEnabled && supported);
-        }
-        if (inviteButton != null)
-        {
-            NGUITools.SetActive(inviteButton, supported);
-        }
+        NGUITools.SetActive(friendsPanel.gameObject, friendsEnabled && supported);
+        NGUITools.SetActive(inviteButton, supported);
     }
 
     public void Maximize()

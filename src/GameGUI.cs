@@ -16,8 +16,6 @@ public class GameGUI : GuiBase
     internal readonly Dictionary<ResourceType, List<IResourcesListener>> resourceListeners = new Dictionary<ResourceType, List<IResourcesListener>>();
     internal readonly Dictionary<ResourceType, Vector3> resourcePositions = new Dictionary<ResourceType, Vector3>();
 
-    internal bool inGameMenuShown;
-
     public void OnGameStartGui()
     {
         throw new NotImplementedException();
@@ -25,17 +23,14 @@ public class GameGUI : GuiBase
 
     public void OnPause()
     {
-        inGameMenuShown = true;
     }
 
     public void OnUnpause()
     {
-        inGameMenuShown = false;
     }
 
     public void CloseInGameMenu()
     {
-        inGameMenuShown = false;
     }
 
     public void ShowGameGUI()

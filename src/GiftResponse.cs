@@ -1,8 +1,4 @@
 public class GiftResponse
 {
-	public string id;
-	public string uid;
-	public string name;
-	public GiftType giftType;
 	public int amount;
 }

@@ -6,5 +6,4 @@ public class InitialProgress
 	public int HeroLevel = 1;
 	public Dictionary<MonsterKind, int> MonsterLevels = new Dictionary<MonsterKind, int>();
 	public Dictionary<SpellKind, int> SpellLevels = new Dictionary<SpellKind, int>();
-	public Dictionary<BuildingKind, int> BuildingLevels = new Dictionary<BuildingKind, int>();
 }

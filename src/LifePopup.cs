@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class LifePopup : IngamePopup
 {
     public UILabel descriptionLabel;

@@ -16,12 +16,8 @@ public class Monster : Script
     internal bool SeeTarget;
     internal Attackable CurrentTarget;
     internal bool IsHero;
-    internal int level;
     internal Node targetNode;
-    internal Attackable lookAtTarget;
-    internal Vector3? aimPoint;
     internal GraphDirection direction;
-    internal float scale = 1;
 
     public static bool IsAlive(Monster monster)
     {
@@ -39,7 +35,6 @@ public class Monster : Script
         gameObject.name = unitName;
         MonsterKind = monsterKind;
         config = monsterConfig;
-        this.level = level;
         IsHero = hero;
         attackable = GetComponent<Attackable>() ?? gameObject.AddComponent<Attackable>();
         attackable.monster = this;
@@ -114,7 +109,6 @@ public class Monster : Script
 
     public void SetScale(float newScale)
     {
-        scale = newScale;
         transform.localScale = Vector3.one * newScale;
     }
 
@@ -192,12 +186,10 @@ public class Monster : Script
 
     public void StartLookAtTarget(Attackable target)
     {
-        lookAtTarget = target;
     }
 
     public void AimAt(Vector3? point)
     {
-        aimPoint = point;
     }
 
     public void ApplyHeroSkills(SessionPlayer session)
@@ -221,26 +213,19 @@ public class Monster : Script
             if (IsHero)
                 owner.gameInfo.heroLost++;
             else
-                Count(owner.gameInfo.Lost);
+                Building.Count(owner.gameInfo.Lost, MonsterKind);
         }
         if (killer != null && killer != owner)
         {
             if (IsHero)
                 killer.gameInfo.heroKilled++;
             else
-                Count(killer.gameInfo.Killed);
+                Building.Count(killer.gameInfo.Killed, MonsterKind);
         }
         if (owner != null && owner.Hero == this)
             owner.Hero = null;
         The.Cells.Remove(attackable);
         NetworkLogic.NetworkDestroy(gameObject, delay);
-    }
-
-    void Count(System.Collections.Generic.Dictionary<MonsterKind, int> table)
-    {
-        int count;
-        table.TryGetValue(MonsterKind, out count);
-        table[MonsterKind] = count + 1;
     }
 
     public void Destroy()

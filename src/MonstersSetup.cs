@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Static table of unit configs, one per MonsterKind. Small and boss kinds copy their base unit
-/// with other hit points.
+/// Static table of unit configs, one per MonsterKind. Variant kinds (small, boss and the like) copy
+/// their base unit with other hit points.
 /// </summary>
 public static class MonstersSetup
 {
@@ -133,7 +133,7 @@ public static class MonstersSetup
 		return new SpellsSetup.DefaultRangedAttack
 		{
 			SpellKind = kind, AttackDamage = new lfloat(damage, damage * 0.1f), AttackRange = range,
-			CooldownDelay = cooldown, GlobalCooldown = cooldown / 2, CastTime = 0.1f, IncludeCategory = new List<UnitCategory>()
+			CooldownDelay = cooldown, GlobalCooldown = cooldown / 2, CastTime = 0.1f
 		};
 	}
 
@@ -151,7 +151,7 @@ public static class MonstersSetup
 		return new SpellConfig
 		{
 			SpellKind = kind, Kind = SpellTarget.OnFriend, SpellRange = SpellRange.Ranged, Automatic = true, MaxFireAngle = 360,
-			AttackDamage = new lfloat(power, power * 0.1f), AttackRange = range, CooldownDelay = cooldown, CastTime = 0.5f, IncludeCategory = new List<UnitCategory>()
+			AttackDamage = new lfloat(power, power * 0.1f), AttackRange = range, CooldownDelay = cooldown, CastTime = 0.5f
 		};
 	}
 

@@ -5,18 +5,15 @@ using UnityEngine;
 public class NativeScenario : Script
 {
     internal Monster hero;
-    internal bool scenarioStarted;
 
     public virtual InitialProgress HumanPlayer
     {
         get { return null; }
-        set { }
     }
 
     public virtual InitialProgress ComputerPlayer
     {
         get { return null; }
-        set { }
     }
 
     void Awake()
@@ -38,7 +35,6 @@ public class NativeScenario : Script
     {
         while (The.gameLogic == null || !The.gameLogic.GameStarted)
             yield return null;
-        scenarioStarted = true;
         StartScenario();
     }
 

@@ -12,12 +12,7 @@ public class OdnoklassnikiRu : AbstractPaymentService
 
 	public override AuthRequest GetAuthRequest ()
 	{
-		AuthRequest request = new AuthRequest ();
-		request.email = userId;
-		request.uid = userId;
-		request.source = GetPartnerName ();
-		request.data = staticData;
-		return request;
+		return PartnerAuthRequest (staticData);
 	}
 
 	public override string GetPartnerCurrencyIcon ()

@@ -11,7 +11,7 @@ public static class PartnerSetup
 	public static PublisherKind Publisher = PublisherKind.Default;
 
 	static readonly Dictionary<PartnerKind, PartnerConfig> partnerConfigs = new Dictionary<PartnerKind, PartnerConfig> ();
-	static readonly Dictionary<PublisherKind, PublisherConfig> publisherConfigs = new Dictionary<PublisherKind, PublisherConfig> ();
+	static PublisherConfig publisherConfig;
 
 	public static PartnerConfig CurrentPartnerConfig
 	{
@@ -31,13 +31,11 @@ public static class PartnerSetup
 	{
 		get
 		{
-			PublisherConfig config;
-			if (!publisherConfigs.TryGetValue (Publisher, out config))
+			if (publisherConfig == null)
 			{
-				config = CreatePublisherConfig (Publisher);
-				publisherConfigs [Publisher] = config;
+				publisherConfig = CreatePublisherConfig (Publisher);
 			}
-			return config;
+			return publisherConfig;
 		}
 	}
 
@@ -47,13 +45,8 @@ public static class PartnerSetup
 		{
 		case PartnerKind.Vk:
 		case PartnerKind.Ok:
-		case PartnerKind.Moimir:
 		case PartnerKind.Inbox:
-		case PartnerKind.Facebook:
-		case PartnerKind.Kongregate:
 			return new PartnerConfig ();
-		case PartnerKind.Nopay:
-			return new PartnerConfig { AuthDisabled = true, KeyOptionsEnabled = true, MultiplayerDisabled = true, RealMoneyPurchaseDisabled = true };
 		default:
 			return new PartnerConfig { ProfilesEnabled = true, KeyOptionsEnabled = true, FullMultiplayer = true, RealMoneyPurchaseDisabled = true };
 		}

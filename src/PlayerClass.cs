@@ -32,12 +32,10 @@ public class PlayerClass : IGameResources
             return TiersSetup.Monsters.TryGetValue(Race, out tiers) && tiers.Count > 0 ? tiers.Keys.Max() : 1;
         }
     }
-    internal int DroppedGold;
 
     readonly int[] resources = new int[Enum.GetValues(typeof(ResourceType)).Length];
     readonly float[] generated = new float[Enum.GetValues(typeof(ResourceType)).Length];
     readonly float[] generationSpeed = new float[Enum.GetValues(typeof(ResourceType)).Length];
-    internal List<List<Attackable>> groups = new List<List<Attackable>>();
     internal HashSet<SpellKind> researchedSpells = new HashSet<SpellKind>();
     internal HashSet<MonsterKind> researchedMonsters = new HashSet<MonsterKind>();
     internal Dictionary<SpellKind, int> sceneSpells = new Dictionary<SpellKind, int>();
@@ -233,10 +231,7 @@ public class PlayerClass : IGameResources
 
     public bool DropGold(int amount)
     {
-        if (this != The.Players.Local)
-            return false;
-        DroppedGold += amount;
-        return true;
+        return this == The.Players.Local;
     }
 
     public BuildingKind GetBuildingKind(BuildingRole role)
@@ -294,15 +289,11 @@ public class PlayerClass : IGameResources
 
     public void AddToNewGroup(Attackable attackable)
     {
-        groups.Add(new List<Attackable> { attackable });
         The.Cells.Add(attackable);
     }
 
     public void UpdateGroups()
     {
-        foreach (var group in groups)
-            group.RemoveAll(a => a == null || !a.IsAlive());
-        groups.RemoveAll(g => g.Count == 0);
     }
 
     public void MoveHero(GraphDirection direction)

@@ -9,7 +9,6 @@ public class PlayerGraph
     public List<Edge> edges = new List<Edge>();
     internal Dictionary<Node, SwitchDirection> switchStates = new Dictionary<Node, SwitchDirection>();
     internal Dictionary<Node, Switch> switches = new Dictionary<Node, Switch>();
-    internal List<PlayerClass> players = new List<PlayerClass>();
 
     public PlayerGraph(NodeKind kind)
     {
@@ -27,7 +26,6 @@ public class PlayerGraph
 
     public void AddPlayer(PlayerClass player, bool isHuman, GameObject switchPrefab)
     {
-        players.Add(player);
         player.HeroGraph = this;
         if (!isHuman || switchPrefab == null || player != The.Players.Local)
             return;

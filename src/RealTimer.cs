@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RealTimer : Timer
 {
-	public RealTimer (float seconds) : base (seconds, Time.realtimeSinceStartup)
+	public RealTimer (float seconds) : base (seconds)
 	{
 	}
 

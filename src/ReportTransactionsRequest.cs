@@ -1,9 +1,9 @@
+/// <summary>
+/// The transactions themselves go in the form field "items" (WWWRequestEncoder.EncodeRequestWWWPostArray).
+/// </summary>
 public class ReportTransactionsRequest : Request
 {
-	public int count;
-
 	public ReportTransactionsRequest (System.Collections.Generic.List<Transaction> transactions) : base (GlobalSetup.LobbyServerAddressPayments, "wealth/report")
 	{
-		count = transactions.Count;
 	}
 }

@@ -1,20 +1,3 @@
-using System;
-using UnityEngine;
-
-public class SellPopup : IngamePopup
+public class SellPopup : ArtifactItemPopup
 {
-    public UILabel nameLabel;
-
-    internal Artifact artifact;
-
-    public void SetArtifact(Artifact item)
-    {
-        artifact = item;
-        nameLabel.text = Localization.Localize(item.ArtifactKind.ToString());
-    }
-
-    public void ShowPopup(Transform parent)
-    {
-        StartAnimation(parent);
-    }
 }

@@ -5,7 +5,6 @@ public class SimpleDialog : MonoBehaviour
     internal DialogConfig config;
     internal float endTime;
     internal bool Closed;
-    internal UILabel label;
     internal bool follow;
 
     public void Show(DialogConfig dialogConfig)
@@ -13,7 +12,7 @@ public class SimpleDialog : MonoBehaviour
         config = dialogConfig;
         follow = GetComponent<DialogCloudCinematic>() == null;
         endTime = Time.time + dialogConfig.duration;
-        label = GetComponent<UILabel>() ?? gameObject.AddComponent<UILabel>();
+        var label = GetComponent<UILabel>() ?? gameObject.AddComponent<UILabel>();
         label.text = Localization.Localize(dialogConfig.text);
         if (dialogConfig.sound != null && dialogConfig.speaker != null && dialogConfig.speaker.audio != null)
             dialogConfig.speaker.audio.PlayOneShot(dialogConfig.sound);

@@ -24,9 +24,7 @@ public class SmallPopup : DefaultSmallPopup
         {
             GameObject target = targets[i];
             SmallPopupButton button = i < buttons.Count ? buttons[i] : new SmallPopupButton(string.Empty, SmallPopupButton.ButtonType.Removed, null);
-            var label = target.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
-            label.text = button.text;
-            SmallPopupButton.SetButtonColor(button.type, label, target.transform.FindChild("ButtonBg").GetComponent<UISprite>(), target.transform);
+            SetButton(target, button.type, button.text);
             UIEventListener.Get(target).onClick = go =>
             {
                 if (button.action != null)

@@ -6,11 +6,9 @@ using UnityEngine;
 public class SoundPool
 {
     public List<AudioClip> Sounds = new List<AudioClip>();
-    internal List<Language> languages = new List<Language>();
 
     public void SetLanguages(List<Language> availableLanguages)
     {
-        languages = availableLanguages;
     }
 
     public AudioClip GetRandomSound()

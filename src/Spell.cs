@@ -19,7 +19,6 @@ public class Spell : MonoBehaviour
     internal float cooldownEnd;
     internal Attackable target;
     internal GraphPosition targetPosition;
-    internal bool actionAllowed;
 
     public virtual GameResources CastCost
     {
@@ -79,7 +78,6 @@ public class Spell : MonoBehaviour
         if (player != null && !player.Consume(CastCost, caster))
             return false;
         target = castTarget;
-        actionAllowed = false;
         if (listener != null)
             listener.AnimatePrice(CastCost);
         StartCoroutine(CastRoutine());
@@ -117,7 +115,6 @@ public class Spell : MonoBehaviour
 
     public void AllowAction()
     {
-        actionAllowed = true;
     }
 
     public bool OnManualDequeue()

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Editable spell template; the lfloat fields vary by level and are resolved in MakeLevel.
+/// Editable spell template; the lfloat fields vary by level, and MakeLevel resolves the ones a
+/// spell reads.
 /// </summary>
 public class SpellConfig
 {
@@ -57,26 +58,27 @@ public class SpellConfig
 		return new SpellLevelConfig
 		{
 			OriginalConfig = this,
-			Level = level,
 			AttackDamage = lfloat.GetValue(AttackDamage, level),
-			MinDamage = lfloat.GetValue(MinDamage, level),
 			AttackRange = lfloat.GetValue(AttackRange, level),
-			AttackRange2 = lfloat.GetValue(AttackRange2, level),
 			CastTime = lfloat.GetValue(CastTime, level),
-			Duration = lfloat.GetValue(Duration, level),
-			EffectDuration = lfloat.GetValue(EffectDuration, level),
-			EffectPower = lfloat.GetValue(EffectPower, level),
 			CooldownDelay = lfloat.GetValue(CooldownDelay, level),
-			GlobalCooldown = lfloat.GetValue(GlobalCooldown, level),
-			Special1 = lfloat.GetValue(Special1, level),
-			SplashAttackDamage = lfloat.GetValue(SplashAttackDamage, level),
-			SplashAttackRadius = lfloat.GetValue(SplashAttackRadius, level),
-			SplashMaxMonsterCount = lfloat.GetIntValue(SplashMaxMonsterCount, level)
+			GlobalCooldown = lfloat.GetValue(GlobalCooldown, level)
 		};
 	}
 
 	public SpellConfig Clone()
 	{
 		return Cloner.Clone(this);
+	}
+
+	/// <summary>
+	/// Every hero's default attack is the steam hero's shot under another kind and race.
+	/// </summary>
+	internal static SpellConfig HeroShot(SpellKind kind, Race race)
+	{
+		var shot = SteamHeroSpells.Spells.Find(s => s.SpellKind == SpellKind.SteamShot).Clone();
+		shot.SpellKind = kind;
+		shot.Race = race;
+		return shot;
 	}
 }

@@ -16,17 +16,12 @@ public class StandalonePaymentService : AbstractPaymentService
 		AuthRequest request = new AuthRequest ();
 		request.email = PlayerPrefs.GetString ("login");
 		request.password = PlayerPrefs.GetString ("password");
-		request.uid = GlobalSetup.DeviceID ?? SystemInfo.deviceUniqueIdentifier;
+		request.uid = SystemInfo.deviceUniqueIdentifier;
 		request.source = GetPartnerName ();
 		return request;
 	}
 
 	public override string GetClientId ()
-	{
-		return PlayerPrefs.GetString ("login");
-	}
-
-	public override string GetClientName ()
 	{
 		return PlayerPrefs.GetString ("login");
 	}

@@ -12,7 +12,6 @@ public class StandartItemSlot : MonoBehaviour
     internal static ItemSlotMode SlotMode = ItemSlotMode.Menu;
     internal static Action modeAction;
     internal static Artifact draggedArtifact;
-    internal static bool cursorHidden;
 
     public ArtifactKind slot = ArtifactKind.None;
     public UISprite icon;
@@ -22,15 +21,13 @@ public class StandartItemSlot : MonoBehaviour
     public static void SetDraggedArtifact(Artifact item)
     {
         draggedArtifact = item;
-        UpdateCursor(cursorHidden);
     }
 
     public static void UpdateCursor(bool hide)
     {
-        cursorHidden = hide;
     }
 
-    public virtual void SetArtifact(Artifact item)
+    public void SetArtifact(Artifact item)
     {
         if (artifact != null && artifact.CurrentSlot == this)
         {

@@ -4,7 +4,6 @@ public static class The
 {
     public static GameLogic gameLogic;
     public static NetworkLogic networkLogic;
-    public static List<PrefabConfig> prefabConfig;
     public static Graph AllGraph;
     public static PlayerGraph Graph;
     public static UI ui;
@@ -15,7 +14,6 @@ public static class The
     {
         gameLogic = logic;
         networkLogic = network;
-        prefabConfig = prefabs;
         AllGraph = allGraph;
         Graph = graph;
         ui = gameUi;

@@ -7,13 +7,9 @@ public class Timer
 {
 	readonly float endTime;
 
-	public Timer (float seconds) : this (seconds, Time.time)
+	public Timer (float seconds)
 	{
-	}
-
-	protected Timer (float seconds, float now)
-	{
-		endTime = now + seconds;
+		endTime = Now + seconds;
 	}
 
 	protected virtual float Now

@@ -1,12 +1,9 @@
-using System;
-
 public class Transaction
 {
 	public WealthType type;
 	public int delta;
 	public int balance;
 	public TransactionType reason;
-	public long time;
 
 	public Transaction ()
 	{
@@ -18,6 +15,5 @@ public class Transaction
 		this.delta = delta;
 		this.balance = balance;
 		this.reason = reason;
-		time = DateTime.UtcNow.Ticks;
 	}
 }

@@ -20,17 +20,11 @@ public class TweenLabelText : UITweener
 
     public static TweenLabelText Begin(GameObject go, float duration, int value)
     {
-        var label = go.GetComponent<UILabel>();
-        int current;
-        int start = label != null && int.TryParse(label.text, out current) ? current : 0;
+        int start;
+        int.TryParse(go.GetComponent<UILabel>().text, out start);
         TweenLabelText comp = UITweener.Begin<TweenLabelText>(go, duration);
         comp.from = start;
         comp.to = value;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
         return comp;
     }
 }

@@ -1,34 +1,13 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UI : MonoBehaviour
 {
-    public class Message
-    {
-        public string text;
-        public MessageKind kind;
-        public string key;
-        public float endTime;
-    }
-
     public class Messages
     {
-        public readonly List<Message> list = new List<Message>();
-
         public void Add(string text, MessageKind kind, string key = "", float time = 2f)
         {
-            if (!string.IsNullOrEmpty(key))
-            {
-                list.RemoveAll(m => m.key == key);
-            }
-            list.Add(new Message { text = text, kind = kind, key = key, endTime = Time.time + time });
             Debug.Log("[" + kind + "] " + text);
-        }
-
-        public void Update()
-        {
-            list.RemoveAll(m => m.endTime <= Time.time);
         }
     }
 
@@ -37,28 +16,19 @@ public class UI : MonoBehaviour
         get { return Screen.width >= 2048 || Screen.height >= 1536; }
     }
 
-    private static readonly List<string> log = new List<string>();
-
     internal UIStatus uiStatus = UIStatus.Normal();
     internal readonly Messages messages = new Messages();
     internal bool AllowHeroMove = true;
-    internal string Goal = string.Empty;
     internal bool CinematicMode { get; private set; }
     internal float CameraScale { get; private set; }
 
     public static void Log(string text)
     {
-        log.Add(text);
-        if (log.Count > 100)
-        {
-            log.RemoveAt(0);
-        }
     }
 
     public void ManualAwake()
     {
         CameraScale = 1f;
-        uiStatus = UIStatus.Normal();
     }
 
     public void ManualStart()
@@ -68,7 +38,6 @@ public class UI : MonoBehaviour
 
     public void ManualUpdate()
     {
-        messages.Update();
     }
 
     public void CreateMininamp()
@@ -88,14 +57,11 @@ public class UI : MonoBehaviour
 
     public void SetGoalUntranslated(string text, bool temporary)
     {
-        Goal = text;
         messages.Add(text, MessageKind.Tool, "goal", temporary ? 5f : float.MaxValue);
     }
 
     public void ClearGoal()
     {
-        Goal = string.Empty;
-        messages.list.RemoveAll(m => m.key == "goal");
     }
 
     public void SetCameraScale(float scale)

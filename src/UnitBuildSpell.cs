@@ -24,8 +24,6 @@ public class UnitBuildSpell : Spell
     {
         if (The.gameLogic.AddMonster(player, monsterKind) == null)
             return;
-        int count;
-        player.gameInfo.Built.TryGetValue(monsterKind, out count);
-        player.gameInfo.Built[monsterKind] = count + 1;
+        Building.Count(player.gameInfo.Built, monsterKind);
     }
 }

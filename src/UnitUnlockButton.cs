@@ -28,11 +28,10 @@ public class UnitUnlockButton : DefaultUnlockButton
         SessionPlayer player = Session.sessionPlayer;
         MonsterConfig config = MonstersSetup.GetMonsterConfig(monsterKind);
         currentLevel = player.GetMonsterUpgradeLevel(monsterKind);
-        currentHeroLevel = player.CurrentHeroLevel;
         nextLevel = currentLevel + 1;
         maxLevel = config.MaxLevel;
         upgradeCost = nextLevel <= maxLevel ? player.GetNextMonsterUpgradeCost(monsterKind) : -1;
-        unlockButtonState = DetectState(config.Reqs.Fits(player), config.Reqs.FitsAtLeastOne(player), player.IsUnlocked(monsterKind), player.EnoughGold(upgradeCost));
+        unlockButtonState = DetectState(currentLevel, maxLevel, config.Reqs.Fits(player), config.Reqs.FitsAtLeastOne(player), player.IsUnlocked(monsterKind), player.EnoughGold(upgradeCost));
         ShowState(Utils.GetSpriteName(monsterKind, "icon90"), config.Reqs.ToString(player));
     }
 

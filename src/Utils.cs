@@ -8,8 +8,7 @@ public static class Utils
     {
         Normal,
         Hover,
-        Press,
-        Disabled
+        Press
     }
 
     public static bool AllowResourceLoad()

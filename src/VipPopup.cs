@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class VipPopup : IngamePopup
 {
     public UILabel descriptionLabel;

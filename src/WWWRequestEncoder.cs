@@ -25,7 +25,7 @@ public static class WWWRequestEncoder
 		{
 			return null;
 		}
-		return new WWWRequest (request, new WWW (request.url, EncodeForm (request)));
+		return new WWWRequest (new WWW (request.url, EncodeForm (request)));
 	}
 
 	public static WWWRequest EncodeRequestWWWPostArray<T> (Request request, List<T> list)
@@ -36,7 +36,7 @@ public static class WWWRequestEncoder
 		}
 		WWWForm form = EncodeForm (request);
 		form.AddField ("items", JsonWriter.Serialize (list));
-		return new WWWRequest (request, new WWW (request.url, form));
+		return new WWWRequest (new WWW (request.url, form));
 	}
 
 	static WWWForm EncodeForm (Request request)
@@ -66,10 +66,6 @@ public static class WWWRequestEncoder
 		if (value is bool)
 		{
 			return (bool)value ? "true" : "false";
-		}
-		if (value is Enum)
-		{
-			return value.ToString ();
 		}
 		if (value is DateTime)
 		{
@@ -115,7 +111,7 @@ public static class WWWRequestEncoder
 			return null;
 		}
 		string text = request.www.text;
-		if (string.IsNullOrEmpty (text) || text.Trim ().Length == 0)
+		if (string.IsNullOrWhiteSpace (text))
 		{
 			return null;
 		}

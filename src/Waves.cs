@@ -2,10 +2,7 @@ using UnityEngine;
 
 public class Waves : MonoBehaviour
 {
-    internal bool started;
-
     public void StartWaves()
     {
-        started = true;
     }
 }

@@ -2,12 +2,10 @@ using UnityEngine;
 
 public class WWWRequest
 {
-	public readonly Request request;
 	public readonly WWW www;
 
-	public WWWRequest (Request request, WWW www)
+	public WWWRequest (WWW www)
 	{
-		this.request = request;
 		this.www = www;
 	}
 }

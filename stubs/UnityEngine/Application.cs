@@ -116,7 +116,6 @@ namespace UnityEngine
         {
             logCallback = null;
             inLogCallback = false;
-            runInBackground = false;
         }
     }
 }

@@ -3,13 +3,5 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        AssetBundle()
-        {
-        }
-
-        public bool Contains(string name)
-        {
-            return false;
-        }
     }
 }

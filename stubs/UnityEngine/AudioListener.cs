@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
+        public static float volume { get; set; }
     }
 }

@@ -10,10 +10,5 @@ namespace UnityEngine
             get { return enabledFlag; }
             set { enabledFlag = value; }
         }
-
-        public virtual Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
     }
 }

@@ -72,11 +72,11 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool TakeGuiTyped(bool enabled, out string text)
+        internal static bool TakeGuiTyped(out string text)
         {
             int field = guiTextFields++;
             text = null;
-            if (!enabled || guiTyped == null || field != typeTarget)
+            if (guiTyped == null || field != typeTarget)
                 return false;
             text = guiTyped;
             guiTyped = null;
@@ -143,9 +143,7 @@ namespace UnityEngine
             guiTyped = null;
             lastTyped = -1;
             lastTypedLayout = null;
-            GUI.Reset();
             Network.Reset();
-            MasterServer.Reset();
             prefsPath = null;
             PlayerPrefs.Forget();
         }

@@ -100,7 +100,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            WWW.Pace(Time.step);
+            WWW.Pace(2f);
             Time.Advance();
             for (int pass = 0; pass < 10; pass++)
             {

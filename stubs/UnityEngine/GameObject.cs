@@ -56,12 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (activeSelfFlag == value)
@@ -116,14 +110,9 @@ namespace UnityEngine
             return EngineHost.GetComponents(this, typeof(T), false, false).ConvertAll(c => (T)(object)c).ToArray();
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return EngineHost.GetComponentInChildren(this, type);
-        }
-
         public T GetComponentInChildren<T>()
         {
-            return (T)(object)GetComponentInChildren(typeof(T));
+            return (T)(object)EngineHost.GetComponentInChildren(this, typeof(T));
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -139,26 +128,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            EngineHost.SendMessage(this, methodName, parameter, options, true, false);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            EngineHost.SendMessage(this, methodName, value, options, false, true);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
         }
     }
 }

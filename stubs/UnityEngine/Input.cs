@@ -71,10 +71,5 @@ namespace UnityEngine
         {
             get { return 0; }
         }
-
-        public static Touch[] touches
-        {
-            get { return new Touch[0]; }
-        }
     }
 }

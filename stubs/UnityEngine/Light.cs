@@ -3,11 +3,10 @@ namespace UnityEngine
 {
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
+        public LightType type { get; set; }
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public int cullingMask { get; set; } = -1;
+        public float intensity { get; set; }
+        public float range { get; set; }
+        public float spotAngle { get; set; }
     }
 }

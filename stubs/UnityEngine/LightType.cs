@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public enum LightType
     {
-        Spot = 0,
-        Directional = 1,
-        Point = 2,
-        Area = 3
+        Spot = 0
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Material(Shader shader)
         {
@@ -20,36 +18,14 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             textures = new Dictionary<string, Texture>(source.textures);
-            colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
+            color = source.color;
             renderQueue = source.renderQueue;
         }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = -1;
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            Color c;
-            return colors.TryGetValue(propertyName, out c) ? c : Color.white;
-        }
-
-        public void SetColor(string propertyName, Color color)
-        {
-            colors[propertyName] = color;
-        }
+        public Color color { get; set; } = Color.white;
 
         public Texture GetTexture(string propertyName)
         {
@@ -60,17 +36,6 @@ namespace UnityEngine
         public void SetTexture(string propertyName, Texture texture)
         {
             textures[propertyName] = texture;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            floats[propertyName] = value;
         }
     }
 }

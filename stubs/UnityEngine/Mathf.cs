@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
@@ -17,38 +16,6 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-
-        public static float Min(params float[] values)
-        {
-            float m = values.Length == 0 ? 0f : values[0];
-            foreach (float v in values)
-                m = Min(m, v);
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            int m = values.Length == 0 ? 0 : values[0];
-            foreach (int v in values)
-                m = Min(m, v);
-            return m;
-        }
-
-        public static float Max(params float[] values)
-        {
-            float m = values.Length == 0 ? 0f : values[0];
-            foreach (float v in values)
-                m = Max(m, v);
-            return m;
-        }
-
-        public static int Max(params int[] values)
-        {
-            int m = values.Length == 0 ? 0 : values[0];
-            foreach (int v in values)
-                m = Max(m, v);
-            return m;
-        }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -77,11 +44,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
-        }
-
-        public static float LerpUnclamped(float a, float b, float t)
-        {
-            return a + (b - a) * t;
         }
     }
 }

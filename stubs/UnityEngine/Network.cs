@@ -8,8 +8,8 @@ namespace UnityEngine
 
         public static NetworkPeerType peerType { get; private set; }
 
-        public static string natFacilitatorIP { get; set; } = "";
-        public static int natFacilitatorPort { get; set; } = 50005;
+        public static string natFacilitatorIP { get; set; }
+        public static int natFacilitatorPort { get; set; }
 
         public static bool isServer
         {
@@ -19,16 +19,6 @@ namespace UnityEngine
         public static NetworkPlayer player
         {
             get { return new NetworkPlayer(peerType == NetworkPeerType.Client ? 1 : 0, "127.0.0.1", listenPort); }
-        }
-
-        public static NetworkPlayer[] connections
-        {
-            get { return new NetworkPlayer[0]; }
-        }
-
-        public static double time
-        {
-            get { return Time.realtimeSinceStartup; }
         }
 
         public static bool HavePublicAddress()
@@ -50,7 +40,7 @@ namespace UnityEngine
             return Connect(new[] { IP }, remotePort);
         }
 
-        public static NetworkConnectionError Connect(string[] IPs, int remotePort)
+        static NetworkConnectionError Connect(string[] IPs, int remotePort)
         {
             if (peerType != NetworkPeerType.Disconnected)
                 return NetworkConnectionError.AlreadyConnectedToAnotherServer;
@@ -67,11 +57,6 @@ namespace UnityEngine
 
         public static void Disconnect()
         {
-            Disconnect(200);
-        }
-
-        public static void Disconnect(int timeout)
-        {
             peerType = NetworkPeerType.Disconnected;
             listenPort = 0;
         }
@@ -82,7 +67,7 @@ namespace UnityEngine
 
         public static NetworkViewID AllocateViewID()
         {
-            return new NetworkViewID(++lastViewId, player);
+            return new NetworkViewID(++lastViewId);
         }
 
         public static void Destroy(GameObject gameObject)
@@ -90,22 +75,11 @@ namespace UnityEngine
             Object.Destroy(gameObject);
         }
 
-        public static void Destroy(NetworkViewID viewID)
-        {
-            NetworkView view = NetworkView.Find(viewID);
-            if (view != null)
-                Object.Destroy(view.gameObject);
-        }
-
         public static void DestroyPlayerObjects(NetworkPlayer playerID)
         {
         }
 
         public static void RemoveRPCs(NetworkPlayer playerID)
-        {
-        }
-
-        public static void RemoveRPCs(NetworkViewID viewID)
         {
         }
 

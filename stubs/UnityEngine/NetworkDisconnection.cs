@@ -3,7 +3,5 @@ namespace UnityEngine
 {
     public enum NetworkDisconnection
     {
-        Disconnected = 19,
-        LostConnection = 20
     }
 }

@@ -26,11 +26,6 @@ namespace UnityEngine
             get { return portNumber; }
         }
 
-        public string guid
-        {
-            get { return index.ToString(); }
-        }
-
         public static bool operator ==(NetworkPlayer a, NetworkPlayer b)
         {
             return a.index == b.index;

@@ -7,27 +7,6 @@ namespace UnityEngine
     {
         public NetworkViewID viewID { get; set; }
         public int group { get; set; }
-        public Component observed { get; set; }
-
-        public NetworkPlayer owner
-        {
-            get { return viewID.owner; }
-        }
-
-        public bool isMine
-        {
-            get { return viewID.isMine; }
-        }
-
-        public static NetworkView Find(NetworkViewID viewID)
-        {
-            foreach (Object o in EngineHost.FindObjects(typeof(NetworkView)))
-            {
-                if (((NetworkView)o).viewID == viewID)
-                    return (NetworkView)o;
-            }
-            return null;
-        }
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
@@ -64,7 +43,7 @@ namespace UnityEngine
                 {
                     call = new object[args.Length + 1];
                     args.CopyTo(call, 0);
-                    call[args.Length] = new NetworkMessageInfo(Network.player, Network.time, this);
+                    call[args.Length] = new NetworkMessageInfo(Network.player);
                 }
                 method.Invoke(behaviour, call);
                 return;

@@ -6,32 +6,10 @@ namespace UnityEngine
     public struct NetworkViewID : IEquatable<NetworkViewID>
     {
         readonly int id;
-        readonly NetworkPlayer ownerPlayer;
 
-        internal NetworkViewID(int id, NetworkPlayer owner)
+        internal NetworkViewID(int id)
         {
             this.id = id;
-            ownerPlayer = owner;
-        }
-
-        public NetworkPlayer owner
-        {
-            get { return ownerPlayer; }
-        }
-
-        public bool isMine
-        {
-            get { return ownerPlayer == Network.player; }
-        }
-
-        public static bool operator ==(NetworkViewID a, NetworkViewID b)
-        {
-            return a.id == b.id;
-        }
-
-        public static bool operator !=(NetworkViewID a, NetworkViewID b)
-        {
-            return a.id != b.id;
         }
 
         public bool Equals(NetworkViewID other)

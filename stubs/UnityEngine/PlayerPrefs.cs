@@ -109,11 +109,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             object v;

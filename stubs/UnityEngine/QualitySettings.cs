@@ -18,11 +18,6 @@ namespace UnityEngine
 
         public static void SetQualityLevel(int index)
         {
-            SetQualityLevel(index, true);
-        }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
-        {
             level = Mathf.Clamp(index, 0, levelNames.Length - 1);
         }
 

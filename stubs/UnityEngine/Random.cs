@@ -11,13 +11,11 @@ namespace UnityEngine
         public static int seed
         {
             get { return currentSeed; }
-            set { InitState(value); }
-        }
-
-        public static void InitState(int seed)
-        {
-            currentSeed = seed;
-            source = new System.Random(seed);
+            set
+            {
+                currentSeed = value;
+                source = new System.Random(value);
+            }
         }
 
         public static float value
@@ -25,19 +23,9 @@ namespace UnityEngine
             get { return (float)source.NextDouble(); }
         }
 
-        public static float Range(float min, float max)
-        {
-            return min + (float)source.NextDouble() * (max - min);
-        }
-
         public static int Range(int min, int max)
         {
             return max <= min ? min : source.Next(min, max);
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
         }
     }
 }

@@ -35,16 +35,5 @@ namespace UnityEngine
                 instanced = true;
             }
         }
-
-        public Material[] materials
-        {
-            get { return new[] { material }; }
-            set { material = value.Length > 0 ? value[0] : null; }
-        }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
     }
 }

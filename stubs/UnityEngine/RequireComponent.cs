@@ -12,15 +12,5 @@ namespace UnityEngine
         {
             types = new[] { requiredComponent };
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            types = new[] { requiredComponent, requiredComponent2 };
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
-        }
     }
 }

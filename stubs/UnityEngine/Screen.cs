@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        static int screenWidth = 1024;
-        static int screenHeight = 768;
+        const int screenWidth = 1024;
+        const int screenHeight = 768;
 
         public static int width
         {
@@ -18,28 +18,6 @@ namespace UnityEngine
 
         public static bool fullScreen { get; set; }
 
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 }; }
-        }
-
-        public static Resolution[] resolutions
-        {
-            get { return new[] { currentResolution }; }
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            screenWidth = width;
-            screenHeight = height;
-            fullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-        {
-            SetResolution(width, height, fullscreen);
-        }
+        public static int sleepTimeout { get; set; }
     }
 }

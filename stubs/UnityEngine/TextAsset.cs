@@ -7,20 +7,6 @@ namespace UnityEngine
     {
         byte[] data = new byte[0];
 
-        public TextAsset()
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
-        public TextAsset(byte[] bytes)
-        {
-            data = bytes ?? new byte[0];
-        }
-
         public string text
         {
             get { return Encoding.UTF8.GetString(data); }

@@ -1,25 +1,10 @@
-// Stands in for UnityEngine.Texture: an image asset's size.
+// Stands in for UnityEngine.Texture: an image asset (its pixels and size go unread here).
 namespace UnityEngine
 {
     public class Texture : Object
     {
-        internal int texWidth;
-        internal int texHeight;
-
         protected Texture()
         {
-        }
-
-        public virtual int width
-        {
-            get { return texWidth; }
-            set { texWidth = value; }
-        }
-
-        public virtual int height
-        {
-            get { return texHeight; }
-            set { texHeight = value; }
         }
     }
 }

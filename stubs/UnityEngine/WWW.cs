@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient();
         static int inFlight;
 
-        readonly string requestUrl;
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         byte[] data;
         string errorText;
@@ -32,14 +31,8 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData)
-            : this(url, postData, null)
+        WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            requestUrl = url;
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
             {
@@ -68,7 +61,7 @@ namespace UnityEngine
             Task.Run(() => Send(uri, postData, headers));
         }
 
-        /// <summary>While an http request is in flight, holds the frame until its step has passed in real time, as a real frame takes.</summary>
+        /// <summary>Holds the frame while an http request is in flight, for at most that many real seconds, so that a server on this machine answers within a frame of simulated time.</summary>
         internal static void Pace(float seconds)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -141,21 +134,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !done; }
-        }
-
-        public string url
-        {
-            get { return requestUrl; }
-        }
-
-        public bool isDone
-        {
-            get { return done; }
-        }
-
-        public float progress
-        {
-            get { return done ? 1f : 0f; }
         }
 
         public string error

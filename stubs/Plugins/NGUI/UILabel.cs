@@ -4,7 +4,6 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
     string mText = "";
-    int mLineWidth;
 
     public string text
     {
@@ -24,9 +23,5 @@ public class UILabel : UIWidget
         }
     }
 
-    public int lineWidth
-    {
-        get { return mLineWidth; }
-        set { mLineWidth = value; }
-    }
+    public int lineWidth { get; set; }
 }

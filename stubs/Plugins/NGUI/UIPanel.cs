@@ -4,7 +4,6 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
     float mAlpha = 1f;
-    Vector4 mClipRange;
 
     public float alpha
     {
@@ -12,9 +11,5 @@ public class UIPanel : MonoBehaviour
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public Vector4 clipRange
-    {
-        get { return mClipRange; }
-        set { mClipRange = value; }
-    }
+    public Vector4 clipRange { get; set; }
 }

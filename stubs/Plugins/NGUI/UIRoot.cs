@@ -5,9 +5,7 @@ public class UIRoot : MonoBehaviour
 {
     public enum Scaling
     {
-        PixelPerfect,
-        FixedSize,
-        FixedSizeOnMobiles,
+        PixelPerfect
     }
 
     public Scaling scalingStyle = Scaling.PixelPerfect;

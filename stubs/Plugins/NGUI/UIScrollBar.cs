@@ -3,11 +3,5 @@ using UnityEngine;
 
 public class UIScrollBar : MonoBehaviour
 {
-    float mScroll;
-
-    public float scrollValue
-    {
-        get { return mScroll; }
-        set { mScroll = Mathf.Clamp01(value); }
-    }
+    public float scrollValue { get; set; }
 }

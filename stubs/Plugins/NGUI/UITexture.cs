@@ -5,7 +5,6 @@ public class UITexture : UIWidget
 {
     [SerializeField] Texture mTexture;
     [SerializeField] Material mMat;
-    Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
     public Texture mainTexture
     {
@@ -19,9 +18,5 @@ public class UITexture : UIWidget
         set { mMat = value; }
     }
 
-    public Rect uvRect
-    {
-        get { return mRect; }
-        set { mRect = value; }
-    }
+    public Rect uvRect { get; set; }
 }

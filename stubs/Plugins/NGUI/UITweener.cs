@@ -10,13 +10,11 @@ public abstract class UITweener : MonoBehaviour
         EaseOut,
         EaseInOut,
         BounceIn,
-        BounceOut,
     }
 
     public enum Style
     {
         Once,
-        Loop,
         PingPong,
     }
 
@@ -67,12 +65,7 @@ public abstract class UITweener : MonoBehaviour
             return;
 
         mFactor += amountPerDelta * delta;
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f)
-                mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
+        if (style == Style.PingPong)
         {
             if (mFactor > 1f)
             {
@@ -102,7 +95,7 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public void Sample(float factor, bool isFinished)
+    void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
         if (method == Method.EaseIn)
@@ -121,10 +114,6 @@ public abstract class UITweener : MonoBehaviour
         else if (method == Method.BounceIn)
         {
             val = BounceLogic(val);
-        }
-        else if (method == Method.BounceOut)
-        {
-            val = 1f - BounceLogic(1f - val);
         }
         OnUpdate(val, isFinished);
     }
@@ -148,6 +137,16 @@ public abstract class UITweener : MonoBehaviour
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
+
+    /// <summary>Called by each tween's Begin once its ends are set: a tween of no duration jumps to its end at once.</summary>
+    protected void EndIfInstant()
+    {
+        if (duration <= 0f)
+        {
+            Sample(1f, true);
+            enabled = false;
+        }
+    }
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {

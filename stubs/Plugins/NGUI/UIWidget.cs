@@ -1,23 +1,15 @@
-// Stands in for NGUI's UIWidget: the base of every drawn element, keeping its colour, pivot and depth.
+// Stands in for NGUI's UIWidget: the base of every drawn element, keeping its colour and pivot.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
         Left,
-        Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
+        Right
     }
 
     Color mColor = Color.white;
-    Pivot mPivot = Pivot.Center;
 
     public Color color
     {
@@ -31,11 +23,7 @@ public class UIWidget : MonoBehaviour
         set { mColor.a = value; }
     }
 
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
+    public Pivot pivot { get; set; }
 
     public virtual void MakePixelPerfect()
     {
