@@ -144,8 +144,15 @@ namespace GamePlayer
 
         static bool Receives(GameObject go, string message)
         {
-            return go.GetComponents<Component>().Any(c => c != null && c.GetType().GetMethod(message,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                for (Type type = c != null ? c.GetType() : null; type != null; type = type.BaseType)
+                {
+                    if (type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
+                        return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>The active object with that name or path, else the one whose UILabel, on it or its children, shows that text.</summary>
