@@ -32,12 +32,16 @@ namespace GamePlayer
             Frame(1);
         }
 
-        /// <summary>Where the code's server names go: this machine, on a port where nothing listens unless a server stand-in is put there.</summary>
-        const string ServerAuthority = "127.0.0.1:9";
+        /// <summary>Where the code's server names go: the web server stand-in that GAME_SERVER names (host:port on this machine), else a port where nothing listens.</summary>
+        static string ServerAuthority
+        {
+            get { return Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:9"; }
+        }
 
         /// <summary>Sends every server name the code holds (GlobalSetup's addresses, each publisher's asset-bundle servers) to ServerAuthority.</summary>
         static void MapServers()
         {
+            EngineHost.HostMap.Clear();
             const BindingFlags any = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
             var names = typeof(GlobalSetup).GetFields(any).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(null)).ToList();
             MethodInfo create = typeof(PartnerSetup).GetMethod("CreatePublisherConfig", any);

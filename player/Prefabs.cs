@@ -18,16 +18,35 @@ namespace GamePlayer
             EngineHost.FieldFiller = Fill;
         }
 
-        /// <summary>Scene fields that the game's scenes set to a prefab or value of their own.</summary>
+        /// <summary>Scene fields that the game's scenes set to a prefab or value of their own; a prefab config lists a placeholder popup of every kind.</summary>
         static object Fill(Component component, FieldInfo field)
         {
             if (component is LoaderUI && field.Name == "comixPrefab") return Resources.Load("comix/InitialComix", typeof(InitialComix));
             if (component is LoaderUI && field.Name == "MusicConfig") return Track(MusicTrackKind.Initial);
             if ((component is MainMenu || component is UpgradeScreen) && field.Name == "prefabConfig")
                 return new List<PrefabConfig> { (PrefabConfig)Resources.Load("prefabs/MenuPrefabConfig", typeof(PrefabConfig)) };
+            if (component is PrefabConfig && field.Name == "Popups")
+                return typeof(IngamePopup).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(IngamePopup)) && !t.IsAbstract)
+                    .Select(t => (IngamePopup)Resources.Load("popups/" + t.Name, t)).ToList();
+            if (component is WindowPanelUnlock && field.Name == "MoneyPanel")
+            {
+                Transform panel = component.transform.FindChild("MoneyPanel");
+                Counter(panel, "RubyCounter", ResourceType.Ruby);
+                Counter(panel, "GoldCounter", ResourceType.Gold);
+                return panel;
+            }
             if (component is PrefabConfig && field.Name == "MusicTracks")
                 return Enum.GetValues(typeof(MusicTrackKind)).Cast<MusicTrackKind>().Where(k => k != MusicTrackKind.None).Select(Track).ToList();
             return null;
+        }
+
+        /// <summary>A counter of the upgrade screen's money panel: a click on it opens that resource's shop.</summary>
+        static void Counter(Transform panel, string name, ResourceType type)
+        {
+            GameObject counter = panel.FindChild(name).gameObject;
+            var listener = counter.AddComponent<ResourcesListenerSmall>();
+            listener.ListenerResourceType = type;
+            listener.Button = counter.AddComponent<BoxCollider>();
         }
 
         static MusicConfig Track(MusicTrackKind kind)

@@ -59,7 +59,19 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		AuthRequest request = GetAuthRequest ();
 		if (request != null)
 		{
-			StartCoroutine (RequestAuthCoroutine (request));
+			StartCoroutine (AuthCoroutine (request));
+		}
+	}
+
+	/// <summary>
+	/// Once authorised, the integration service is told so (it starts pinging the server).
+	/// </summary>
+	IEnumerator AuthCoroutine (AuthRequest request)
+	{
+		yield return StartCoroutine (RequestAuthCoroutine (request));
+		if (Session.IntegrationService.CurrentAuth != null && callback != null)
+		{
+			callback.OnAuthorizationSuccessSaveReady ();
 		}
 	}
 
@@ -83,6 +95,8 @@ public abstract class AbstractPaymentService : MonoBehaviour, IPaymentService
 		catch (Error err)
 		{
 			Debug.Log ("Authorization refused: " + err);
+			// The refused credentials must not go on with the previous account's token.
+			Session.IntegrationService.CurrentAuth = null;
 			if (callback != null)
 			{
 				callback.OnLoginFailed (err.error);

@@ -1167,8 +1167,17 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			yield return www.www;
 
 			Debug.Log (www.www.text);
-			var info = WWWRequestEncoder.DecodeResponse<SaveLogInfo> (www);
-			saveState.remoteSaveHash = info.saveHash;
+			try
+			{
+				var info = WWWRequestEncoder.DecodeResponse<SaveLogInfo> (www);
+				saveState.remoteSaveHash = info.saveHash;
+			}
+			catch (Error err)
+			{
+				// No save on the server (NoSavesFound): there is nothing to overwrite.
+				Debug.Log ("No remote save to overwrite: " + err);
+				saveState.remoteSaveHash = null;
+			}
 		}
 		Debug.Log ("Start saving to server, currentHash:" + currentHash + " lastKnownRemoteSave:" + saveState.remoteSaveHash);
 		StatisticCollector.SaveInfo (currentHash, saveState.remoteSaveHash, String.Empty, desc, "start_saving");
@@ -1653,6 +1662,19 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 					Debug.Log ("No saves on server: " + err);
 					Session.ShowMessageBox (err.ToString ());
 				}
+				if (err.error == "NoSavesFound")
+				{
+					// The account has no progress yet: the previous account's local save must not become its own.
+					if (!ignoreSave)
+					{
+						SessionPlayer.DeleteLocalProgress ();
+					}
+					onSuccess ();
+				}
+				else
+				{
+					onFail (err.ToString ());
+				}
 			}
 			catch (Exception e)
 			{
@@ -1765,6 +1787,10 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 
 	Request GetPlayerInfoRequest ()
 	{
+		if (currentAuth == null)
+		{
+			return null;
+		}
 		PlayerInfoRequest request = new PlayerInfoRequest ();
 		WrapRequest (request);
 		return request;

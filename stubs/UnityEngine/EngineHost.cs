@@ -144,6 +144,7 @@ namespace UnityEngine
                 quitSent = true;
                 foreach (Component c in LiveComponents())
                     Call(c, "OnApplicationQuit", null, false);
+                PlayerPrefs.Save();
             }
             EndInputFrame();
         }
