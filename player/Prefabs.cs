@@ -15,10 +15,14 @@ namespace GamePlayer
             var uiRoot = (GameObject)Resources.Load("ui/UIRoot");
             uiRoot.transform.FindChild("UIRoot").gameObject.AddComponent<UIRoot>();
             PrepareComix("comix/InitialComix", 9);
+            Popups();
+            PrepareEquipment("prefabs/EquipScreen");
+            PrepareMap("maps/HumanMap", Campaign.HumanCampaign);
+            PrepareMap("maps/NatureMap", Campaign.NatureCampaign);
             EngineHost.FieldFiller = Fill;
         }
 
-        /// <summary>Scene fields that the game's scenes set to a prefab or value of their own; a prefab config lists a placeholder popup of every kind.</summary>
+        /// <summary>Scene fields that the game's scenes set to a prefab or value of their own; a prefab config lists a placeholder popup and spell of every kind.</summary>
         static object Fill(Component component, FieldInfo field)
         {
             if (component is LoaderUI && field.Name == "comixPrefab") return Resources.Load("comix/InitialComix", typeof(InitialComix));
@@ -26,13 +30,19 @@ namespace GamePlayer
             if ((component is MainMenu || component is UpgradeScreen) && field.Name == "prefabConfig")
                 return new List<PrefabConfig> { (PrefabConfig)Resources.Load("prefabs/MenuPrefabConfig", typeof(PrefabConfig)) };
             if (component is PrefabConfig && field.Name == "Popups")
-                return typeof(IngamePopup).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(IngamePopup)) && !t.IsAbstract)
-                    .Select(t => (IngamePopup)Resources.Load("popups/" + t.Name, t)).ToList();
+                return Popups();
+            if (component is PrefabConfig && field.Name == "Spells")
+                return Enum.GetValues(typeof(SpellKind)).Cast<SpellKind>().Where(k => k != SpellKind.None).Select(SpellPrefab).ToList();
+            if (component is WorldMap && (field.Name == "HumanMap" || field.Name == "NatureMap"))
+                return Resources.Load("maps/" + field.Name);
+            if (component is WindowPanelUnlock && field.Name == "EquipScreenPrefab")
+                return ((GameObject)Resources.Load("prefabs/EquipScreen")).transform;
             if (component is WindowPanelUnlock && field.Name == "MoneyPanel")
             {
                 Transform panel = component.transform.FindChild("MoneyPanel");
                 Counter(panel, "RubyCounter", ResourceType.Ruby);
                 Counter(panel, "GoldCounter", ResourceType.Gold);
+                Counter(panel, "LifeCounter", ResourceType.Life);
                 return panel;
             }
             if (component is PrefabConfig && field.Name == "MusicTracks")
@@ -40,13 +50,64 @@ namespace GamePlayer
             return null;
         }
 
-        /// <summary>A counter of the upgrade screen's money panel: a click on it opens that resource's shop.</summary>
+        /// <summary>
+        /// A counter of the upgrade screen's money panel: a click on it opens that resource's shop. Its label is an object of its own,
+        /// not a placeholder, since the counter asks it whether a count tween runs on it.
+        /// </summary>
         static void Counter(Transform panel, string name, ResourceType type)
         {
             GameObject counter = panel.FindChild(name).gameObject;
             var listener = counter.AddComponent<ResourcesListenerSmall>();
             listener.ListenerResourceType = type;
             listener.Button = counter.AddComponent<BoxCollider>();
+            UnityEngine.Object.DestroyImmediate(listener.labelSmall.gameObject);
+            var label = new GameObject("labelSmall");
+            label.transform.parent = counter.transform;
+            listener.labelSmall = label.AddComponent<UILabel>();
+        }
+
+        /// <summary>
+        /// The hero's equipment: a slot for each artifact kind, and the backpack, an object of its own (not a placeholder, which
+        /// would answer its search for slots with one of its own) that lays out its slots from the template.
+        /// </summary>
+        static void PrepareEquipment(string path)
+        {
+            var screen = (GameObject)Resources.Load(path);
+            screen.AddComponent<EquipmentScreen>();
+            foreach (ArtifactKind kind in ArtifactsSetup.Artifacts.Keys)
+                screen.transform.FindChild("Slot" + kind).gameObject.AddComponent<EquipmentSlot>().slot = kind;
+            var backpack = new GameObject("Backpack");
+            backpack.transform.parent = screen.transform;
+            var template = (GameObject)Resources.Load("prefabs/StorageSlot");
+            template.AddComponent<StorageSlot>();
+            backpack.AddComponent<Backpack>().template = template;
+        }
+
+        /// <summary>A campaign's map: a button for each of its levels, then the endless mode's marker.</summary>
+        static void PrepareMap(string path, Campaign campaign)
+        {
+            Transform buttons = ((GameObject)Resources.Load(path)).transform.FindChild("LevelButtons");
+            int count = CampaignSetup.Campaigns[campaign].Levels.Count;
+            for (int i = 1; i <= count + 1; i++)
+            {
+                var button = buttons.FindChild(i <= count ? "LevelButton" + i : "LevelButtonEndless").gameObject.AddComponent<LevelButtonNew>();
+                button.levelIndex = i;
+                button.endlessLevel = i > count;
+            }
+        }
+
+        /// <summary>A placeholder popup of every kind; loaded first by Prepare, so that each is filled as a prefab of its own.</summary>
+        static List<IngamePopup> Popups()
+        {
+            return typeof(IngamePopup).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(IngamePopup)) && !t.IsAbstract)
+                .Select(t => (IngamePopup)Resources.Load("popups/" + t.Name, t)).ToList();
+        }
+
+        static SpellPrefabConfig SpellPrefab(SpellKind kind)
+        {
+            var config = (SpellPrefabConfig)Resources.Load("spells/" + kind, typeof(SpellPrefabConfig));
+            config.SpellKind = kind;
+            return config;
         }
 
         static MusicConfig Track(MusicTrackKind kind)

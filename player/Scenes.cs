@@ -21,7 +21,7 @@ namespace GamePlayer
             { "MainMenu", new[] { typeof(MainMenu), typeof(Multiplayer), typeof(AdditiveLoader) } },
             { "MainMenuAdditive", new Type[0] },
             { "Loading", new[] { typeof(Loading) } },
-            { "UpgradeScreen", new[] { typeof(UpgradeScreen) } },
+            { "UpgradeScreen", new[] { typeof(UpgradeScreen), typeof(Multiplayer) } },
             { "FinalScreen", new[] { typeof(FinalScreen) } },
             { "Multiplayer", new[] { typeof(Multiplayer) } },
             { "level01comix", new[] { typeof(Level01Comixx) } },
@@ -33,6 +33,7 @@ namespace GamePlayer
         static readonly Dictionary<string, Type[]> Disabled = new Dictionary<string, Type[]>
         {
             { "MainMenu", new[] { typeof(Multiplayer) } },
+            { "UpgradeScreen", new[] { typeof(Multiplayer) } },
         };
 
         /// <summary>Objects on a scene's root that the scene holds hidden, as saved in it: a script shows them.</summary>

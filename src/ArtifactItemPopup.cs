@@ -4,7 +4,7 @@ public abstract class ArtifactItemPopup : IngamePopup
 {
     public UILabel nameLabel;
 
-    public void SetArtifact(Artifact item)
+    public virtual void SetArtifact(Artifact item)
     {
         nameLabel.text = Localization.Localize(item.ArtifactKind.ToString());
     }

@@ -132,7 +132,7 @@ public class CampaignSelectionScreen : IngamePopup
         if (Campaigns.ContainsKey(c1))
         {
             Campaigns[c1].collider.enabled = true;
-            NGUITools.SetActive(campaign1.transform.FindChild("Button").gameObject, true);
+            NGUITools.SetActive(Campaigns[c1].transform.FindChild("Button").gameObject, true);
             // Switching the button off and on again makes its enable handling run again after the
             // collider change.
             Campaigns[c1].transform.GetComponent<UIImageButton>().enabled = false; 

@@ -103,8 +103,16 @@ public class CampaignSetup
         return endlessEnabled;
     }
 
+    /// <summary>
+    /// Past the last level lies endless mode, which the map marks with the next index; which level it plays is chosen when it
+    /// starts (Session.ChooseEndlessLevel), so its config is named after no level of the campaign.
+    /// </summary>
     public LevelConfig GetLevelByIndex(int index)
     {
+        if (index > Levels.Count)
+        {
+            return new LevelConfig { Name = "endless", Index = index, EndlessIndex = index - Levels.Count };
+        }
         return Levels[index - 1];
     }
 

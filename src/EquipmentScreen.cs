@@ -11,9 +11,12 @@ public class EquipmentScreen : MonoBehaviour
     public void ShowArtifacts()
     {
         SessionPlayer player = Session.sessionPlayer;
-        foreach (EquipmentSlot equipmentSlot in GetComponentsInChildren<EquipmentSlot>())
+        foreach (EquipmentSlot equipmentSlot in GetComponentsInChildren<EquipmentSlot>(true))
         {
-            equipmentSlot.SetArtifact(player.GetEquippedArtifacts().FirstOrDefault(a => a.GetSlot() == equipmentSlot.slot));
+            // Only the slots of the hero's race are shown.
+            bool own = ArtifactsSetup.Artifacts[equipmentSlot.slot].Race == player.Race;
+            NGUITools.SetActive(equipmentSlot.gameObject, own);
+            equipmentSlot.SetArtifact(own ? player.GetEquippedArtifacts().FirstOrDefault(a => a.GetSlot() == equipmentSlot.slot) : null);
         }
         foreach (StorageSlot storageSlot in Backpack.storageSlots)
         {

@@ -1757,6 +1757,8 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			// Integer division: with a ratio of 10, 25 rubies buy 2 stars and the remainder is
 			// spent anyway.
 			Session.Save.BuyStars (rubyCount / RubySetup.RubiesToStarRatio);
+			// Consume refreshed the star counts before the stars were bought.
+			OnRubiesChanged ();
 			Session.SaveToServer ();
 			return true;
 		}

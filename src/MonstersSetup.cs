@@ -73,6 +73,14 @@ public static class MonstersSetup
 		Add(MonsterKind.MindController, Race.Aliens, Infantry, 600, 2, 2, new GameResources(wood: 150, crystal: 150), 250, 10, Ranged(SpellKind.DefaultRangedAttack, 40, 8, 1.5f), Ranged(SpellKind.MindControl, 0, 8, 20));
 		Add(MonsterKind.Ufo, Race.Aliens, Aircraft | UnitCategory.Massive, 4000, 6, 1, new GameResources(wood: 300, crystal: 300), 400, 15, Ranged(SpellKind.DefaultRangedAttack, 200, 8, 2), Ranged(SpellKind.StealUnit, 0, 10, 30));
 		Add(MonsterKind.EnergyWall, Race.Aliens, UnitCategory.Ground | UnitCategory.Mechanical, 3000, 8, 0, new GameResources(), 0, 0, Melee(SpellKind.DefaultMeleeAttack, 10, 2));
+
+		// A tier's units require the units of the tier below (TiersSetup), as the hero spells require the spells below them.
+		foreach (Dictionary<int, List<MonsterKind>> tiers in TiersSetup.Monsters.Values)
+			foreach (KeyValuePair<int, List<MonsterKind>> tier in tiers)
+				if (tiers.ContainsKey(tier.Key - 1))
+					foreach (MonsterKind kind in tier.Value)
+						foreach (MonsterKind below in tiers[tier.Key - 1])
+							Monsters[kind].Reqs.Add(new MonsterRequirement(below));
 	}
 
 	static MonsterConfig Add(MonsterKind kind, Race race, UnitCategory category, float hp, float armor, float speed, GameResources buyCost, int researchCrystal,

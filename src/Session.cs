@@ -114,9 +114,17 @@ public static class Session
         LoadGameLevel();
     }
 
+    /// <summary>
+    /// Once every level is won, the next level is endless mode's, as on the map.
+    /// </summary>
     public static void LoadNextUnlockedLevel()
     {
         LevelConfig level = sessionPlayer.DetectNextUnlockedLevel();
+        if (sessionPlayer.AllLevelsCompleted() && CurrentCampaign.IsEndlessEnabled())
+        {
+            ChooseEndlessLevel();
+            level = CurrentLevel;
+        }
         if (level.DefaultDifficulty == DifficultyLevel.None)
         {
             GuiBase.ShowDifficultySelector(level);

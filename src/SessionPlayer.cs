@@ -330,7 +330,7 @@ public class SessionPlayer
     {
         BuildingKind kind = BuildingsSetup.GetBuildingKind(Race, buildingRole);
         int next = GetNextUpgradeLevel(kind);
-        if (next > BuildingsSetup.GetMaxLevel(kind))
+        if (next > BuildingsSetup.GetMaxLevel(kind) || !BuildingsSetup.GetBuildingConfig(kind).Reqs.Fits(this))
         {
             return false;
         }
@@ -360,7 +360,7 @@ public class SessionPlayer
     public bool UpgradeMonster(MonsterKind monsterKind, int rubyPrice)
     {
         int next = GetMonsterUpgradeLevel(monsterKind) + 1;
-        if (next > MonstersSetup.GetMonsterConfig(monsterKind).MaxLevel || !Pay(GetNextMonsterUpgradeCost(monsterKind), rubyPrice, TransactionType.UpgradeUnit))
+        if (next > MonstersSetup.GetMonsterConfig(monsterKind).MaxLevel || !MonstersSetup.GetMonsterConfig(monsterKind).Reqs.Fits(this) || !Pay(GetNextMonsterUpgradeCost(monsterKind), rubyPrice, TransactionType.UpgradeUnit))
         {
             return false;
         }
@@ -372,7 +372,7 @@ public class SessionPlayer
     public bool UpgradeSpell(SpellKind spellKind, int rubyPrice)
     {
         int next = GetNextUpgradeLevel(spellKind);
-        if (next > SpellsSetup.GetMaxLevel(spellKind) && !IsEndlessUnlocked() || !Pay(GetNextSpellUpgradeCost(spellKind), rubyPrice, TransactionType.UpgradeSpell))
+        if (next > SpellsSetup.GetMaxLevel(spellKind) && !IsEndlessUnlocked() || !SpellsSetup.GetSpellConfig(spellKind).Reqs.Fits(this) || !Pay(GetNextSpellUpgradeCost(spellKind), rubyPrice, TransactionType.UpgradeSpell))
         {
             return false;
         }

@@ -41,6 +41,11 @@ public abstract class SmallUpgradePopup : DefaultSmallPopup
         {
             Bought(go);
         }
+        else
+        {
+            // Refused for its requirements, which the popup names.
+            SmallPopup.CallSmallPopup(transform, Localization.Localize("CannotUpgrade"), Utils.GetSpriteName(Kind, "icon90"), string.Empty, popupDescr, null);
+        }
     }
 
     private void BuyForRubies(GameObject go)

@@ -27,6 +27,26 @@ public class StandartItemSlot : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// A click on an artifact opens its menu; in equip mode (EquipButton) it is equipped or unequipped at once.
+    /// </summary>
+    void OnClick()
+    {
+        if (artifact == null)
+        {
+            return;
+        }
+        if (SlotMode == ItemSlotMode.Equip && modeAction != null)
+        {
+            SetDraggedArtifact(artifact);
+            modeAction();
+        }
+        else
+        {
+            GuiBase.ShowArtifactMenuPopup(transform, artifact);
+        }
+    }
+
     public void SetArtifact(Artifact item)
     {
         if (artifact != null && artifact.CurrentSlot == this)

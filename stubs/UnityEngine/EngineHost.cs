@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public static GameObject CreateSceneRoot(string name)
         {
-            return new GameObject(name, true, false);
+            return new GameObject(name, true, false) { sceneRoot = true };
         }
 
         public static bool IsPlaceholder(GameObject go)
@@ -342,10 +342,16 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface;
         }
 
+        /// <summary>A placeholder grows a component asked of it, but a scene root grows none of the game's scripts: it holds those its scene lists.</summary>
+        static bool Grows(GameObject go, Type type)
+        {
+            return go.placeholder && Addable(type) && !(go.sceneRoot && type.Assembly.GetName().Name == "Assembly-CSharp");
+        }
+
         internal static Component GetComponent(GameObject go, Type type, bool allowAdd)
         {
             Component found = FirstComponent(go, type);
-            if (found == null && allowAdd && go.placeholder && Addable(type))
+            if (found == null && allowAdd && Grows(go, type))
                 found = AddComponent(go, type);
             return found;
         }
@@ -362,7 +368,7 @@ namespace UnityEngine
         {
             Component found = ActiveChain(go) ? SearchChildren(go, type, false) : null;
             if (found == null && go.placeholder)
-                found = SearchChildren(go, type, true) ?? (Addable(type) ? AddComponent(go, type) : null);
+                found = SearchChildren(go, type, true) ?? (Grows(go, type) ? AddComponent(go, type) : null);
             return found;
         }
 

@@ -9,6 +9,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool placeholder;
+        internal bool sceneRoot;
         internal bool asset;
         internal bool dontDestroyOnLoad;
 

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Object: identity, null-on-destroy, Destroy, Instantiate and object search.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -90,9 +91,13 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>As in Unity, the array is one of the type asked for.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            return EngineHost.FindObjects(type).ToArray();
+            List<Object> found = EngineHost.FindObjects(type);
+            Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
         }
 
         internal Object CloneAlone()

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using GamePlayer;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -13,39 +12,29 @@ namespace Game.Tests
     /// <summary>The jobs that go through the game's web server: the stand-in runs on a free port with data of the test's own, and the player is pointed at it.</summary>
     public class ServerTests : IDisposable
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N"));
-        readonly string data;
-        readonly string prefs;
-        readonly string oldPrefs = Environment.GetEnvironmentVariable("GAME_PREFS");
+        readonly string data = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".json");
         readonly string oldServer = Environment.GetEnvironmentVariable("GAME_SERVER");
         readonly string[] lobby = { GlobalSetupField("LobbyServerAddress"), GlobalSetupField("LobbyServerAddressPayments") };
-        readonly TextWriter console = Console.Out;
-        readonly StringWriter output = new StringWriter();
         readonly StringWriter serverLog = new StringWriter();
+        readonly TestPlayer player = new TestPlayer();
+        readonly string prefs;
         Server server;
         int port;
-        Host host;
 
         public ServerTests()
         {
-            Directory.CreateDirectory(folder);
-            data = Path.Combine(folder, "server.json");
-            prefs = Path.Combine(folder, "prefs.json");
-            Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
-            Console.SetOut(output);
+            prefs = player.Prefs;
             StartServer();
         }
 
         public void Dispose()
         {
-            Console.SetOut(console);
             server.Stop();
-            Environment.SetEnvironmentVariable("GAME_PREFS", oldPrefs);
+            player.Dispose();
             Environment.SetEnvironmentVariable("GAME_SERVER", oldServer);
             typeof(GlobalSetup).GetField("LobbyServerAddress", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, lobby[0]);
             typeof(GlobalSetup).GetField("LobbyServerAddressPayments", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, lobby[1]);
-            Session.Save = Session.sessionPlayer = null;
-            Directory.Delete(folder, true);
+            File.Delete(data);
         }
 
         static string GlobalSetupField(string name)
@@ -83,19 +72,12 @@ namespace Game.Tests
 
         string Run(params string[] commands)
         {
-            output.GetStringBuilder().Clear();
-            foreach (string command in commands) host.Execute(command);
-            return output.ToString();
+            return player.Run(commands);
         }
 
-        /// <summary>A new run of the player, at the main menu once the start-up with the server is over.</summary>
         string Start()
         {
-            Session.Save = Session.sessionPlayer = null;
-            output.GetStringBuilder().Clear();
-            host = new Host(output);
-            host.Start("MainMenu");
-            return output + Run("wait 7", "show");
+            return player.Start();
         }
 
         [Fact]
