@@ -67,7 +67,7 @@ namespace GamePlayer
         }
 
         /// <summary>
-        /// The hero's equipment: a slot for each artifact kind, and the backpack, an object of its own (not a placeholder, which
+        /// The hero's equipment: a slot for each artifact kind, the button that switches equip mode, and the backpack, an object of its own (not a placeholder, which
         /// would answer its search for slots with one of its own) that lays out its slots from the template.
         /// </summary>
         static void PrepareEquipment(string path)
@@ -76,6 +76,7 @@ namespace GamePlayer
             screen.AddComponent<EquipmentScreen>();
             foreach (ArtifactKind kind in ArtifactsSetup.Artifacts.Keys)
                 screen.transform.FindChild("Slot" + kind).gameObject.AddComponent<EquipmentSlot>().slot = kind;
+            screen.transform.FindChild("EquipButton").gameObject.AddComponent<EquipButton>();
             var backpack = new GameObject("Backpack");
             backpack.transform.parent = screen.transform;
             var template = (GameObject)Resources.Load("prefabs/StorageSlot");

@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 
+/// <summary>
+/// Tells, after a won level or a hero level-up, which buildings, spells and units are now available, by name.
+/// </summary>
 public class WinScreenNewItemsAvailable : IngamePopup
 {
     public enum EventType
@@ -9,6 +13,7 @@ public class WinScreenNewItemsAvailable : IngamePopup
     }
 
     public UILabel headerLabel;
+    public UILabel itemsLabel;
 
     internal List<BuildingKind> buildingList;
     internal List<SpellKind> spellList;
@@ -17,5 +22,15 @@ public class WinScreenNewItemsAvailable : IngamePopup
     public void SetType(EventType type)
     {
         headerLabel.text = Localization.Localize("NewItemsAvailable" + type);
+    }
+
+    protected override void ManualStart()
+    {
+        itemsLabel.text = string.Join("\n", Names(buildingList).Concat(Names(spellList)).Concat(Names(unitList)).ToArray());
+    }
+
+    static IEnumerable<string> Names<T>(List<T> kinds)
+    {
+        return kinds == null ? Enumerable.Empty<string>() : kinds.Select(kind => Localization.Localize(kind.ToString()));
     }
 }

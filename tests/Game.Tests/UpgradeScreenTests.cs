@@ -139,6 +139,10 @@ namespace Game.Tests
             Assert.Contains("SlotSteamHelmet\n" + new string(' ', 20) + "icon [SteamHelmet-icon90]", equipped.Replace("\r", ""));
             Run("click SlotSteamHelmet", "wait 1", "click equipButton", "wait 1");
             Assert.False(Session.Save.IsEquipped(Session.Save.Artifacts[0]));
+
+            // In equip mode a click on an artifact equips it at once.
+            Run("click EquipButton", "wait 1", "click StorageSlot(Clone)", "wait 1", "click EquipButton", "wait 1");
+            Assert.True(Session.Save.IsEquipped(Session.Save.Artifacts[0]));
         }
 
         [Fact]
