@@ -72,16 +72,29 @@ namespace GamePlayer
             {
                 case "click": Deliver(argument, "OnClick"); break;
                 case "mouse": Deliver(argument, "OnMouseDown"); break;
+                case "press":
+                    Deliver(argument, "OnPress", true);
+                    Deliver(argument, "OnPress", false);
+                    break;
                 case "key":
-                    var keys = new List<KeyCode>();
-                    foreach (string name in argument.Split('+'))
-                    {
-                        KeyCode key;
-                        if (!Enum.TryParse(name, true, out key)) { output.WriteLine("no key " + name); return; }
-                        keys.Add(key);
-                    }
+                    var keys = Keys(argument);
+                    if (keys == null) return;
                     keys.ForEach(EngineHost.PressKey);
                     Frame(2);
+                    break;
+                case "hold":
+                    int last = argument.LastIndexOf(' ');
+                    float held;
+                    var holdKeys = last < 0 ? null : Keys(argument.Substring(0, last));
+                    if (holdKeys == null || !float.TryParse(argument.Substring(last + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out held))
+                    {
+                        output.WriteLine("no hold " + argument);
+                        return;
+                    }
+                    holdKeys.ForEach(EngineHost.HoldKey);
+                    Guard(() => EngineHost.Run(held));
+                    holdKeys.ForEach(EngineHost.ReleaseKey);
+                    Frame(1);
                     break;
                 case "gui": EngineHost.ClickGui(argument); Frame(1); break;
                 case "type": TypeText(argument); break;
@@ -96,6 +109,23 @@ namespace GamePlayer
                 default: output.WriteLine("unknown command " + command); return;
             }
             if (EngineHost.QuitRequested) Ended = true;
+        }
+
+        /// <summary>Keys held together, named as Unity's KeyCode names them and joined by '+'; null (and a note) for a name that is none.</summary>
+        List<KeyCode> Keys(string names)
+        {
+            var keys = new List<KeyCode>();
+            foreach (string name in names.Split('+'))
+            {
+                KeyCode key;
+                if (!Enum.TryParse(name, true, out key))
+                {
+                    output.WriteLine("no key " + name);
+                    return null;
+                }
+                keys.Add(key);
+            }
+            return keys;
         }
 
         void Frame(int count)
@@ -152,18 +182,25 @@ namespace GamePlayer
             {
                 for (Type type = c != null ? c.GetType() : null; type != null; type = type.BaseType)
                 {
-                    if (type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
+                    if (type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == message))
                         return true;
                 }
             }
             return false;
         }
 
-        /// <summary>The active object with that name or path, else the one whose UILabel, on it or its children, shows that text.</summary>
+        /// <summary>
+        /// The active object with that name or path, else the one whose UILabel, on it or its children, shows that text; NAME#N is
+        /// the N-th of several active objects of one name or path.
+        /// </summary>
         GameObject Find(string name, string message)
         {
             var active = Active().ToList();
-            var named = active.Where(go => go.name == name || PathOf(go.transform).EndsWith(name) && name.Contains("/")).ToList();
+            int hash = name.LastIndexOf('#');
+            int nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+                return active.Where(go => Named(go, name.Substring(0, hash))).Skip(nth - 1).FirstOrDefault();
+            var named = active.Where(go => Named(go, name)).ToList();
             var target = named.FirstOrDefault(go => Receives(go, message)) ?? named.FirstOrDefault();
             if (target != null) return target;
             foreach (var label in active.Select(Own<UILabel>).Where(l => l != null && l.text == name))
@@ -177,7 +214,12 @@ namespace GamePlayer
             return null;
         }
 
-        void Deliver(string name, string message)
+        static bool Named(GameObject go, string name)
+        {
+            return go.name == name || PathOf(go.transform).EndsWith(name) && name.Contains("/");
+        }
+
+        void Deliver(string name, string message, object value = null)
         {
             GameObject target = Find(name, message);
             if (target == null)
@@ -185,7 +227,7 @@ namespace GamePlayer
                 output.WriteLine("nothing named " + name);
                 return;
             }
-            Guard(() => target.SendMessage(message, SendMessageOptions.DontRequireReceiver));
+            Guard(() => target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver));
             Frame(1);
         }
 
@@ -210,6 +252,8 @@ namespace GamePlayer
                 if (label != null && !string.IsNullOrEmpty(label.text)) line += " \"" + label.text + "\"";
                 UISprite sprite = Own<UISprite>(go);
                 if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " [" + sprite.spriteName + "]";
+                Attackable unit = Own<Attackable>(go);
+                if (unit != null) line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " (x {0:0.0}, hp {1:0}/{2:0})", go.transform.position.x, unit.HP, unit.MaxHP);
                 output.WriteLine(line);
             }
             foreach (var control in EngineHost.GuiControls)

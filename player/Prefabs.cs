@@ -12,27 +12,45 @@ namespace GamePlayer
         /// <summary>Gives the placeholder assets the components that the game's scripts look for on them.</summary>
         public static void Prepare()
         {
+            EngineHost.FieldFiller = Fill;
             var uiRoot = (GameObject)Resources.Load("ui/UIRoot");
             uiRoot.transform.FindChild("UIRoot").gameObject.AddComponent<UIRoot>();
             PrepareComix("comix/InitialComix", 9);
             Popups();
+            Spells();
+            Buildings();
+            Units();
+            foreach (Type type in Hud.Values)
+                HudPrefab(type);
             PrepareEquipment("prefabs/EquipScreen");
             PrepareMap("maps/HumanMap", Campaign.HumanCampaign);
             PrepareMap("maps/NatureMap", Campaign.NatureCampaign);
-            EngineHost.FieldFiller = Fill;
         }
 
         /// <summary>Scene fields that the game's scenes set to a prefab or value of their own; a prefab config lists a placeholder popup and spell of every kind.</summary>
         static object Fill(Component component, FieldInfo field)
         {
+            object layout = Level.Fill(component, field);
+            if (layout != null) return layout;
             if (component is LoaderUI && field.Name == "comixPrefab") return Resources.Load("comix/InitialComix", typeof(InitialComix));
             if (component is LoaderUI && field.Name == "MusicConfig") return Track(MusicTrackKind.Initial);
             if ((component is MainMenu || component is UpgradeScreen) && field.Name == "prefabConfig")
                 return new List<PrefabConfig> { (PrefabConfig)Resources.Load("prefabs/MenuPrefabConfig", typeof(PrefabConfig)) };
+            if (component is GameLogic && field.Name == "prefabConfig")
+                return new List<PrefabConfig> { (PrefabConfig)Resources.Load("prefabs/LevelPrefabConfig", typeof(PrefabConfig)) };
             if (component is PrefabConfig && field.Name == "Popups")
                 return Popups();
             if (component is PrefabConfig && field.Name == "Spells")
-                return Enum.GetValues(typeof(SpellKind)).Cast<SpellKind>().Where(k => k != SpellKind.None).Select(SpellPrefab).ToList();
+                return Spells();
+            if (component is PrefabConfig && field.Name == "Buildings")
+                return Buildings();
+            if (component is PrefabConfig && field.Name == "Monsters")
+                return Units();
+            if (component is SoundsSetup && field.Name == "Advisor")
+                return Enum.GetValues(typeof(Race)).Cast<Race>().Select(Advisor).ToList();
+            Type hud;
+            if (Hud.TryGetValue(field.Name, out hud))
+                return HudPrefab(hud);
             if (component is WorldMap && (field.Name == "HumanMap" || field.Name == "NatureMap"))
                 return Resources.Load("maps/" + field.Name);
             if (component is WindowPanelUnlock && field.Name == "EquipScreenPrefab")
@@ -104,11 +122,76 @@ namespace GamePlayer
                 .Select(t => (IngamePopup)Resources.Load("popups/" + t.Name, t)).ToList();
         }
 
-        static SpellPrefabConfig SpellPrefab(SpellKind kind)
+        /// <summary>A placeholder prefab of every spell, building and unit kind, each with its kind; loaded first by Prepare.</summary>
+        static List<SpellPrefabConfig> Spells()
         {
-            var config = (SpellPrefabConfig)Resources.Load("spells/" + kind, typeof(SpellPrefabConfig));
-            config.SpellKind = kind;
-            return config;
+            return Kinds<SpellKind, SpellPrefabConfig>("spells/", (config, kind) => config.SpellKind = kind);
+        }
+
+        static List<BuildingPrefabConfig> Buildings()
+        {
+            return Kinds<BuildingKind, BuildingPrefabConfig>("buildings/", (config, kind) =>
+            {
+                config.BuildingKind = kind;
+                if (config.GetComponents<Building>().Length == 0) config.gameObject.AddComponent<Building>();
+            });
+        }
+
+        static List<UnitPrefabConfig> Units()
+        {
+            return Kinds<MonsterKind, UnitPrefabConfig>("units/", (config, kind) =>
+            {
+                config.MonsterKind = kind;
+                if (config.GetComponents<Monster>().Length == 0) config.gameObject.AddComponent<Monster>();
+            });
+        }
+
+        static List<TConfig> Kinds<TKind, TConfig>(string folder, Action<TConfig, TKind> set) where TConfig : Component
+        {
+            var list = new List<TConfig>();
+            foreach (TKind kind in Enum.GetValues(typeof(TKind)))
+            {
+                if (kind.ToString() == "None") continue;
+                var config = (TConfig)Resources.Load(folder + kind, typeof(TConfig));
+                set(config, kind);
+                list.Add(config);
+            }
+            return list;
+        }
+
+        /// <summary>The advisor's sound pools of a race (no sounds: the game's audio is art).</summary>
+        static RacePrefabConfig Advisor(Race race)
+        {
+            return new RacePrefabConfig
+            {
+                race = race, ConstructionComplete = new SoundPool(), UpgradeComplete = new SoundPool(), BuildingDestroyed = new SoundPool(),
+                CrystalDepleted = new SoundPool(), WoodDepleted = new SoundPool(), UnderAttack = new SoundPool(), ResearchComplete = new SoundPool(),
+            };
+        }
+
+        /// <summary>The HUD's prefabs, by the field that holds them.</summary>
+        static readonly Dictionary<string, Type> Hud = new Dictionary<string, Type>
+        {
+            { "smallBuildPanelPrefab", typeof(SmallBuildPanel) },
+            { "smallBuildButtonPrefab", typeof(SmallBuildButton) },
+            { "smallUpgradeButtonPrefab", typeof(SmallUpgradeButton) },
+            { "abilityButtonPrefab", typeof(AbilityButton) },
+            { "resourcesListenerPrefab", typeof(ResourcesListener) },
+            { "hpListenerPrefab", typeof(HPListener) },
+        };
+
+        /// <summary>A HUD prefab named after its script; on a button (a script with Activate) a click calls Activate, as NGUI's UIButtonMessage did in them.</summary>
+        static Component HudPrefab(Type type)
+        {
+            var prefab = (Component)Resources.Load("hud/" + type.Name, type);
+            if (type.GetMethod("Activate", new[] { typeof(GameObject) }) != null && prefab.GetComponents<UIButtonMessage>().Length == 0)
+            {
+                var message = prefab.gameObject.AddComponent<UIButtonMessage>();
+                UnityEngine.Object.DestroyImmediate(message.target);
+                message.target = prefab.gameObject;
+                message.functionName = "Activate";
+            }
+            return prefab;
         }
 
         static MusicConfig Track(MusicTrackKind kind)

@@ -48,7 +48,10 @@ namespace GamePlayer
             { "MainMenu", new[] { new[] { typeof(IntegrationService) } } },
         };
 
-        /// <summary>Every scene BuildSetup names: the table's, and each level with its GameLogic.</summary>
+        /// <summary>The scripts on a level's root (every scene the table does not name), beside the level's layout.</summary>
+        static readonly Type[] LevelScripts = { typeof(GameLogic), typeof(GameGUI), typeof(NetworkLogic), typeof(Waves), typeof(UI) };
+
+        /// <summary>Every scene BuildSetup names: the table's, and each level.</summary>
         static IEnumerable<string> All()
         {
             var names = BuildSetup.InstantScenes.Select(p => p.Key)
@@ -67,9 +70,13 @@ namespace GamePlayer
 
         static void Build(string scene)
         {
-            GameObject root = EngineHost.CreateSceneRoot(scene);
             Type[] own;
-            if (!Table.TryGetValue(scene, out own)) own = new[] { typeof(GameLogic) };
+            if (!Table.TryGetValue(scene, out own))
+            {
+                own = LevelScripts;
+                Level.Build();
+            }
+            GameObject root = EngineHost.CreateSceneRoot(scene);
             Type[] disabled;
             Disabled.TryGetValue(scene, out disabled);
             foreach (var type in (Additive.Contains(scene) ? own : Common.Concat(own)))

@@ -271,7 +271,10 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 else if (!The.Players.Local.IsInResearchedTier(monsterKind))
                 {
                     The.gameLogic.gui.SetGoalTemp(Localization.Localize("MustResearchUnit"), true);
-                    The.gameLogic.gui.tierButton.Bounce();
+                    if (The.gameLogic.gui.tierButton != null)
+                    {
+                        The.gameLogic.gui.tierButton.Bounce();
+                    }
                 }
             }
         }
@@ -302,8 +305,6 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
                 else if (!The.Players.Local.IsSpellResearched(spellKind))
                 {
                     The.gameLogic.gui.SetGoalTemp(Localization.Localize("MustResearchSpell"), true);
-                    // The tier button is checked for null here, but the unit branch above calls
-                    // Bounce without that check.
                     if (The.gameLogic.gui.tierButton != null)
                     {
                         The.gameLogic.gui.tierButton.Bounce();

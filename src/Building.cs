@@ -68,6 +68,8 @@ public class Building : Script
             player.Main = this;
         Count(player.gameInfo.BuildingsBuilt, buildingKind);
         RecalculateMaxLevel(player);
+        if (player == The.Players.Local)
+            The.gameLogic.gui.AddUpgradeButton(this);
     }
 
     [RPC]
@@ -144,7 +146,11 @@ public class Building : Script
     IEnumerator WaitProcess(bool upgrade)
     {
         while (!upgradeProcess.IsEnded())
+        {
+            foreach (var listener in listeners.ToArray())
+                listener.UpdateCooldownPercent(upgradeProcess.GetCompletePercent());
             yield return null;
+        }
         upgradeProcess = null;
         if (upgrade)
         {

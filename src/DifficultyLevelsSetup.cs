@@ -6,6 +6,23 @@ public static class DifficultyLevelsSetup
 	public static Dictionary<Campaign, Dictionary<Player, lfloat>> DefaultMonsterLevelByScene;
 	public static Dictionary<Campaign, Dictionary<Player, Dictionary<MonsterKind, nfloat>>> OvrrideMonsterLevelByScene;
 
+	/// <summary>
+	/// Per-difficulty values by DifficultySetting: InitialResources is the wood every player of a level starts with.
+	/// </summary>
+	public static Dictionary<DifficultySetting, Dictionary<DifficultyLevel, int>> Settings = new Dictionary<DifficultySetting, Dictionary<DifficultyLevel, int>>
+	{
+		{DifficultySetting.InitialResources, new Dictionary<DifficultyLevel, int>
+		{
+			{DifficultyLevel.Easy, 300}, {DifficultyLevel.Normal, 250}, {DifficultyLevel.Hard, 200}, {DifficultyLevel.Insane, 150}
+		}}
+	};
+
+	public static int GetSetting(DifficultySetting setting, DifficultyLevel difficulty)
+	{
+		int value;
+		return Settings[setting].TryGetValue(difficulty, out value) ? value : Settings[setting][DifficultyLevel.Normal];
+	}
+
 	static DifficultyLevelsSetup()
 	{
 		DefaultMonsterLevelByScene = new Dictionary<Campaign, Dictionary<Player, lfloat>>

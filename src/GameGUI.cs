@@ -1,13 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
-public class GameGUI : GuiBase
+/// <summary>
+/// The level's HUD: the local player's resource counters and hero HP, a button per unit (bottom left) and hero spell (bottom
+/// right) of its race in tier order, an upgrade button per own building (bottom row) and a build panel over every slot. It
+/// listens to the local player's spell containers (units it may spawn, its hero's spells), so each ability button gets its spell.
+/// </summary>
+public class GameGUI : GuiBase, ISpellContainerListener
 {
     public Transform bottomButtonPanel;
     public Transform bottomButtonPanelLeft;
     public Transform bottomButtonPanelRight;
     public Cinematic cinematic;
+    public SmallBuildPanel smallBuildPanelPrefab;
+    public SmallUpgradeButton smallUpgradeButtonPrefab;
+    public AbilityButton abilityButtonPrefab;
+    public ResourcesListener resourcesListenerPrefab;
+    public HPListener hpListenerPrefab;
+    public UILabel priceLabelPrefab;
 
     internal SmallUpgradeButton tierButton;
     internal HPListener hpListener;
@@ -16,9 +28,57 @@ public class GameGUI : GuiBase
     internal readonly Dictionary<ResourceType, List<IResourcesListener>> resourceListeners = new Dictionary<ResourceType, List<IResourcesListener>>();
     internal readonly Dictionary<ResourceType, Vector3> resourcePositions = new Dictionary<ResourceType, Vector3>();
 
+    const float ButtonSpacing = 60f;
+
     public void OnGameStartGui()
     {
-        throw new NotImplementedException();
+        PlayerClass local = The.Players.Local;
+        int i = 0;
+        foreach (ResourceType type in new[] { ResourceType.Wood, ResourceType.Crystal, ResourceType.Energy })
+        {
+            var counter = NGUITools.AddChild(PanelTopLeft, resourcesListenerPrefab.gameObject).GetComponent<ResourcesListener>();
+            counter.ListenerResourceType = type;
+            counter.transform.localPosition = new Vector3(60, -40 - 50 * i++, 0);
+        }
+        NGUITools.AddChild(PanelTopRight, hpListenerPrefab.gameObject);
+
+        AddAbilityButtons(bottomButtonPanelLeft, TiersSetup.GetMonsters(local.Race, local.MaxTier), (button, kind) =>
+        {
+            button.monsterKind = kind;
+            button.buttonType = AbilityButton.ButtonType.Monster;
+        });
+        AddAbilityButtons(bottomButtonPanelRight, TiersSetup.GetSpells(local.Race, local.MaxTier), (button, kind) =>
+        {
+            button.spellKind = kind;
+            button.buttonType = AbilityButton.ButtonType.Spell;
+        });
+        local.UnitBuildContainer.listener = this;
+        UpdateSpellButtons();
+        ShowGameGUI();
+    }
+
+    public void SpellAdded(Spell spell)
+    {
+        foreach (AbilityButton button in abilityButtons.Where(b => b != null && b.MatchSpell(spell)))
+            button.AssignSpell(spell);
+    }
+
+    public void SpellRemoved(Spell spell)
+    {
+        foreach (AbilityButton button in abilityButtons.Where(b => b != null && b.MatchSpell(spell)))
+            button.RemovedSpell(spell);
+    }
+
+    void AddAbilityButtons<TKind>(Transform panel, List<TKind> kinds, Action<AbilityButton, TKind> configure)
+    {
+        for (int i = 0; i < kinds.Count; i++)
+        {
+            var button = NGUITools.AddChild(panel.gameObject, abilityButtonPrefab.gameObject).GetComponent<AbilityButton>();
+            button.name = kinds[i].ToString();
+            configure(button, kinds[i]);
+            button.SetAbilityIndex(i);
+            button.transform.localPosition = new Vector3(ButtonSpacing * i, 0, 0);
+        }
     }
 
     public void OnPause()
@@ -33,14 +93,28 @@ public class GameGUI : GuiBase
     {
     }
 
+    /// <summary>
+    /// Shows the HUD's panels again (after a panel that covered the game, such as the skill pick).
+    /// </summary>
     public void ShowGameGUI()
     {
-        throw new NotImplementedException();
+        foreach (Transform panel in new[] { bottomButtonPanel, bottomButtonPanelLeft, bottomButtonPanelRight })
+            NGUITools.SetActive(panel.gameObject, true);
+        UpdateResourceListeners();
     }
 
+    /// <summary>
+    /// Counters, and the affordability of every build, upgrade and ability button.
+    /// </summary>
     public void NotifyResourcesGathered()
     {
         UpdateResourceListeners();
+        foreach (BuildingSpawn spawn in The.gameLogic.buildingSpawns.Where(s => s.listener != null))
+            spawn.listener.NotifyResourcesGathered();
+        foreach (SmallUpgradeButton button in smallUpgradeButtons.ToArray())
+            button.NotifyResourcesGathered();
+        foreach (AbilityButton button in abilityButtons.ToArray())
+            button.NotifyResourcesGathered();
     }
 
     public void SetGoalTemp(string text, bool temporary)
@@ -48,39 +122,99 @@ public class GameGUI : GuiBase
         The.ui.SetGoalUntranslated(text, temporary);
     }
 
+    /// <summary>
+    /// Brings every ability button up to what the player has unlocked, researched and may cast.
+    /// </summary>
     public void UpdateSpellButtons()
     {
-        throw new NotImplementedException();
+        foreach (AbilityButton button in abilityButtons.ToArray())
+            button.UpdateButton();
     }
 
+    /// <summary>
+    /// Numbers the upgrade buttons, the main building's first, and moves each to its place in the row.
+    /// </summary>
     public void ReorderUpgradebuttons(bool animate)
     {
-        throw new NotImplementedException();
+        var ordered = smallUpgradeButtons.Where(b => b != null).OrderBy(b => b.buildingRole == BuildingRole.Main ? 0 : 1).ToList();
+        for (int i = 0; i < ordered.Count; i++)
+        {
+            ordered[i].buttonIndex = i;
+            ordered[i].SetPosition(!animate);
+        }
     }
 
+    /// <summary>
+    /// The build panel over a slot.
+    /// </summary>
     public SmallBuildPanel CreateBuildingSpawnListener(BuildingSpawn buildingSpawn)
     {
-        throw new NotImplementedException();
+        var panel = NGUITools.AddChild(buildingSpawn.gameObject, smallBuildPanelPrefab.gameObject).GetComponent<SmallBuildPanel>();
+        panel.SetBuildingSpawn(buildingSpawn);
+        return panel;
     }
 
+    /// <summary>
+    /// The upgrade button of a building of the local player, which follows the building's states.
+    /// </summary>
+    public void AddUpgradeButton(Building building)
+    {
+        var button = NGUITools.AddChild(bottomButtonPanel.gameObject, smallUpgradeButtonPrefab.gameObject).GetComponent<SmallUpgradeButton>();
+        button.name = building.buildingKind.ToString();
+        button.SetBuildingSpawn(building.Spawn, building);
+        building.listeners.Add(button);
+        button.SetInitialPosition();
+        ReorderUpgradebuttons(true);
+    }
+
+    /// <summary>
+    /// What was spent rises from where it was spent and fades: one line a resource, offset up (or down) from the position.
+    /// </summary>
     public void AnimatePrice(GameResources cost, int offset, Vector3 position)
     {
-        throw new NotImplementedException();
+        string text = string.Join("\n", cost.Where(c => c.Value != 0).Select(c => "-" + c.Value + " [" + c.Key.ToString().ToLower() + "]").ToArray());
+        if (text.Length == 0)
+            return;
+        var label = NGUITools.AddChild(PanelCenter, priceLabelPrefab.gameObject).GetComponent<UILabel>();
+        label.text = text;
+        label.transform.position = position;
+        TweenPosition.Begin(label.gameObject, 1f, label.transform.localPosition + new Vector3(0, offset / 2f, 0));
+        TweenAlpha.Begin(label.gameObject, 1f, 0).from = 1;
+        Destroy(label.gameObject, 1f);
     }
 
+    /// <summary>
+    /// Draws the eye to the build panels (the tutorial's build step) or lets them rest.
+    /// </summary>
     public void AnimateBuildIcon(bool animate)
     {
-        throw new NotImplementedException();
+        foreach (BuildingSpawn spawn in The.gameLogic.buildingSpawns.Where(s => s.listener != null))
+            Bounce(spawn.listener.gameObject, animate);
     }
 
+    /// <summary>
+    /// Draws the eye to a slot's build button for that role.
+    /// </summary>
     public void AnimateSpawnButton(BuildingSpawn buildingSpawn, BuildingRole buildingRole, bool animate)
     {
-        throw new NotImplementedException();
+        SmallBuildButton button = buildingSpawn.listener != null ? buildingSpawn.listener.GetSmallBuildButton(buildingRole) : null;
+        if (button != null)
+            Bounce(button.gameObject, animate);
     }
 
+    /// <summary>
+    /// Draws the eye to a unit's ability button: to research it, or to spawn it.
+    /// </summary>
     public void AnimateMonsterUI(MonsterKind monsterKind, bool animate, bool research = false)
     {
-        throw new NotImplementedException();
+        foreach (AbilityButton button in abilityButtons.Where(b => b != null && b.MatchMonsterKind(monsterKind)))
+            Bounce(button.gameObject, animate);
+    }
+
+    static void Bounce(GameObject target, bool animate)
+    {
+        TweenScale tween = TweenScale.Begin(target, 0.5f, animate ? Vector3.one * 1.2f : Vector3.one);
+        tween.style = animate ? UITweener.Style.PingPong : UITweener.Style.Once;
     }
 
     public float GetCameraHeight()

@@ -46,9 +46,14 @@ public class NativeScenario : Script
     {
     }
 
+    /// <summary>
+    /// A campaign level: the waves, and the local hero, respawned when it dies. A scenario that spawns its own hero (in
+    /// StartScenario, a frame after this) keeps it; a level without one gets it here a second in.
+    /// </summary>
     public virtual void OnStartLevel()
     {
         StartWaves();
+        StartCoroutine(RespawnHero(The.Players.Local, 1));
     }
 
     protected void StartWaves()
@@ -93,6 +98,11 @@ public class NativeScenario : Script
             monster.AddAI<SkirmishHeroAI>();
         else
             monster.AddAI<HeroAI>();
+        if (player == The.Players.Local)
+        {
+            monster.SpellContainer.listener = The.gameLogic.gui;
+            The.gameLogic.gui.UpdateSpellButtons();
+        }
         return monster;
     }
 

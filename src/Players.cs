@@ -46,10 +46,12 @@ public class Players
             Add(Player.Neutral, PlayerControl.Computer, Race.Neutral, "Neutral");
             Add(Player.AgainstAll, PlayerControl.Computer, Race.Neutral, "AgainstAll");
         }
+        int initialWood = DifficultyLevelsSetup.GetSetting(DifficultySetting.InitialResources, Session.DifficultyLevel);
         foreach (var player in players.Values)
         {
             player.Local = player == Local;
             player.gameInfo = new GameInfo();
+            player.Increase(ResourceType.Wood, initialWood);
         }
     }
 

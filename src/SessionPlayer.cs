@@ -72,10 +72,14 @@ public class SessionPlayer
                 CurrentHeroSkillLevel[skill] = 0;
             }
         }
-        BuildingKind main = BuildingsSetup.GetBuildingKind(Race, BuildingRole.Main);
-        if (GetBuildingUnlockedLevel(main) == 0)
+        // What costs nothing to unlock, the Main among it, comes unlocked with the campaign.
+        foreach (BuildingConfig building in BuildingsSetup.Buildings.Values)
         {
-            BuildingLevels[main] = 1;
+            if (building.UnitConfig.Race == Race && GetBuildingUnlockedLevel(building.BuildingKind) == 0
+                && BuildingsSetup.GetBuildingLevelConfig(building.BuildingKind, 1).ResearchUnlockCost <= 0)
+            {
+                BuildingLevels[building.BuildingKind] = 1;
+            }
         }
         foreach (MonsterKind monster in GoldSetup.MonsterUpgradeCost.Keys)
         {

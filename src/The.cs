@@ -18,6 +18,7 @@ public static class The
         Graph = graph;
         ui = gameUi;
         Cells = new Cells();
+        PrefabLibrary.Add(prefabs);
     }
 
     public static void CreatePlayers()

@@ -1,13 +1,28 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
+/// <summary>
+/// The level's interaction: what the player is doing (uiStatus), the messages and goal on screen, the main camera (it follows
+/// the local hero, or a target the scenario or a button gives it), the minimap and the spells cast from buttons.
+/// </summary>
 public class UI : MonoBehaviour
 {
     public class Messages
     {
+        internal readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+
         public void Add(string text, MessageKind kind, string key = "", float time = 2f)
         {
             Debug.Log("[" + kind + "] " + text);
+            if (!string.IsNullOrEmpty(key))
+                shown[key] = text;
+        }
+
+        public void Remove(string key)
+        {
+            shown.Remove(key);
         }
     }
 
@@ -16,14 +31,32 @@ public class UI : MonoBehaviour
         get { return Screen.width >= 2048 || Screen.height >= 1536; }
     }
 
+    public GameObject minimapPrefab;
+
     internal UIStatus uiStatus = UIStatus.Normal();
     internal readonly Messages messages = new Messages();
     internal bool AllowHeroMove = true;
     internal bool CinematicMode { get; private set; }
     internal float CameraScale { get; private set; }
 
+    /// <summary>
+    /// The in-game log: errors of the game, newest last, at most LogLines.
+    /// </summary>
+    internal static readonly List<string> log = new List<string>();
+    const int LogLines = 50;
+
+    readonly List<Spell> queuedSpells = new List<Spell>();
+    Transform cameraTarget;
+    float followStart;
+    float followEnd;
+    Monster followedHero;
+    bool cameraLocked;
+
     public static void Log(string text)
     {
+        log.Add(text);
+        if (log.Count > LogLines)
+            log.RemoveAt(0);
     }
 
     public void ManualAwake()
@@ -31,18 +64,58 @@ public class UI : MonoBehaviour
         CameraScale = 1f;
     }
 
+    /// <summary>
+    /// The camera starts over the local player's start; from then on it follows the local hero.
+    /// </summary>
     public void ManualStart()
     {
-        throw new NotImplementedException();
+        uiStatus = UIStatus.Normal();
+        MoveCameraTo(The.Players.Local.DefaultSpawn.transform);
     }
 
     public void ManualUpdate()
     {
+        foreach (Spell spell in queuedSpells.ToArray())
+        {
+            if (spell == null || !spell.IsInQueue)
+                queuedSpells.Remove(spell);
+            else if (spell.CanCast() && spell.Cast(Target(spell)))
+            {
+                spell.IsInQueue = false;
+                queuedSpells.Remove(spell);
+            }
+        }
+
+        Transform target = null;
+        if (cameraTarget != null && (cameraLocked || Time.time < followEnd))
+            target = Time.time >= followStart ? cameraTarget : null;
+        else if (Monster.IsAlive(followedHero))
+            target = followedHero.transform;
+        else if (The.Players != null && Monster.IsAlive(The.Players.Local.Hero))
+            target = The.Players.Local.Hero.transform;
+        if (target != null)
+            MoveCameraTo(target);
     }
 
+    static void MoveCameraTo(Transform target)
+    {
+        Transform camera = Camera.main.transform;
+        camera.position = new Vector3(target.position.x, camera.position.y, camera.position.z);
+    }
+
+    /// <summary>
+    /// The minimap: a marker for each switch of the lane, which turns it as the switch itself does.
+    /// </summary>
     public void CreateMininamp()
     {
-        throw new NotImplementedException();
+        GameObject minimap = NGUITools.AddChild(GuiBase.PanelTop, minimapPrefab);
+        foreach (Switch sw in The.Graph.switches.Values.Where(s => s != null))
+        {
+            var marker = new GameObject("SwitchMarker");
+            marker.transform.parent = minimap.transform;
+            marker.transform.localPosition = new Vector3(sw.transform.position.x, 0, 0);
+            marker.AddComponent<SwitchMinimapButtonHandler>().ParentSwitch = sw;
+        }
     }
 
     public void SetCinematicMode(bool enable, bool animate = true)
@@ -62,6 +135,7 @@ public class UI : MonoBehaviour
 
     public void ClearGoal()
     {
+        messages.Remove("goal");
     }
 
     public void SetCameraScale(float scale)
@@ -69,34 +143,60 @@ public class UI : MonoBehaviour
         CameraScale = scale;
     }
 
+    /// <summary>
+    /// After delay seconds the camera follows the target for time seconds, then goes back to the hero; a locked camera keeps
+    /// its target until it is unlocked.
+    /// </summary>
     public void CameraFollow(Transform target, float time = 1f, float delay = 0f)
     {
-        throw new NotImplementedException();
+        if (cameraLocked)
+            return;
+        cameraTarget = target;
+        followStart = Time.time + delay;
+        followEnd = followStart + time;
     }
 
     public void CameraFollowHero(Monster hero)
     {
-        throw new NotImplementedException();
+        followedHero = hero;
+        cameraTarget = null;
     }
 
     public void LockCamera()
     {
-        throw new NotImplementedException();
+        cameraLocked = true;
     }
 
     public void UnlockCamera()
     {
-        throw new NotImplementedException();
+        cameraLocked = false;
     }
 
+    /// <summary>
+    /// A spell cast from its button: at once, at its caster's nearest visible enemy in range, when it may be; while it casts or
+    /// cools down it is queued and cast as soon as it may be.
+    /// </summary>
     public bool TryCastSpell(Spell spell)
     {
-        throw new NotImplementedException();
+        if (spell.IsCasting() || spell.spellState == SpellState.Cooldown)
+        {
+            spell.IsInQueue = true;
+            if (!queuedSpells.Contains(spell))
+                queuedSpells.Add(spell);
+            return true;
+        }
+        return spell.Cast(Target(spell));
     }
 
     public void CancelSpell(Spell spell)
     {
-        throw new NotImplementedException();
+        spell.IsInQueue = false;
+        queuedSpells.Remove(spell);
+    }
+
+    static Attackable Target(Spell spell)
+    {
+        return spell.caster != null && spell.caster.ai != null ? spell.caster.ai.SearchTarget(spell, true) : null;
     }
 
     public bool GuiElementIsBlocked(GameObject go)

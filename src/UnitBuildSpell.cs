@@ -12,6 +12,8 @@ public class UnitBuildSpell : Spell
         spell.container = spellContainer;
         spell.player = owner;
         spell.monsterConfig = MonstersSetup.GetMonsterLevelConfig(kind, owner.GetMonsterUpgradeLevel(kind));
+        // Cast by a press of its button or key; once a unit is out, the next takes the unit's build cooldown.
+        spell.config = new SpellConfig { RequiredTouchPhase = TouchPhase.Began, CooldownDelay = new lfloat(spell.monsterConfig.BuildCooldown, 0) }.MakeLevel();
         return spell;
     }
 

@@ -125,14 +125,33 @@ namespace UnityEngine
             Input.up.Clear();
             foreach (KeyCode key in Input.down)
             {
+                if (holding.Contains(key))
+                    continue;
                 Input.held.Remove(key);
                 Input.up.Add(key);
             }
             Input.down.Clear();
         }
 
+        /// <summary>Keys the host holds down over several frames, until it releases them.</summary>
+        static readonly HashSet<KeyCode> holding = new HashSet<KeyCode>();
+
+        public static void HoldKey(KeyCode key)
+        {
+            holding.Add(key);
+            PressKey(key);
+        }
+
+        public static void ReleaseKey(KeyCode key)
+        {
+            holding.Remove(key);
+            Input.held.Remove(key);
+            Input.up.Add(key);
+        }
+
         static partial void ResetIo()
         {
+            holding.Clear();
             Input.down.Clear();
             Input.held.Clear();
             Input.up.Clear();
