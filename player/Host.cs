@@ -253,7 +253,11 @@ namespace GamePlayer
                 UISprite sprite = Own<UISprite>(go);
                 if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " [" + sprite.spriteName + "]";
                 Attackable unit = Own<Attackable>(go);
-                if (unit != null) line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " (x {0:0.0}, hp {1:0}/{2:0})", go.transform.position.x, unit.HP, unit.MaxHP);
+                if (unit != null)
+                {
+                    Vector3 at = go.transform.position;
+                    line += string.Format(System.Globalization.CultureInfo.InvariantCulture, Mathf.Abs(at.y) > 0.01f ? " (x {0:0.0}, y {3:0.0}, hp {1:0}/{2:0})" : " (x {0:0.0}, hp {1:0}/{2:0})", at.x, unit.HP, unit.MaxHP, at.y);
+                }
                 output.WriteLine(line);
             }
             foreach (var control in EngineHost.GuiControls)

@@ -1,6 +1,6 @@
 // The start's level layout: Unity's level scenes (their art and placement) can't be had, so every level is one plain lane of
-// waypoints from the human's start to the computer's, the two Mains at its ends, building slots on both sides, the main
-// camera, the scene's light and its scenario object. It adds no game logic: the scene's scripts do what the level does.
+// waypoints from the human's start to the computer's with a fork in its middle, the two Mains at its ends, building slots on
+// both sides, the main camera, the scene's light and its scenario object. It adds no game logic: the scene's scripts do what the level does.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -38,6 +38,12 @@ namespace GamePlayer
                     node.Links.Add(lane[i - 1]);
                 lane.Add(node);
             }
+            // A fork: a second way from Waypoint4 to Waypoint7, above the lane, so the graph puts a switch at each end.
+            Node branch1 = Node("BranchWaypoint1", new Vector3(4 * Spacing, 4, 0), NodeKind.Waypoint);
+            Node branch2 = Node("BranchWaypoint2", new Vector3(5 * Spacing, 4, 0), NodeKind.Waypoint);
+            branch1.Links.Add(lane[3]);
+            branch2.Links.Add(branch1);
+            branch2.Links.Add(lane[6]);
             float end = (Waypoints - 1) * Spacing;
             Slot("HumanMain", -3, Player.Human, BuildingRole.Main, WhoCanBuildEnum.None);
             Slot("ComputerMain", end + 3, Player.Computer, BuildingRole.Main, WhoCanBuildEnum.None);
@@ -67,7 +73,7 @@ namespace GamePlayer
         /// <summary>A building slot beside the lane: a node of its own, the Slot and its BuildingSpawn.</summary>
         static void Slot(string name, float x, Player initialPlayer, BuildingRole initialBuilding, WhoCanBuildEnum whoCanBuild)
         {
-            GameObject go = Node(name, new Vector3(x, 0, 2), NodeKind.Other).gameObject;
+            GameObject go = Node(name, new Vector3(x, 0, 0), NodeKind.Other).gameObject;
             go.AddComponent<Slot>();
             var spawn = go.AddComponent<BuildingSpawn>();
             spawn.InitialPlayer = initialPlayer;

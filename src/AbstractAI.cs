@@ -47,12 +47,20 @@ public abstract class AbstractAI : MonoBehaviour
 
     public Attackable SearchTarget(Spell spell, bool onlyVisible)
     {
+        return SearchTarget(attackable, spell, onlyVisible);
+    }
+
+    /// <summary>
+    /// The attacker's nearest living enemy (a unit or a building) in the spell's range, seen by the attacker's player if asked.
+    /// </summary>
+    public static Attackable SearchTarget(Attackable attacker, Spell spell, bool onlyVisible)
+    {
         float range = spell.Range;
         return The.Cells.GetAllUnits()
-            .Where(u => u.IsAlive() && u.player != null && attackable.player != null && u.player.IsEnemyOf(attackable.player))
-            .Where(u => !onlyVisible || The.gameLogic.IsVisible(attackable.player, u, attackable))
-            .Where(u => Vector3.Distance(u.Position, attackable.Position) <= range)
-            .OrderBy(u => Vector3.Distance(u.Position, attackable.Position))
+            .Where(u => u.IsAlive() && u.player != null && attacker.player != null && u.player.IsEnemyOf(attacker.player))
+            .Where(u => !onlyVisible || The.gameLogic.IsVisible(attacker.player, u, attacker))
+            .Where(u => Vector3.Distance(u.Position, attacker.Position) <= range)
+            .OrderBy(u => Vector3.Distance(u.Position, attacker.Position))
             .FirstOrDefault();
     }
 }

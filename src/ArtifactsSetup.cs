@@ -18,6 +18,25 @@ public static class ArtifactsSetup
 		{ArtifactKind.GravityBoots, new ArtifactConfig(Race.Aliens)},
 	};
 
+	/// <summary>
+	/// What a unit kind may drop when it dies: its race's artifacts, by their chance at a level's index. Each campaign's bosses
+	/// drop the artifacts of the race that fights them.
+	/// </summary>
+	public static Dictionary<MonsterKind, ArtifactsDropConfig> Drops = new Dictionary<MonsterKind, ArtifactsDropConfig>();
+
+	static ArtifactsSetup()
+	{
+		foreach (MonsterKind boss in System.Enum.GetValues(typeof(MonsterKind)))
+		{
+			if (!boss.ToString().EndsWith("Boss"))
+				continue;
+			var drop = new ArtifactsDropConfig();
+			foreach (ArtifactKind artifact in Artifacts.Keys)
+				drop[artifact] = new lfloat(0.2f, 0);
+			Drops[boss] = drop;
+		}
+	}
+
 	public class ArtifactConfig
 	{
 		public Race Race;

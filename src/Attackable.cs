@@ -9,8 +9,12 @@ public class Attackable : LivingCreature
     public float HP = 100;
     public float MaxHP = 100;
     public float Energy;
+    public float MaxEnergy;
+    public float EnergyRegenSpeed;
     public float Armor;
     public float AutoHealSpeed;
+    public float VisionRange;
+    internal float AggroTime;
     public UnitCategory Category;
     internal bool invulnerable;
     internal bool autoMedPack;
@@ -23,8 +27,12 @@ public class Attackable : LivingCreature
         MaxHP = HP = unit.MaxHP;
         AutoHealSpeed = unit.HpRegenSpeed;
         Energy = unit.InitialEnergy;
+        MaxEnergy = unit.MaxEnergy;
+        EnergyRegenSpeed = unit.EnergyRegenSpeed;
         Armor = unit.Armor;
         Category = unit.Category;
+        VisionRange = unit.VisionRange;
+        AggroTime = unit.AggroTime;
     }
 
     public float HpPercent
@@ -111,6 +119,8 @@ public class Attackable : LivingCreature
     {
         if (HP > 0 && AutoHealSpeed > 0)
             AddHP(AutoHealSpeed * Time.deltaTime);
+        if (HP > 0 && Energy < MaxEnergy)
+            Energy = Mathf.Min(MaxEnergy, Energy + EnergyRegenSpeed * Time.deltaTime);
         if (autoMedPack && HP > 0 && HpPercent < 0.3f)
             HP = MaxHP;
     }

@@ -42,6 +42,7 @@ public class Building : Script
     internal Process upgradeProcess;
     internal bool dead;
     internal List<IBuildingStateListener> listeners = new List<IBuildingStateListener>();
+    internal SpellContainer SpellContainer;
 
     public static bool IsAlive(Building building)
     {
@@ -64,6 +65,13 @@ public class Building : Script
         healthBar = GetComponent<HealthBar>() ?? gameObject.AddComponent<HealthBar>();
         healthBar.attackable = attackable;
         childRenderer = GetComponentInChildren<Renderer>();
+        player.AddToNewGroup(attackable);
+        if (config.SpellConfig.Count > 0 && SpellContainer == null)
+        {
+            SpellContainer = new SpellContainer(attackable, null, player);
+            SpellContainer.AddSpells(config.SpellConfig, MonsterKind.None, level, true);
+            StartCoroutine(Defend());
+        }
         if (buildingRole == BuildingRole.Main)
             player.Main = this;
         Count(player.gameInfo.BuildingsBuilt, buildingKind);
@@ -141,6 +149,23 @@ public class Building : Script
             listener.OnUpgradeStart();
         StartCoroutine(WaitProcess(true));
         return true;
+    }
+
+    /// <summary>
+    /// Once built, the building casts its attack at the nearest visible enemy in its range.
+    /// </summary>
+    IEnumerator Defend()
+    {
+        while (!dead)
+        {
+            yield return null;
+            Spell spell = SpellContainer.DefaultSpell;
+            if (state == State.Construction || spell == null || !spell.CanCast())
+                continue;
+            Attackable target = AbstractAI.SearchTarget(attackable, spell, true);
+            if (target != null)
+                spell.Cast(target, true);
+        }
     }
 
     IEnumerator WaitProcess(bool upgrade)

@@ -7,13 +7,22 @@ public static class DifficultyLevelsSetup
 	public static Dictionary<Campaign, Dictionary<Player, Dictionary<MonsterKind, nfloat>>> OvrrideMonsterLevelByScene;
 
 	/// <summary>
-	/// Per-difficulty values by DifficultySetting: InitialResources is the wood every player of a level starts with.
+	/// Per-difficulty values by DifficultySetting: InitialResources is the wood every player of a level starts with; the
+	/// computer's waves (Waves) come FirstWaveDelay seconds into the level, then every DelayBetweenWaves seconds.
 	/// </summary>
 	public static Dictionary<DifficultySetting, Dictionary<DifficultyLevel, int>> Settings = new Dictionary<DifficultySetting, Dictionary<DifficultyLevel, int>>
 	{
 		{DifficultySetting.InitialResources, new Dictionary<DifficultyLevel, int>
 		{
 			{DifficultyLevel.Easy, 300}, {DifficultyLevel.Normal, 250}, {DifficultyLevel.Hard, 200}, {DifficultyLevel.Insane, 150}
+		}},
+		{DifficultySetting.FirstWaveDelay, new Dictionary<DifficultyLevel, int>
+		{
+			{DifficultyLevel.Easy, 90}, {DifficultyLevel.Normal, 60}, {DifficultyLevel.Hard, 45}, {DifficultyLevel.Insane, 30}
+		}},
+		{DifficultySetting.DelayBetweenWaves, new Dictionary<DifficultyLevel, int>
+		{
+			{DifficultyLevel.Easy, 60}, {DifficultyLevel.Normal, 45}, {DifficultyLevel.Hard, 35}, {DifficultyLevel.Insane, 25}
 		}}
 	};
 

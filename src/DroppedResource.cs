@@ -23,6 +23,9 @@ public class DroppedResource : AbstractDroppedResource
             return;
         collected = true;
         player.Increase(collectedResources);
+        int gold;
+        if (collectedResources.TryGetValue(ResourceType.Gold, out gold))
+            player.gameInfo.CollectedGold += gold;
         Destroy(gameObject);
     }
 }

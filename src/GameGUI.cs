@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +15,7 @@ public class GameGUI : GuiBase, ISpellContainerListener
     public Transform bottomButtonPanelLeft;
     public Transform bottomButtonPanelRight;
     public Cinematic cinematic;
+    public GameObject buildModeButton;
     public SmallBuildPanel smallBuildPanelPrefab;
     public SmallUpgradeButton smallUpgradeButtonPrefab;
     public AbilityButton abilityButtonPrefab;
@@ -53,8 +55,55 @@ public class GameGUI : GuiBase, ISpellContainerListener
             button.buttonType = AbilityButton.ButtonType.Spell;
         });
         local.UnitBuildContainer.listener = this;
+        UIEventListener.Get(buildModeButton).onClick = go => SetBuildingMode(The.ui.uiStatus.state != UIState.BuildingMode);
         UpdateSpellButtons();
         ShowGameGUI();
+    }
+
+    /// <summary>
+    /// Build mode (its HUD button toggles it): the build panels grow and offer demolishing, the buttons show what is left to
+    /// gather at each slot.
+    /// </summary>
+    public void SetBuildingMode(bool on)
+    {
+        The.ui.uiStatus = on ? new UIStatus(UIState.BuildingMode) : UIStatus.Normal();
+        foreach (BuildingSpawn spawn in The.gameLogic.buildingSpawns.Where(s => s.listener != null))
+            spawn.listener.NotifyBuildingStatusChange(The.ui.uiStatus);
+        foreach (SmallUpgradeButton button in smallUpgradeButtons.Where(b => b != null))
+            button.NotifyBuildingStatusChange(The.ui.uiStatus);
+    }
+
+    /// <summary>
+    /// Demolishes a building (no refund) once the confirming popup has given back build mode, in which the build panels expect
+    /// it, and then leaves build mode.
+    /// </summary>
+    public void Demolish(Building building)
+    {
+        StartCoroutine(DemolishInBuildingMode(building));
+    }
+
+    IEnumerator DemolishInBuildingMode(Building building)
+    {
+        while (The.ui.uiStatus.state == UIState.Popup)
+            yield return null;
+        if (building != null)
+            building.Die(true);
+        SetBuildingMode(false);
+    }
+
+    /// <summary>
+    /// A button for a spell of the scene's own, after the hero's spells.
+    /// </summary>
+    public void AddCustomSpellButton(Spell spell, Texture2D icon)
+    {
+        int index = bottomButtonPanelRight.childCount;
+        var button = NGUITools.AddChild(bottomButtonPanelRight.gameObject, abilityButtonPrefab.gameObject).GetComponent<AbilityButton>();
+        button.name = "CustomSpell" + index;
+        button.SetAbilityIndex(index);
+        button.transform.localPosition = new Vector3(ButtonSpacing * index, 0, 0);
+        button.AssignSpell(spell);
+        if (icon != null)
+            button.Texture.spriteName = icon.name;
     }
 
     public void SpellAdded(Spell spell)
@@ -184,12 +233,11 @@ public class GameGUI : GuiBase, ISpellContainerListener
     }
 
     /// <summary>
-    /// Draws the eye to the build panels (the tutorial's build step) or lets them rest.
+    /// Draws the eye to the build mode button (the tutorial's build step) or lets it rest.
     /// </summary>
     public void AnimateBuildIcon(bool animate)
     {
-        foreach (BuildingSpawn spawn in The.gameLogic.buildingSpawns.Where(s => s.listener != null))
-            Bounce(spawn.listener.gameObject, animate);
+        Bounce(buildModeButton, animate);
     }
 
     /// <summary>

@@ -192,9 +192,24 @@ public class Monster : Script
     {
     }
 
+    /// <summary>
+    /// The hero's skills (ExpSetup) scale its level's stats: each skill's value multiplies the stat it names.
+    /// </summary>
     public void ApplyHeroSkills(SessionPlayer session)
     {
-        throw new NotImplementedException();
+        UnitLevelConfig unit = config != null ? config.UnitLevelConfig : null;
+        if (unit == null)
+            return;
+        float hp = attackable.HpPercent;
+        attackable.MaxHP = unit.MaxHP * session.GetSkillValue(SkillKind.MaxHp, 0);
+        attackable.HP = attackable.MaxHP * hp;
+        attackable.AutoHealSpeed = unit.HpRegenSpeed * session.GetSkillValue(SkillKind.AutoHealSpeed, 0);
+        attackable.EnergyRegenSpeed = unit.EnergyRegenSpeed * session.GetSkillValue(SkillKind.EnergyRegenSpeed, 0);
+        attackable.MaxEnergy = unit.MaxEnergy * session.GetSkillValue(SkillKind.MaxEnergy, 0);
+        attackable.Armor = unit.Armor * session.GetSkillValue(SkillKind.Armor, 0);
+        attackable.VisionRange = unit.VisionRange * session.GetSkillValue(SkillKind.Vision, 0);
+        if (unit.Speed > 0)
+            graphTraveler.speed = unit.Speed * session.GetSkillValue(SkillKind.Speed, 0);
     }
 
     public void Die(float delay = 2f)
@@ -224,8 +239,37 @@ public class Monster : Script
         }
         if (owner != null && owner.Hero == this)
             owner.Hero = null;
+        if (owner != null && owner.IsEnemyOf(The.Players.Local))
+            Drop();
         The.Cells.Remove(attackable);
         NetworkLogic.NetworkDestroy(gameObject, delay);
+    }
+
+    /// <summary>
+    /// An enemy of the local player leaves what its level's drop data says for the hero to pick up: each resource by its
+    /// chance, a share of what the unit cost plus a fixed amount; and, in a campaign, the artifacts its kind may drop.
+    /// </summary>
+    void Drop()
+    {
+        GraphPosition position = graphTraveler.graphPosition;
+        UnitLevelConfig unit = config != null ? config.UnitLevelConfig : null;
+        if (position == null || unit == null)
+            return;
+        int dropIndex = 0;
+        foreach (var chance in unit.DropChance)
+        {
+            if (UnityEngine.Random.value >= chance.Value)
+                continue;
+            float percent, absolute;
+            int cost;
+            unit.DropPercent.TryGetValue(chance.Key, out percent);
+            unit.DropAbsolute.TryGetValue(chance.Key, out absolute);
+            config.BuyCost.TryGetValue(chance.Key, out cost);
+            The.gameLogic.DropResource(chance.Key, (int)(absolute + percent * cost), position, dropIndex++);
+        }
+        ArtifactsDropConfig artifacts;
+        if (Session.sessionPlayer != null && Session.CurrentLevel != null && ArtifactsSetup.Drops.TryGetValue(MonsterKind, out artifacts))
+            The.gameLogic.TryDropArtifacts(artifacts, position, 1);
     }
 
     public void Destroy()

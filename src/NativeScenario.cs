@@ -98,10 +98,13 @@ public class NativeScenario : Script
             monster.AddAI<SkirmishHeroAI>();
         else
             monster.AddAI<HeroAI>();
+        player.ApplyHeroSkills();
         if (player == The.Players.Local)
         {
             monster.SpellContainer.listener = The.gameLogic.gui;
             The.gameLogic.gui.UpdateSpellButtons();
+            if (The.gameLogic.gui.hpListener != null)
+                The.gameLogic.gui.hpListener.setHero();
         }
         return monster;
     }

@@ -412,8 +412,16 @@ public class PlayerClass : IGameResources
             Hero.ApplyHeroSkills(session);
     }
 
+    /// <summary>
+    /// A spell of the scene's own on a HUD button of its own: casting it runs cast, cancelling it runs cancel.
+    /// </summary>
     public void AddCustomSpell(Action cast, Action cancel, Texture2D icon)
     {
-        throw new NotImplementedException();
+        var spell = new GameObject("CustomSpell").AddComponent<Spell>();
+        spell.player = this;
+        spell.config = new SpellConfig().MakeLevel();
+        spell.onCast = cast;
+        spell.onCancel = cancel;
+        The.gameLogic.gui.AddCustomSpellButton(spell, icon);
     }
 }

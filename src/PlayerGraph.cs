@@ -29,6 +29,8 @@ public class PlayerGraph
         player.HeroGraph = this;
         if (!isHuman || switchPrefab == null || player != The.Players.Local)
             return;
+        // The player's way along the lane (DefaultDirection is set only after the players are added).
+        GraphDirection way = Graph.GetDirection(player.DefaultSpawn, player.DefaultTarget);
         foreach (var node in switchStates.Keys)
         {
             if (switches.ContainsKey(node))
@@ -36,9 +38,10 @@ public class PlayerGraph
             var instance = ((GameObject)Object.Instantiate(switchPrefab, node.transform.position, Quaternion.identity)).transform;
             var sw = instance.GetComponent<Switch>() ?? instance.gameObject.AddComponent<Switch>();
             sw.node = node;
+            sw.direction = way;
             sw.graphs = new List<PlayerGraph> { this };
             switches[node] = sw;
-            sw.RotateArrow(player.DefaultDirection, switchStates[node]);
+            sw.RotateArrow(way, switchStates[node]);
         }
     }
 

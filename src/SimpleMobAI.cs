@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using UnityEngine;
+using Random = System.Random;
 
 public class SimpleMobAI : AbstractAI
 {
@@ -29,6 +31,23 @@ public class SimpleMobAI : AbstractAI
         StopCoroutine("AI");
     }
 
+    Attackable aggroTarget;
+    float aggroUntil;
+
+    /// <summary>
+    /// Hit by an enemy, the unit turns on it for its aggro time (where the level allows aggro), even out of its range.
+    /// </summary>
+    public override void OnHit(float damage)
+    {
+        base.OnHit(damage);
+        Attackable attacker = attackable.lastAttacker;
+        if (The.gameLogic.AllowAggro && attackable.AggroTime > 0 && attacker != null && attacker.IsAlive())
+        {
+            aggroTarget = attacker;
+            aggroUntil = Time.time + attackable.AggroTime;
+        }
+    }
+
     IEnumerator AI()
     {
         while (IsAlive())
@@ -36,6 +55,15 @@ public class SimpleMobAI : AbstractAI
             yield return null;
             Spell spell = SpellContainer != null ? SpellContainer.DefaultSpell : null;
             Attackable target = spell != null ? SearchTarget(spell, true) : null;
+            if (target == null && spell != null && aggroTarget != null && aggroTarget.IsAlive() && Time.time < aggroUntil)
+            {
+                if (Vector3.Distance(aggroTarget.Position, attackable.Position) > spell.Range)
+                {
+                    monster.MoveStep(aggroTarget.Position.x < attackable.Position.x ? GraphDirection.Left : GraphDirection.Right);
+                    continue;
+                }
+                target = aggroTarget;
+            }
             monster.SeeTarget = target != null;
             monster.CurrentTarget = target;
             if (target != null)

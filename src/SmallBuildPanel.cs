@@ -406,7 +406,8 @@ public class SmallBuildPanel : MonoBehaviour
           // current building.
           UIEventListener.Get(this.destroyButton.gameObject).onPress = delegate(GameObject go, bool isPressed)
                                                                    {
-                                                                     GuiBase.DestroyConfirmPopup(null, building);
+                                                                     if (!isPressed)
+                                                                       GuiBase.DestroyConfirmPopup(null, building);
                                                                    };
           NGUITools.SetActive(destroyButton.gameObject,true);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class Spell : MonoBehaviour
@@ -19,6 +20,11 @@ public class Spell : MonoBehaviour
     internal float cooldownEnd;
     internal Attackable target;
     internal GraphPosition targetPosition;
+    /// <summary>
+    /// A spell of a scene's own: what its cast does, and what its cancel undoes.
+    /// </summary>
+    internal Action onCast;
+    internal Action onCancel;
 
     public virtual GameResources CastCost
     {
@@ -101,11 +107,43 @@ public class Spell : MonoBehaviour
         SetState(SpellState.Idle);
     }
 
+    /// <summary>
+    /// An attack hits its target, and with a splash radius also the enemies around it (or around the point or caster it was
+    /// cast at) with the splash damage, up to the splash count; a spell on friends heals (its target, else its caster) the same
+    /// way. A spell with neither a target nor a splash affects no one.
+    /// </summary>
     protected virtual void Apply(Attackable castTarget, GraphPosition position)
     {
-        if (castTarget == null || config == null)
-            throw new NotImplementedException();
-        castTarget.OnHit(config.AttackDamage, caster);
+        if (onCast != null)
+        {
+            onCast();
+            return;
+        }
+        if (config == null)
+            return;
+        bool friendly = config.OriginalConfig.Kind == SpellTarget.OnFriend;
+        if (friendly && castTarget == null)
+            castTarget = caster;
+        if (castTarget != null && castTarget.IsAlive())
+            Affect(castTarget, config.AttackDamage, friendly);
+        if (config.SplashAttackRadius <= 0 || player == null)
+            return;
+        Vector3 center = castTarget != null ? castTarget.Position : position != null ? position.GetGraphPosition() : caster != null ? caster.Position : transform.position;
+        float damage = config.SplashAttackDamage > 0 ? config.SplashAttackDamage : config.AttackDamage;
+        var around = The.Cells.GetAllUnits()
+            .Where(u => u != castTarget && u.IsAlive() && u.player != null && (friendly ? !u.player.IsEnemyOf(player) : u.player.IsEnemyOf(player)))
+            .Where(u => Vector3.Distance(u.Position, center) <= config.SplashAttackRadius)
+            .OrderBy(u => Vector3.Distance(u.Position, center));
+        foreach (Attackable unit in config.SplashMaxMonsterCount > 0 ? around.Take((int)config.SplashMaxMonsterCount) : around)
+            Affect(unit, damage, friendly);
+    }
+
+    void Affect(Attackable unit, float amount, bool heal)
+    {
+        if (heal)
+            unit.AddHP(amount);
+        else
+            unit.OnHit(amount, caster);
     }
 
     public void ProcessGraphTouchInput(GraphPosition position)

@@ -62,7 +62,10 @@ public class SpellConfig
 			AttackRange = lfloat.GetValue(AttackRange, level),
 			CastTime = lfloat.GetValue(CastTime, level),
 			CooldownDelay = lfloat.GetValue(CooldownDelay, level),
-			GlobalCooldown = lfloat.GetValue(GlobalCooldown, level)
+			GlobalCooldown = lfloat.GetValue(GlobalCooldown, level),
+			SplashAttackDamage = lfloat.GetValue(SplashAttackDamage, level),
+			SplashAttackRadius = lfloat.GetValue(SplashAttackRadius, level),
+			SplashMaxMonsterCount = lfloat.GetValue(SplashMaxMonsterCount, level)
 		};
 	}
 

@@ -13,6 +13,9 @@ public class SpellLevelConfig
 	public float CastTime { get; internal set; }
 	public float CooldownDelay { get; internal set; }
 	public float GlobalCooldown { get; internal set; }
+	public float SplashAttackDamage { get; internal set; }
+	public float SplashAttackRadius { get; internal set; }
+	public float SplashMaxMonsterCount { get; internal set; }
 
 	public SpellKind SpellKind => OriginalConfig.SpellKind;
 	public bool Automatic => OriginalConfig.Automatic;

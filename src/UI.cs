@@ -192,6 +192,8 @@ public class UI : MonoBehaviour
     {
         spell.IsInQueue = false;
         queuedSpells.Remove(spell);
+        if (spell.onCancel != null)
+            spell.onCancel();
     }
 
     static Attackable Target(Spell spell)

@@ -39,14 +39,10 @@ public class Vision
         foreach (var circle in revealed)
             if (Vector2.Distance(circle.Key, position) <= circle.Value)
                 return true;
+        // Units and buildings see as far as their vision range (a unit without one, UnitRadius).
         foreach (var unit in The.Cells.GetAllUnitsForPlayer(player))
-            if (Vector2.Distance(unit.Position, position) <= UnitRadius)
+            if (Vector2.Distance(unit.Position, position) <= (unit.VisionRange > 0 ? unit.VisionRange : UnitRadius))
                 return true;
-        if (The.gameLogic != null)
-            foreach (var spawn in The.gameLogic.buildingSpawns)
-                if (spawn.building != null && spawn.building.attackable != null && spawn.building.attackable.player == player
-                    && Vector2.Distance(spawn.building.transform.position, position) <= UnitRadius)
-                    return true;
         return false;
     }
 }
