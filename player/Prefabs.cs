@@ -50,7 +50,7 @@ namespace GamePlayer
                 return Enum.GetValues(typeof(Race)).Cast<Race>().Select(Advisor).ToList();
             Type hud;
             if (Hud.TryGetValue(field.Name, out hud))
-                return HudPrefab(hud);
+                return field.FieldType == typeof(GameObject) ? (object)HudPrefab(hud).gameObject : HudPrefab(hud);
             if (component is WorldMap && (field.Name == "HumanMap" || field.Name == "NatureMap"))
                 return Resources.Load("maps/" + field.Name);
             if (component is WindowPanelUnlock && field.Name == "EquipScreenPrefab")
@@ -178,6 +178,9 @@ namespace GamePlayer
             { "abilityButtonPrefab", typeof(AbilityButton) },
             { "resourcesListenerPrefab", typeof(ResourcesListener) },
             { "hpListenerPrefab", typeof(HPListener) },
+            { "loseScreenPrefab", typeof(LoseScreen) },
+            { "skillPickPanelPrefab", typeof(SkillPickPanel) },
+            { "skillUpgradeButtonPrefab", typeof(SkillUpgradeButton) },
         };
 
         /// <summary>A HUD prefab named after its script; on a button (a script with Activate) a click calls Activate, as NGUI's UIButtonMessage did in them.</summary>

@@ -237,7 +237,10 @@ public class Building : Script
         if (!sold && owner != null)
             Count(owner.gameInfo.BuildingsLost, buildingKind);
         if (!sold && killer != null && killer != owner)
+        {
             Count(killer.gameInfo.BuildingsKilled, buildingKind);
+            killer.AddKillExp(ExpSetup.BuildingKillExp);
+        }
         foreach (var listener in listeners.ToArray())
             listener.OnDestroyBuilding(sold);
         if (attackable != null && attackable.player != null && attackable.player.Main == this)

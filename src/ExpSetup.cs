@@ -15,6 +15,21 @@ public static class ExpSetup
 		{SkillKind.Wisdom, new SkillConfig {MaxLevel = 5, Value = new lfloat(0, 0.1f), ShowInUI = false}},
 	};
 
+	/// <summary>
+	/// The experience a hero of a level needs for the next level, and the highest level.
+	/// </summary>
+	public static lfloat ExpToNextLevel = new lfloat(100, 50);
+	public static int MaxHeroLevel = 30;
+
+	/// <summary>
+	/// Experience for an enemy unit, hero or building that the local player kills, and for a won level per star of its
+	/// difficulty; the Wisdom skill multiplies all of it.
+	/// </summary>
+	public static int UnitKillExp = 10;
+	public static int HeroKillExp = 50;
+	public static int BuildingKillExp = 25;
+	public static int WinExpPerStar = 50;
+
 	public static bool ShowInUI(SkillKind kind)
 	{
 		return Skills[kind].ShowInUI;

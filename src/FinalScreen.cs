@@ -47,15 +47,15 @@ public class FinalScreen : GuiBase
         stats.text = "The end...";
 
 
-        // "The end..." and the unlock notice are replaced whenever game info exists.
+        // The level's stats follow "The end..." and the unlock notice whenever game info exists.
         if (Session.CurrentCampaign.IsEndlessEnabled()) {
             stats.text += "\nEndless mode unlocked!";
         }
         var strBuild = new StringBuilder();
         var ainfo = Session.sessionPlayer.gameInfo;
         if (ainfo != null) {
-            if (The.gameLogic != null) {
-                var levelTime = The.gameLogic.GetGameDuration();
+            if (ainfo.LevelTime > 0) {
+                var levelTime = ainfo.LevelTime;
                 // Seconds are split into minutes and seconds, for example 125 s gives 2 and 5.
                 Utils.AppendFormatLine(strBuild, "LevelTime", (int) (levelTime / 60),
                     (int) (levelTime % 60));
@@ -95,7 +95,7 @@ public class FinalScreen : GuiBase
             foreach (var artifact in ainfo.BrokenArtifacts) {
                 Utils.AppendFormatLine(strBuild, "BrokenArtifact", artifact.ArtifactKind);    
             }
-            stats.text = strBuild.ToString();
+            stats.text += "\n" + strBuild;
         }
 
         UIEventListener.Get(winScreen.FindChild("MainMenu").gameObject).onClick = go => { Application.LoadLevel("MainMenu"); };

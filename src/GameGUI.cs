@@ -22,8 +22,11 @@ public class GameGUI : GuiBase, ISpellContainerListener
     public ResourcesListener resourcesListenerPrefab;
     public HPListener hpListenerPrefab;
     public UILabel priceLabelPrefab;
+    public LoseScreen loseScreenPrefab;
+    public SkillPickPanel skillPickPanelPrefab;
 
     internal SmallUpgradeButton tierButton;
+    SkillPickPanel skillPick;
     internal HPListener hpListener;
     internal readonly List<AbilityButton> abilityButtons = new List<AbilityButton>();
     internal readonly List<SmallUpgradeButton> smallUpgradeButtons = new List<SmallUpgradeButton>();
@@ -130,16 +133,54 @@ public class GameGUI : GuiBase, ISpellContainerListener
         }
     }
 
+    /// <summary>
+    /// While the game is paused (a popup or panel is over it), its HUD is hidden.
+    /// </summary>
     public void OnPause()
     {
+        foreach (Transform panel in new[] { bottomButtonPanel, bottomButtonPanelLeft, bottomButtonPanelRight })
+            NGUITools.SetActive(panel.gameObject, false);
     }
 
     public void OnUnpause()
     {
+        ShowGameGUI();
     }
 
+    /// <summary>
+    /// When the game runs again, the in-game menu of this build, the skill pick, is closed if it is still open.
+    /// </summary>
     public void CloseInGameMenu()
     {
+        SkillPickPanel open = skillPick;
+        skillPick = null;
+        if (open != null)
+            Destroy(open.gameObject);
+    }
+
+    /// <summary>
+    /// The skill pick of a hero that reached a level: it pauses the game until it is closed.
+    /// </summary>
+    public void ShowSkillPick(SessionPlayer player)
+    {
+        if (skillPick != null)
+            return;
+        skillPick = NGUITools.AddChild(PanelCenter, skillPickPanelPrefab.gameObject).GetComponent<SkillPickPanel>();
+        skillPick.SetSessionPlayer(player);
+        skillPick.prevStatus = The.ui.uiStatus;
+        The.ui.uiStatus = UIStatus.Popup();
+        The.gameLogic.PushPause();
+        skillPick.ManualStart(true);
+    }
+
+    /// <summary>
+    /// The end screen of a level that was not a campaign win, with the actions its game allows.
+    /// </summary>
+    public void ShowLoseScreen(FinishState finishState, bool prepare, bool quit, bool restart)
+    {
+        var screen = NGUITools.AddChild(PanelCenter, loseScreenPrefab.gameObject).GetComponent<LoseScreen>();
+        screen.SetAllowedActions(prepare, quit, restart);
+        screen.SetFinishState(finishState);
     }
 
     /// <summary>

@@ -18,6 +18,10 @@ public class GameInfo
     public int SpentGold;
     public int lastWinGoldOnce;
     public int lastWinGoldEveryWin;
+    /// <summary>
+    /// How long the level was played, in seconds.
+    /// </summary>
+    public float LevelTime;
 
     public int TotalGold
     {

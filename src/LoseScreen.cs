@@ -34,10 +34,10 @@ public class LoseScreen : MonoBehaviour
 	void RestartFromLoseScreen()
 	{
 		Debug.Log("Restarting level from Lose screen!");
-        Debug.Log(Session.IntegrationService.Get(WealthType.LIVES));
 		
-		// Restarts only if a life remains. Otherwise the life and VIP popup is shown.
-		if (Session.IntegrationService.Get(WealthType.LIVES) > 0)
+		// Restarts only if a life remains (without the integration service no life is counted). Otherwise the life and VIP
+		// popup is shown.
+		if (Session.IntegrationService == null || Session.IntegrationService.Get(WealthType.LIVES) > 0)
 		{
 			The.gameLogic.OnQuit();
             Session.LoadGameLevel();
@@ -98,7 +98,7 @@ public class LoseScreen : MonoBehaviour
 		};
 
         var statsLabel = StatsWindow.Find("Label").GetComponent<UILabel>();
-        var gameInfo = Session.sessionPlayer.gameInfo;
+        var gameInfo = Session.sessionPlayer != null ? Session.sessionPlayer.gameInfo : The.Players.Local.gameInfo;
         if (gameInfo != null)
         {
             // Without game info, the label keeps its scene text.

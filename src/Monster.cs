@@ -236,6 +236,7 @@ public class Monster : Script
                 killer.gameInfo.heroKilled++;
             else
                 Building.Count(killer.gameInfo.Killed, MonsterKind);
+            killer.AddKillExp(IsHero ? ExpSetup.HeroKillExp : ExpSetup.UnitKillExp);
         }
         if (owner != null && owner.Hero == this)
             owner.Hero = null;

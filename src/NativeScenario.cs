@@ -48,12 +48,30 @@ public class NativeScenario : Script
 
     /// <summary>
     /// A campaign level: the waves, and the local hero, respawned when it dies. A scenario that spawns its own hero (in
-    /// StartScenario, a frame after this) keeps it; a level without one gets it here a second in.
+    /// StartScenario, a frame after this) keeps it; a level without one gets it here a second in. A level that names no
+    /// scenario of its own is won when the enemy Main falls and lost when the player's does.
     /// </summary>
     public virtual void OnStartLevel()
     {
         StartWaves();
         StartCoroutine(RespawnHero(The.Players.Local, 1));
+        if (Session.CurrentLevel != null && string.IsNullOrEmpty(Session.CurrentLevel.Scenario))
+        {
+            StartCoroutine(WinWhenEnemyMainFalls());
+            StartCoroutine(LoseWhenMainFalls());
+        }
+    }
+
+    IEnumerator WinWhenEnemyMainFalls()
+    {
+        yield return DefaultWinCondition();
+        Win();
+    }
+
+    IEnumerator LoseWhenMainFalls()
+    {
+        yield return StartCoroutine(DefaultLoseCondition());
+        Lose();
     }
 
     protected void StartWaves()

@@ -406,6 +406,15 @@ public class PlayerClass : IGameResources
             The.gameLogic.gui.UpdateSpellButtons();
     }
 
+    /// <summary>
+    /// A kill of the local player's gives its campaign hero experience.
+    /// </summary>
+    public void AddKillExp(int exp)
+    {
+        if (this == The.Players.Local && session != null && session == Session.sessionPlayer)
+            session.AddExp(exp);
+    }
+
     public void ApplyHeroSkills()
     {
         if (Monster.IsAlive(Hero))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Session
@@ -165,9 +166,75 @@ public static class Session
         player.LoadUpgradeScreenOrLevel();
     }
 
+    /// <summary>
+    /// The level that FinishLevel ended last: each level ends once, however often it is told to.
+    /// </summary>
+    static GameLogic finishedLevel;
+
+    /// <summary>
+    /// The end of a level, once only. A campaign win pays and saves the level's results and goes back to the upgrade screen (after
+    /// the last level, to the final screen), first showing what the gold won now buys; any other end shows the lose screen with
+    /// what its game allows: a campaign's Restart and Prepare, a skirmish's Restart, and Quit. A network game stops being one at
+    /// once, so leaving its scene reports no loss.
+    /// </summary>
     public static void FinishLevel(FinishState finishState)
     {
-        throw new NotImplementedException();
+        if (The.gameLogic == null || finishedLevel == The.gameLogic)
+            return;
+        finishedLevel = The.gameLogic;
+        if (!The.gameLogic.GameEnded)
+            The.gameLogic.EndGame();
+        if (GameType == GameType.Network)
+            GameType = GameType.AfterNetwork;
+        if (sessionPlayer != null)
+            sessionPlayer.gameInfo.LevelTime = The.gameLogic.GetGameDuration();
+        if (finishState == FinishState.Win && GameType == GameType.Campaign && sessionPlayer != null)
+        {
+            WinCampaignLevel(sessionPlayer, CurrentLevel);
+            return;
+        }
+        bool campaign = GameType == GameType.Campaign && finishState != FinishState.Disconnected;
+        The.gameLogic.gui.ShowLoseScreen(finishState, campaign, true, campaign || GameType == GameType.Skirmish);
+    }
+
+    static void WinCampaignLevel(SessionPlayer player, LevelConfig level)
+    {
+        GameInfo info = player.gameInfo;
+        int goldBefore = player.CurrentGold;
+        info.lastWinGoldOnce = player.GetLeftWinGoldOnce(player.DifficultyLevel, level);
+        info.lastWinGoldEveryWin = player.GetWinGoldEveryWin(player.DifficultyLevel, level);
+        int paid;
+        player.LevelGoldOnce.TryGetValue(level.Name, out paid);
+        player.LevelGoldOnce[level.Name] = paid + info.lastWinGoldOnce;
+        player.AddGold(info.lastWinGoldOnce + info.lastWinGoldEveryWin + info.CollectedGold);
+        player.CompleteLevel(level);
+        player.AddExp(ExpSetup.WinExpPerStar * ToStars(player.DifficultyLevel));
+        if (player.IsCampaignCompleted(Campaign.HumanCampaign) && !player.UnlockedCampaigns.Contains(Campaign.NatureCampaign))
+        {
+            player.UnlockedCampaigns.Add(Campaign.NatureCampaign);
+        }
+        SaveToServer();
+
+        Action next = () =>
+        {
+            if (player.AllLevelsCompleted())
+                ShowFinalScreen();
+            else
+                LoadScene("UpgradeScreen");
+        };
+        // What the gold won buys now and did not before: units, hero spells and buildings of the race, still locked.
+        Func<int, bool> newlyAffordable = cost => cost > goldBefore && cost <= player.CurrentGold;
+        var units = TiersSetup.GetMonsters(player.Race, 4).Where(k => player.GetMonsterUpgradeLevel(k) == 0
+            && MonstersSetup.GetMonsterConfig(k).Reqs.Fits(player) && newlyAffordable(player.GetNextMonsterUpgradeCost(k))).ToList();
+        var spells = TiersSetup.GetSpells(player.Race, 4).Where(k => !player.IsUnlocked(k)
+            && SpellsSetup.GetSpellConfig(k).Reqs.Fits(player) && newlyAffordable(player.GetNextSpellUpgradeCost(k))).ToList();
+        var buildings = BuildingsSetup.Buildings.Values.Where(b => b.UnitConfig.Race == player.Race && !player.IsUnlocked(b.BuildingKind)
+            && b.Reqs.Fits(player) && newlyAffordable((int)BuildingsSetup.GetBuildingLevelConfig(b.BuildingKind, 1).ResearchUnlockCost))
+            .Select(b => b.BuildingKind).ToList();
+        if (units.Count + spells.Count + buildings.Count == 0)
+            next();
+        else
+            GuiBase.ShowWinScreenNewItemsAvailable(null, WinScreenNewItemsAvailable.EventType.LevelCompleted, buildings, spells, units, next);
     }
 
     public static void ShowFinalScreen()

@@ -32,6 +32,7 @@ public class SessionPlayer
     public MonsterKind HeroMonster;
     public Dictionary<MonsterKind, pint> HeroLevel = new Dictionary<MonsterKind, pint>();
     public Dictionary<MonsterKind, pint> SkillPoints = new Dictionary<MonsterKind, pint>();
+    public Dictionary<MonsterKind, pint> HeroExp = new Dictionary<MonsterKind, pint>();
     public Dictionary<SkillKind, pint> CurrentHeroSkillLevel = new Dictionary<SkillKind, pint>();
     public Dictionary<SpellKind, pint> HeroSpellLevel = new Dictionary<SpellKind, pint>();
     public Dictionary<BuildingKind, int> BuildingLevels = new Dictionary<BuildingKind, int>();
@@ -467,16 +468,53 @@ public class SessionPlayer
         CurrentHeroSkillLevel[kind] = level + 1;
         SkillPoints[HeroMonster] = CurrentSkillPoints - 1;
         ChangedSinceServerSave = true;
+        // The hero in play gets the skill at once.
+        if (The.Players != null && The.Players.Local != null && The.Players.Local.session == this)
+        {
+            The.Players.Local.ApplyHeroSkills();
+        }
     }
 
+    public int CurrentHeroExp
+    {
+        get { return HeroExp.ContainsKey(HeroMonster) ? HeroExp[HeroMonster].GetValue() : 0; }
+    }
+
+    /// <summary>
+    /// Experience as the Wisdom skill multiplies it.
+    /// </summary>
+    public void AddExp(int exp)
+    {
+        AddExpRaw((int)(exp * GetSkillValue(SkillKind.Wisdom, 0)));
+    }
+
+    /// <summary>
+    /// The current hero's experience (ExpSetup): each level it reaches gives a skill point, and during a level opens the skill pick.
+    /// </summary>
     public void AddExpRaw(int exp)
     {
-        throw new NotImplementedException();
+        int total = CurrentHeroExp + exp;
+        int level = CurrentHeroLevel;
+        int levelsUp = 0;
+        while (level < ExpSetup.MaxHeroLevel && total >= ExpSetup.ExpToNextLevel.GetIntValue(level))
+        {
+            total -= ExpSetup.ExpToNextLevel.GetIntValue(level);
+            level++;
+            levelsUp++;
+        }
+        HeroExp[HeroMonster] = total;
+        HeroLevel[HeroMonster] = level;
+        SkillPoints[HeroMonster] = CurrentSkillPoints + levelsUp;
+        ChangedSinceServerSave = true;
+        if (levelsUp > 0 && The.gameLogic != null && !The.gameLogic.GameEnded)
+        {
+            The.gameLogic.gui.ShowSkillPick(this);
+        }
     }
 
     public int GetLeftExpTillLevelup()
     {
-        throw new NotImplementedException();
+        return ExpSetup.ExpToNextLevel.GetIntValue(CurrentHeroLevel) - CurrentHeroExp;
     }
 
     public float GetDropMultiplier()

@@ -29,6 +29,8 @@ public static class The
 
     public static void OnGameEnd()
     {
+        Players = null;
         Cells = new Cells();
+        gameLogic = null;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,18 +17,36 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts level04 on Hard (200 wood) with levels 1-3 won, those units and buildings unlocked and any more fields of the save;
-        /// the random source starts from the seed.
+        /// Starts a level (level04 by default) on Hard (200 wood) with the levels before it won, those units and buildings unlocked,
+        /// the hero's experience and skill levels (MaxHp's given) and any more fields of the save; the random source starts from
+        /// the seed.
         /// </summary>
-        string Enter(string units = "\"RevoGirl\":1,\"Hammer\":1", string buildings = "\"Lumbermill\":1,\"CrystalMine\":1", string more = "", int seed = 1)
+        string Enter(string units = "\"RevoGirl\":1,\"Hammer\":1", string buildings = "\"Lumbermill\":1,\"CrystalMine\":1", string more = "",
+            int seed = 1, int level = 4, int heroExp = 0, int maxHpSkill = 0)
         {
             UnityEngine.Random.seed = seed;
+            string won = string.Join(",", Enumerable.Range(1, level - 1).Select(i => "\"level" + i.ToString("00") + "\":\"Normal\""));
+            string skills = string.Join(",", Enum.GetNames(typeof(SkillKind)).Select(k => "\"" + k + "\":" + Masked(k == "MaxHp" ? maxHpSkill : 0)));
             player = new TestPlayer("{\"Version\":14,\"CurrentCampaign\":\"HumanCampaign\",\"Race\":\"Human\",\"CurrentGold\":0,\"UnlockedCampaigns\":[\"HumanCampaign\"]," +
-                "\"CompletedLevels\":{\"level01\":\"Normal\",\"level02\":\"Normal\",\"level03\":\"Normal\"},\"UnlockedLevels\":{\"level04\":true}," +
-                "\"HeroMonster\":\"SteamHero\",\"BuildingLevels\":{\"HumanMain\":1," + buildings + "},\"MonsterLevels\":{" + units + "}" + more + "}");
+                "\"CompletedLevels\":{" + won + "},\"UnlockedLevels\":{\"level" + level.ToString("00") + "\":true},\"HeroMonster\":\"SteamHero\"," +
+                "\"HeroLevel\":{\"SteamHero\":" + Masked(1) + "},\"SkillPoints\":{\"SteamHero\":" + Masked(0) + "},\"HeroExp\":{\"SteamHero\":" + Masked(heroExp) + "}," +
+                "\"CurrentHeroSkillLevel\":{" + skills + "},\"BuildingLevels\":{\"HumanMain\":1," + buildings + "},\"MonsterLevels\":{" + units + "}" + more + "}");
             player.Start();
-            return player.Run("click Singleplayer", "wait 1", "click campaign1", "wait 5", "click levelsButton", "wait 1", "click LevelButton4", "wait 1",
+            return player.Run("click Singleplayer", "wait 1", "click campaign1", "wait 5", "click levelsButton", "wait 1", "click LevelButton" + level, "wait 1",
                 "click hardButton", "wait 3", "show");
+        }
+
+        /// <summary>A pint of the save as it is stored.</summary>
+        static string Masked(int value)
+        {
+            return "{\"value\":" + (value ^ 158320743) + "}";
+        }
+
+        /// <summary>What the level's enemies would do to a unit or building: takes all its HP, by the attacker if one is named.</summary>
+        static void Kill(string name, string attacker = null)
+        {
+            var all = UnityEngine.Object.FindObjectsOfType(typeof(Attackable)).Cast<Attackable>().ToList();
+            all.First(a => a.name.StartsWith(name)).OnHit(1e6f, attacker == null ? null : all.First(a => a.name.StartsWith(attacker)));
         }
 
         string Run(params string[] commands)
@@ -46,8 +65,8 @@ namespace Game.Tests
             return int.Parse(Regex.Match(screen, name + @"\d+ \(x [-0-9.]+(?:, y [-0-9.]+)?, hp (\d+)/").Groups[1].Value);
         }
 
-        /// <summary>The hero's spells, as bought in the upgrade screen (pint values are stored masked).</summary>
-        const string HeroSpells = ",\"HeroSpellLevel\":{\"SteamShot\":{\"value\":158320742},\"JetPack\":{\"value\":158320742}}";
+        /// <summary>The hero's spells, as bought in the upgrade screen.</summary>
+        static readonly string HeroSpells = ",\"HeroSpellLevel\":{\"SteamShot\":" + Masked(1) + ",\"JetPack\":" + Masked(1) + "}";
 
         [Fact]
         public void LevelStartsWithMainsHeroHudAndALifeSpent()
@@ -105,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void HeroWalksWhileTheKeyIsHeldWithItsSkillsAndHpBar()
         {
-            Enter(more: HeroSpells + ",\"CurrentHeroSkillLevel\":{\"MaxHp\":{\"value\":158320741}}");
+            Enter(more: HeroSpells, maxHpSkill: 2);
             string walked = Run("hold RightArrow 2", "show");
             Assert.Matches(@"SteamHeroHuman\d+ \(x 7\.0, hp 1200/1200\)", walked);
             Assert.Matches(@"SteamHeroHuman\d+ \(x 7\.0,", Run("wait 2", "show"));
@@ -176,6 +195,78 @@ namespace Game.Tests
             string spawned = Run("key F1", "wait 1", "show");
             Assert.Matches(@"RevoGirlHuman\d+ \(x [0-9.]+, hp 200/200\)", spawned);
             Assert.Matches(@"RevoGirlHuman\d+ \(x [3-9][0-9]\.", Run("wait 20", "show"));
+        }
+
+        [Fact]
+        public void APopupPausesTheGameAndHidesTheHudUntilItIsClosed()
+        {
+            Enter();
+            Assert.DoesNotContain("bottomButtonPanel", Run("click SteamoCopter", "wait 1", "show"));
+            Assert.Equal(0, UnityEngine.Time.timeScale);
+            Assert.Contains("bottomButtonPanel", Run("click CloseButton", "wait 1", "show"));
+            Assert.Equal(1, UnityEngine.Time.timeScale);
+        }
+
+        [Fact]
+        public void AWonLevelPaysItsGoldOnceIsSavedAndLeadsBackToTheUpgradeScreen()
+        {
+            Enter();
+            Kill("NatureMainComputer");
+            Run("wait 2");
+            Session.FinishLevel(FinishState.Win);
+            SessionPlayer save = Session.sessionPlayer;
+            Assert.True(save.LevelGoldOnce["level04"] > 0);
+            Assert.Equal(save.LevelGoldOnce["level04"] + save.GetWinGoldEveryWin(DifficultyLevel.Hard, Session.CurrentLevel), save.CurrentGold);
+            Assert.Equal(0, save.GetLeftWinGoldOnce(DifficultyLevel.Hard, Session.CurrentLevel));
+            Assert.Contains("WinScreenNewItemsAvailable(Clone)", Run("show"));
+            Assert.Contains("scene UpgradeScreen", Run("click CloseButton", "wait 3", "show"));
+
+            Run("quit");
+            player.Start();
+            Run("click Singleplayer", "wait 1", "click campaign1", "wait 5");
+            Assert.True(Session.sessionPlayer.IsLevelCompletedAt("level04", DifficultyLevel.Hard));
+            Assert.True(Session.sessionPlayer.IsLevelUnlocked("level05"));
+            Assert.Equal(save.CurrentGold, Session.sessionPlayer.CurrentGold);
+        }
+
+        [Fact]
+        public void ALostLevelShowsTheLoseScreenOnceWhoseRestartSpendsALife()
+        {
+            Enter();
+            Kill("HumanMainHuman");
+            Run("wait 2");
+            Session.FinishLevel(FinishState.Lose);
+            string lost = Run("wait 3", "show");
+            Assert.Single(Regex.Matches(lost, "LoseScreen\\(Clone\\)"));
+            Assert.Contains("PrepareButton", lost);
+            Assert.Contains("scene level04", Run("click RestartButton", "wait 3", "show"));
+            Assert.Equal(RubySetup.MaxLives - 2, Session.IntegrationService.Get(WealthType.LIVES));
+        }
+
+        [Fact]
+        public void AHeroLevelUpOpensTheSkillPickWhoseSkillAppliesAtOnce()
+        {
+            Enter(heroExp: 95);
+            Run("wait 50");
+            Kill("ElfArcherComputer", "SteamHeroHuman");
+            Assert.Contains("SkillPickPanel(Clone)", Run("wait 2", "show"));
+            Assert.Equal(0, UnityEngine.Time.timeScale);
+            string picked = Run("click SkillUpgradeButton(Clone)#1", "wait 1", "click Close", "wait 1", "show");
+            Assert.Equal(2, Session.sessionPlayer.CurrentHeroLevel);
+            Assert.Equal(1, (int)Session.sessionPlayer.CurrentHeroSkillLevel[SkillKind.MaxHp]);
+            Assert.Matches(@"SteamHeroHuman\d+ \([^)]*/1100\)", picked);
+            Assert.Equal(1, UnityEngine.Time.timeScale);
+        }
+
+        [Fact]
+        public void TheLastLevelWonShowsTheFinalScreenWithTheLevelTimeAndUnlocksNature()
+        {
+            Enter(level: 24);
+            Kill("NatureMainComputer");
+            string final = Run("wait 2", "click CloseButton", "wait 3", "show");
+            Assert.Contains("scene FinalScreen", final);
+            Assert.Contains("Endless mode unlocked!\nLevelTime", final.Replace("\r", ""));
+            Assert.Contains(Campaign.NatureCampaign, Session.sessionPlayer.UnlockedCampaigns);
         }
     }
 }
