@@ -65,6 +65,28 @@ namespace GamePlayer
             }
             if (component is PrefabConfig && field.Name == "MusicTracks")
                 return Enum.GetValues(typeof(MusicTrackKind)).Cast<MusicTrackKind>().Where(k => k != MusicTrackKind.None).Select(Track).ToList();
+            int[][] comix;
+            if (LevelComix.TryGetValue(component.GetType(), out comix))
+                return LevelComixField(component.transform, field.Name, comix[0], comix[1]);
+            return null;
+        }
+
+        /// <summary>A level comic scene's comic: the page each frame sits on, and the page each bubble sits on.</summary>
+        static readonly Dictionary<Type, int[][]> LevelComix = new Dictionary<Type, int[][]>
+        {
+            { typeof(Level01Comixx), new[] { new[] { 0, 0, 0, 1, 1, 1, 1, 2 }, new[] { 0, 1, 1, 1, 1, 1, 1, 2, 2, 1 } } },
+            { typeof(Level04Comix), new[] { new[] { 0, 0, 0, 0 }, new[] { 0, 0, 0, 0, 0, 0 } } },
+        };
+
+        /// <summary>The pages of a level comic on the scene's root, each frame (a texture) and bubble (a panel with a Label) on its page.</summary>
+        static object LevelComixField(Transform root, string field, int[] frames, int[] bubbles)
+        {
+            switch (field)
+            {
+                case "comixPages": return Enumerable.Range(0, frames.Max() + 1).Select(i => root.FindChild("Page" + i).gameObject).ToArray();
+                case "comixFrames": return frames.Select((page, i) => (UIWidget)root.Find("Page" + page + "/Frame" + i).GetComponent<CustomUITexture>()).ToArray();
+                case "dialogBaloons": return bubbles.Select((page, i) => root.Find("Page" + page + "/Bubble" + i).GetComponent<UIPanel>().gameObject).ToArray();
+            }
             return null;
         }
 

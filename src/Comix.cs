@@ -75,6 +75,8 @@ public abstract class Comix : MonoBehaviour
     void Start()
     {
         transform.localScale = new Vector3(0.5f, 0.5f, 1f);
+        // A level's comic scene starts its own comic, which loads the level when it ends.
+        if (onFinish == null) StartComix(() => Session.LoadScene(Session.CurrentLevel.Scene));
     }
 
     /// <summary>
@@ -146,9 +148,9 @@ public abstract class Comix : MonoBehaviour
             {
                 onFinish();
             }
-        }
 
-        StopAllCoroutines();
+            StopAllCoroutines();
+        }
     }
 
     /// <summary>
@@ -197,6 +199,7 @@ public abstract class Comix : MonoBehaviour
             
         }
         activePage = pageNr;
+        lastPage = pageNr == comixPages.Length - 1;
         while ((tweenPos != null && tweenPos.enabled) || (tweenAlpha != null && tweenAlpha.enabled) || waitingTime)
         {
             yield return null;

@@ -105,7 +105,8 @@ public static class Session
 
     public static void LoadGameLevel()
     {
-        LoadScene(CurrentLevel.Scene);
+        string comix = CurrentLevel.Scene + "comix";
+        LoadScene(BuildSetup.OtherPacks.Any(pack => pack.ContainsKey(comix)) ? comix : CurrentLevel.Scene);
     }
 
     public static void LoadLevel(LevelConfig level)

@@ -32,8 +32,9 @@ namespace Game.Tests
                 "\"HeroLevel\":{\"SteamHero\":" + Masked(1) + "},\"SkillPoints\":{\"SteamHero\":" + Masked(0) + "},\"HeroExp\":{\"SteamHero\":" + Masked(heroExp) + "}," +
                 "\"CurrentHeroSkillLevel\":{" + skills + "},\"BuildingLevels\":{\"HumanMain\":1," + buildings + "},\"MonsterLevels\":{" + units + "}" + more + "}");
             player.Start();
-            return player.Run("click Singleplayer", "wait 1", "click campaign1", "wait 5", "click levelsButton", "wait 1", "click LevelButton" + level, "wait 1",
-                "click hardButton", "wait 3", "show");
+            string comix = player.Run("click Singleplayer", "wait 1", "click campaign1", "wait 5", "click levelsButton", "wait 1", "click LevelButton" + level, "wait 1",
+                "click hardButton", "wait 1") + player.SkipComix();
+            return comix + player.Run("wait 3", "show");
         }
 
         /// <summary>A pint of the save as it is stored.</summary>
@@ -239,7 +240,9 @@ namespace Game.Tests
             string lost = Run("wait 3", "show");
             Assert.Single(Regex.Matches(lost, "LoseScreen\\(Clone\\)"));
             Assert.Contains("PrepareButton", lost);
-            Assert.Contains("scene level04", Run("click RestartButton", "wait 3", "show"));
+            Run("click RestartButton", "wait 1");
+            player.SkipComix();
+            Assert.Contains("scene level04", Run("wait 3", "show"));
             Assert.Equal(RubySetup.MaxLives - 2, Session.IntegrationService.Get(WealthType.LIVES));
         }
 

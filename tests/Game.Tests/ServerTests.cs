@@ -179,6 +179,8 @@ namespace Game.Tests
         {
             Start();
             Run("click Singleplayer", "wait 1", "click campaign1", "wait 1");
+            player.SkipComix();
+            Run("wait 1");
             Account account = Data.Accounts.Single();
             Assert.Equal(RubySetup.MaxLives - 1, account.Wealth["LIVES"]);
             Assert.Equal("SpendLife", account.Transactions.Single()["reason"].GetString());

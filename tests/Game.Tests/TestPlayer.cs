@@ -48,5 +48,14 @@ namespace Game.Tests
             foreach (string command in commands) host.Execute(command);
             return output.ToString();
         }
+
+        /// <summary>Taps through a level's comic, as a player skips it, until it hands over to its level; returns what the taps printed.</summary>
+        public string SkipComix()
+        {
+            string printed = "";
+            for (int i = 0; i < 300 && UnityEngine.Application.loadedLevelName.EndsWith("comix"); i++)
+                printed += Run("click Page0", "wait 0.1");
+            return printed;
+        }
     }
 }
