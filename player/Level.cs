@@ -1,6 +1,8 @@
 // The start's level layout: Unity's level scenes (their art and placement) can't be had, so every level is one plain lane of
 // waypoints from the human's start to the computer's with a fork in its middle, the two Mains at its ends, building slots on
-// both sides, the main camera, the scene's light and its scenario object. It adds no game logic: the scene's scripts do what the level does.
+// both sides, the main camera, the scene's light and its scenario object; the points and slots that a campaign level's
+// scenario names stand on that lane too. It adds no game logic: the scene's scripts do what the level does.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +17,36 @@ namespace GamePlayer
 
         /// <summary>The lane of the level built last, from the human's start to the computer's.</summary>
         static readonly List<Node> lane = new List<Node>();
+
+        /// <summary>The points and slots of the level's scenario, by the name of its field.</summary>
+        static readonly Dictionary<string, object> named = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Where a scenario's points stand on the lane (x, from the human's start at 0 to the computer's at 90), by field name, or
+        /// by scenario and field name for one scenario; a list of points takes two, the second 3 further on. A point not listed
+        /// stands in the lane's middle.
+        /// </summary>
+        static readonly Dictionary<string, float> Points = new Dictionary<string, float>
+        {
+            { "HeroSpawn", 0 },
+            { "Level01Scenario.ShootTraningPoint", 30 }, { "Level01Scenario.ShootTraningSpawnPoint", 50 },
+            { "Level01Scenario.girlsStopPoint", 22 }, { "Level01Scenario.IdleAnts", 70 }, { "Level01Scenario.IdleArchers", 80 },
+            { "Level02scenario.MonsterSpawn", 60 }, { "Level02scenario.MonsterSpawn1", 65 }, { "Level02scenario.MonsterSpawn2", 70 },
+            { "Level03scenario.MonsterSpawn", 55 }, { "Level03scenario.MeetingPoint1", 40 }, { "Level03scenario.WallSpawn", 45 },
+            { "Level03scenario.MonsterSpawn5", 75 }, { "Level03scenario.MonsterSpawn6", 80 },
+            // The outro beyond the enemy base, where the hero walks right to meet Charlie.
+            { "Level03scenario.MeetingPoint", 90 }, { "Level03scenario.DisenergizerSpawn", 86 }, { "Level03scenario.UFOSpawn", 70 },
+            { "Level03scenario.AdditionalCameraNode", 88 },
+        };
+
+        /// <summary>A scenario's building slots: x beside the lane, and a building it starts with, by field name.</summary>
+        static readonly Dictionary<string, (float x, Player player, BuildingRole building)> Slots = new Dictionary<string, (float, Player, BuildingRole)>
+        {
+            { "LumbermillPoint", (15, Player.None, BuildingRole.None) },
+            { "Level01Scenario.SecondLumbermillPoint", (23, Player.None, BuildingRole.None) },
+            { "Level03scenario.BuildingSpawnFirst", (15, Player.Human, BuildingRole.WoodGenerator) },
+            { "Level03scenario.BuildingSpawn", (25, Player.None, BuildingRole.None) },
+        };
 
         /// <summary>The scene's objects beside its root; built before the root's scripts, whose fields point into them.</summary>
         public static void Build()
@@ -31,19 +63,45 @@ namespace GamePlayer
             light.AddComponent(Script("NightLight"));
 
             lane.Clear();
-            for (int i = 0; i < Waypoints; i++)
+            named.Clear();
+            Type scenario = Session.GameType == GameType.Campaign && Session.CurrentLevel != null && !string.IsNullOrEmpty(Session.CurrentLevel.Scenario)
+                ? Script(Session.CurrentLevel.Scenario) : null;
+            var stops = Enumerable.Range(0, Waypoints).Select(i => ("Waypoint" + (i + 1), i * Spacing)).ToList();
+            var fields = scenario == null ? new FieldInfo[0] : scenario.GetFields(BindingFlags.Public | BindingFlags.Instance);
+            foreach (FieldInfo field in fields)
             {
-                Node node = Node("Waypoint" + (i + 1), new Vector3(i * Spacing, 0, 0), NodeKind.Waypoint);
-                if (i > 0)
-                    node.Links.Add(lane[i - 1]);
-                lane.Add(node);
+                if (field.FieldType == typeof(Node))
+                    stops.Add((field.Name, Place(scenario, field.Name)));
+                else if (field.FieldType == typeof(List<Node>))
+                    for (int i = 0; i < 2; i++)
+                        stops.Add((field.Name + "#" + i, Place(scenario, field.Name) + 3 * i));
             }
-            // A fork: a second way from Waypoint4 to Waypoint7, above the lane, so the graph puts a switch at each end.
-            Node branch1 = Node("BranchWaypoint1", new Vector3(4 * Spacing, 4, 0), NodeKind.Waypoint);
-            Node branch2 = Node("BranchWaypoint2", new Vector3(5 * Spacing, 4, 0), NodeKind.Waypoint);
-            branch1.Links.Add(lane[3]);
-            branch2.Links.Add(branch1);
-            branch2.Links.Add(lane[6]);
+            foreach (var (name, x) in stops.OrderBy(stop => stop.Item2))
+            {
+                Node node = lane.FirstOrDefault(n => n.transform.position.x == x);
+                if (node == null)
+                {
+                    node = Node(name, new Vector3(x, 0, 0), NodeKind.Waypoint);
+                    if (lane.Count > 0)
+                        node.Links.Add(lane[lane.Count - 1]);
+                    lane.Add(node);
+                }
+                string field = name.Split('#')[0];
+                if (name.Contains("#"))
+                    ((List<Node>)(named.TryGetValue(field, out object list) ? list : named[field] = new List<Node>())).Add(node);
+                else
+                    named[field] = node;
+            }
+            // A fork: a second way from Waypoint4 to Waypoint7, above the lane, so the graph puts a switch at each end; a level
+            // with a scenario keeps to one way, where its points are.
+            if (scenario == null)
+            {
+                Node branch1 = Node("BranchWaypoint1", new Vector3(4 * Spacing, 4, 0), NodeKind.Waypoint);
+                Node branch2 = Node("BranchWaypoint2", new Vector3(5 * Spacing, 4, 0), NodeKind.Waypoint);
+                branch1.Links.Add(lane[3]);
+                branch2.Links.Add(branch1);
+                branch2.Links.Add(lane[6]);
+            }
             float end = (Waypoints - 1) * Spacing;
             Slot("HumanMain", -3, Player.Human, BuildingRole.Main, WhoCanBuildEnum.None);
             Slot("ComputerMain", end + 3, Player.Computer, BuildingRole.Main, WhoCanBuildEnum.None);
@@ -52,6 +110,12 @@ namespace GamePlayer
                 Slot("HumanSlot" + i, 4 * i - 1, Player.None, BuildingRole.None, WhoCanBuildEnum.Human);
                 Slot("ComputerSlot" + i, end - 4 * i + 1, Player.None, BuildingRole.None, WhoCanBuildEnum.Computer);
             }
+            foreach (FieldInfo field in fields.Where(f => f.FieldType == typeof(BuildingSpawn)))
+            {
+                var (x, player, building) = Slots.TryGetValue(scenario.Name + "." + field.Name, out var slot) || Slots.TryGetValue(field.Name, out slot)
+                    ? slot : (end / 2, Player.None, BuildingRole.None);
+                named[field.Name] = Slot(field.Name, x, player, building, WhoCanBuildEnum.Human);
+            }
             EngineHost.CreateSceneRoot("Scenario").AddComponent(Script("NetworkScenario"));
         }
 
@@ -59,6 +123,11 @@ namespace GamePlayer
         static System.Type Script(string name)
         {
             return typeof(GameLogic).Assembly.GetType(name, true);
+        }
+
+        static float Place(Type scenario, string field)
+        {
+            return Points.TryGetValue(scenario.Name + "." + field, out float x) || Points.TryGetValue(field, out x) ? x : (Waypoints - 1) * Spacing / 2;
         }
 
         static Node Node(string name, Vector3 position, NodeKind kind)
@@ -71,7 +140,7 @@ namespace GamePlayer
         }
 
         /// <summary>A building slot beside the lane: a node of its own, the Slot and its BuildingSpawn.</summary>
-        static void Slot(string name, float x, Player initialPlayer, BuildingRole initialBuilding, WhoCanBuildEnum whoCanBuild)
+        static BuildingSpawn Slot(string name, float x, Player initialPlayer, BuildingRole initialBuilding, WhoCanBuildEnum whoCanBuild)
         {
             GameObject go = Node(name, new Vector3(x, 0, 0), NodeKind.Other).gameObject;
             go.AddComponent<Slot>();
@@ -81,11 +150,14 @@ namespace GamePlayer
             spawn.WhoCanBuild = whoCanBuild;
             spawn.AllowedBuildings = new List<BuildingRole>();
             spawn.BuildingLevelLimit = new List<BuildingLevelLimit>();
+            return spawn;
         }
 
-        /// <summary>Scene fields that point into the layout: GameLogic's ends of the lane.</summary>
+        /// <summary>Scene fields that point into the layout: GameLogic's ends of the lane, the scenario's points and slots.</summary>
         public static object Fill(Component component, FieldInfo field)
         {
+            if (component is NativeScenario && named.TryGetValue(field.Name, out object point))
+                return point;
             if (!(component is GameLogic) || lane.Count == 0)
                 return null;
             switch (field.Name)

@@ -300,7 +300,7 @@ public class GameGUI : GuiBase, ISpellContainerListener
             Bounce(button.gameObject, animate);
     }
 
-    static void Bounce(GameObject target, bool animate)
+    internal static void Bounce(GameObject target, bool animate)
     {
         TweenScale tween = TweenScale.Begin(target, 0.5f, animate ? Vector3.one * 1.2f : Vector3.one);
         tween.style = animate ? UITweener.Style.PingPong : UITweener.Style.Once;

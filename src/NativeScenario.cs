@@ -31,11 +31,17 @@ public class NativeScenario : Script
         StartCoroutine(WaitGameStart());
     }
 
+    /// <summary>
+    /// The scenario starts with the game; in a campaign the local hero, the scenario's own or not, is respawned whenever it
+    /// dies, and a level whose scenario spawns none gets it a second in.
+    /// </summary>
     IEnumerator WaitGameStart()
     {
         while (The.gameLogic == null || !The.gameLogic.GameStarted)
             yield return null;
         StartScenario();
+        if (Session.GameType == GameType.Campaign)
+            StartCoroutine(RespawnHero(The.Players.Local, 1));
     }
 
     protected virtual void StartScenario()
@@ -47,14 +53,12 @@ public class NativeScenario : Script
     }
 
     /// <summary>
-    /// A campaign level: the waves, and the local hero, respawned when it dies. A scenario that spawns its own hero (in
-    /// StartScenario, a frame after this) keeps it; a level without one gets it here a second in. A level that names no
-    /// scenario of its own is won when the enemy Main falls and lost when the player's does.
+    /// A campaign level: the waves. A level that names no scenario of its own is won when the enemy Main falls and lost when
+    /// the player's does.
     /// </summary>
     public virtual void OnStartLevel()
     {
         StartWaves();
-        StartCoroutine(RespawnHero(The.Players.Local, 1));
         if (Session.CurrentLevel != null && string.IsNullOrEmpty(Session.CurrentLevel.Scenario))
         {
             StartCoroutine(WinWhenEnemyMainFalls());
@@ -112,6 +116,8 @@ public class NativeScenario : Script
         monster.SpellContainer = new SpellContainer(monster.attackable, monster.animator, player);
         monster.SpellContainer.AddSpells(MonstersSetup.GetMonsterConfig(kind).SpellConfig, kind, level, true, level);
         player.Hero = monster;
+        if (NetworkLogic.IsNetworkGame())
+            monster.networkView.RPC("ConfigureMonsterRPC", RPCMode.Others, Network.player, (int)kind, level, monster.name, monster.graphTraveler.offset, true);
         if (player.skirmishAI != null)
             monster.AddAI<SkirmishHeroAI>();
         else
@@ -119,6 +125,7 @@ public class NativeScenario : Script
         player.ApplyHeroSkills();
         if (player == The.Players.Local)
         {
+            hero = monster;
             monster.SpellContainer.listener = The.gameLogic.gui;
             The.gameLogic.gui.UpdateSpellButtons();
             if (The.gameLogic.gui.hpListener != null)

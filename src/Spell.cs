@@ -124,6 +124,12 @@ public class Spell : MonoBehaviour
         bool friendly = config.OriginalConfig.Kind == SpellTarget.OnFriend;
         if (friendly && castTarget == null)
             castTarget = caster;
+        // A stolen unit is carried off the lane, whatever its HP.
+        if (spellKind == SpellKind.StealUnit && castTarget != null && castTarget.monster != null)
+        {
+            castTarget.monster.Die();
+            return;
+        }
         if (castTarget != null && castTarget.IsAlive())
             Affect(castTarget, config.AttackDamage, friendly);
         if (config.SplashAttackRadius <= 0 || player == null)

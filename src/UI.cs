@@ -13,8 +13,14 @@ public class UI : MonoBehaviour
     {
         internal readonly Dictionary<string, string> shown = new Dictionary<string, string>();
 
+        /// <summary>
+        /// A message with a key replaces the one shown under it; the same text again changes nothing.
+        /// </summary>
         public void Add(string text, MessageKind kind, string key = "", float time = 2f)
         {
+            string old;
+            if (!string.IsNullOrEmpty(key) && shown.TryGetValue(key, out old) && old == text)
+                return;
             Debug.Log("[" + kind + "] " + text);
             if (!string.IsNullOrEmpty(key))
                 shown[key] = text;
@@ -118,9 +124,22 @@ public class UI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Cinematic mode shows the letterbox bars (without animate, at once); leaving it removes them and ends a skip's fast
+    /// time.
+    /// </summary>
     public void SetCinematicMode(bool enable, bool animate = true)
     {
         CinematicMode = enable;
+        Cinematic cinematic = The.gameLogic.gui.cinematic;
+        if (enable)
+        {
+            cinematic.AddCinematicLines(!animate);
+            return;
+        }
+        cinematic.RemoveCinematicLines(!animate);
+        if (Time.timeScale > 0)
+            The.gameLogic.GameTimeScale = Time.timeScale = 1;
     }
 
     public void SetGoal(string key, params object[] args)

@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>A campaign level (level04, no tutorial), entered as a player enters it: campaign tile, map button, difficulty.</summary>
+    /// <summary>A campaign level (level04, no tutorial, unless another is named), entered as a player enters it: campaign tile, map button,
+    /// difficulty.</summary>
     public class LevelTests : IDisposable
     {
         const string FirstBuildButton = "HumanSlot1/SmallBuildPanel(Clone)/SmallBuildButton(Clone)#1";
@@ -270,6 +271,53 @@ namespace Game.Tests
             Assert.Contains("scene FinalScreen", final);
             Assert.Contains("Endless mode unlocked!\nLevelTime", final.Replace("\r", ""));
             Assert.Contains(Campaign.NatureCampaign, Session.sessionPlayer.UnlockedCampaigns);
+        }
+
+        [Fact]
+        public void TheFirstLevelsTutorialGoesStepByStepAsThePlayerDoesWhatItAsks()
+        {
+            player = new TestPlayer();
+            player.Start();
+            player.Run("click Singleplayer", "wait 1", "click campaign1", "wait 3");
+            player.SkipComix();
+            const string Lumbermill = "click LumbermillPoint/SmallBuildPanel(Clone)/SmallBuildButton(Clone)#1";
+            const string SecondLumbermill = "click SecondLumbermillPoint/SmallBuildPanel(Clone)/SmallBuildButton(Clone)#1";
+            string played = Run("wait 12", Lumbermill, "wait 40", "click RevoGirl", "wait 3", "key F1", "wait 5", "key F1", "wait 10", SecondLumbermill,
+                "wait 30", "hold LeftArrow 4", "wait 1", "hold RightArrow 9", "wait 1", "hold Alpha1 6", "wait 2", "key F1", "wait 8", "key F1", "wait 8",
+                "key F1", "wait 8");
+            string[] goals = { "tut_step_01_goa_01", "tut_step_01_dia_02", "tut_step_04_goa_01", "tut_step_01_goa_01", "tut_step_05_goa_01",
+                "tut_step_07_goa_01", "tut_step_07R_goa_01", "tut_step_07R_goa_02" };
+            int at = 0;
+            foreach (string goal in goals)
+            {
+                at = played.IndexOf("[Tool] " + goal, at, StringComparison.Ordinal);
+                Assert.True(at >= 0, goal);
+            }
+        }
+
+        [Fact]
+        public void AMissionsSkippedIntroEndsAtNormalSpeedAndItIsLostWithItsMain()
+        {
+            Enter("\"RevoGirl\":1", "\"Lumbermill\":1", level: 2);
+            Run("wait 2", "click cinematicSkipButton", "wait 0.1");
+            Assert.Equal(10, UnityEngine.Time.timeScale);
+            Assert.Contains("[Tool] tut_step_01_goa_01", Run("wait 30"));
+            Assert.Equal(1, UnityEngine.Time.timeScale);
+            Kill("HumanMainHuman");
+            Assert.Contains("LoseScreen(Clone)", Run("wait 5", "show"));
+        }
+
+        [Fact]
+        public void TheThirdMissionIsWonWhenTheUfoStealsCharlie()
+        {
+            Enter(level: 3);
+            string walked = Run("wait 8", "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "hold Alpha1 3",
+                "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "wait 15");
+            Assert.Contains("[Tool] hum_mis_03_ig_05_goa", walked);
+            Kill("NatureMainComputer");
+            Assert.Contains("UfoAgainstAll", Run("wait 35", "show"));
+            Assert.Contains("scene UpgradeScreen", Run("wait 30", "show"));
+            Assert.True(Session.sessionPlayer.IsLevelCompleted("level03"));
         }
     }
 }
