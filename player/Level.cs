@@ -1,7 +1,8 @@
 // The start's level layout: Unity's level scenes (their art and placement) can't be had, so every level is one plain lane of
 // waypoints from the human's start to the computer's with a fork in its middle, the two Mains at its ends, building slots on
 // both sides, the main camera, the scene's light and its scenario object; the points and slots that a campaign level's
-// scenario names stand on that lane too. It adds no game logic: the scene's scripts do what the level does.
+// scenario, or a test scene's own, names stand on that lane too. It adds no game logic: the scene's scripts do what the level
+// does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,6 +38,7 @@ namespace GamePlayer
             // The outro beyond the enemy base, where the hero walks right to meet Charlie.
             { "Level03scenario.MeetingPoint", 90 }, { "Level03scenario.DisenergizerSpawn", 86 }, { "Level03scenario.UFOSpawn", 70 },
             { "Level03scenario.AdditionalCameraNode", 88 },
+            { "BenchmarkScenario.HumanSpawn", 10 }, { "BenchmarkScenario.ComputerSpawn", 80 },
         };
 
         /// <summary>A scenario's building slots: x beside the lane, and a building it starts with, by field name.</summary>
@@ -48,8 +50,11 @@ namespace GamePlayer
             { "Level03scenario.BuildingSpawn", (25, Player.None, BuildingRole.None) },
         };
 
-        /// <summary>The scene's objects beside its root; built before the root's scripts, whose fields point into them.</summary>
-        public static void Build()
+        /// <summary>
+        /// The scene's objects beside its root; built before the root's scripts, whose fields point into them. A scene that holds
+        /// a scenario of its own (held) gets its points and slots, and the scene adds it after its root's scripts.
+        /// </summary>
+        public static void Build(string held = null)
         {
             GameObject camera = EngineHost.CreateSceneRoot("Main Camera");
             Camera view = camera.AddComponent<Camera>();
@@ -64,9 +69,13 @@ namespace GamePlayer
 
             lane.Clear();
             named.Clear();
-            Type scenario = Session.GameType == GameType.Campaign && Session.CurrentLevel != null && !string.IsNullOrEmpty(Session.CurrentLevel.Scenario)
+            Type scenario = held != null ? Script(held)
+                : Session.GameType == GameType.Campaign && Session.CurrentLevel != null && !string.IsNullOrEmpty(Session.CurrentLevel.Scenario)
                 ? Script(Session.CurrentLevel.Scenario) : null;
-            var stops = Enumerable.Range(0, Waypoints).Select(i => ("Waypoint" + (i + 1), i * Spacing)).ToList();
+            // The all-units scene is a bare lane: its two ends joined by one edge, with no slots.
+            bool bare = held == "AllUnitsScenario";
+            var stops = Enumerable.Range(0, Waypoints).Where(i => !bare || i % (Waypoints - 1) == 0)
+                .Select(i => ("Waypoint" + (i + 1), i * Spacing)).ToList();
             var fields = scenario == null ? new FieldInfo[0] : scenario.GetFields(BindingFlags.Public | BindingFlags.Instance);
             foreach (FieldInfo field in fields)
             {
@@ -102,6 +111,8 @@ namespace GamePlayer
                 branch2.Links.Add(branch1);
                 branch2.Links.Add(lane[6]);
             }
+            if (bare)
+                return;
             float end = (Waypoints - 1) * Spacing;
             Slot("HumanMain", -3, Player.Human, BuildingRole.Main, WhoCanBuildEnum.None);
             Slot("ComputerMain", end + 3, Player.Computer, BuildingRole.Main, WhoCanBuildEnum.None);
@@ -116,11 +127,12 @@ namespace GamePlayer
                     ? slot : (end / 2, Player.None, BuildingRole.None);
                 named[field.Name] = Slot(field.Name, x, player, building, WhoCanBuildEnum.Human);
             }
-            EngineHost.CreateSceneRoot("Scenario").AddComponent(Script("NetworkScenario"));
+            if (held == null)
+                EngineHost.CreateSceneRoot("Scenario").AddComponent(Script("NetworkScenario"));
         }
 
         /// <summary>A script of the game's that it keeps to itself (internal).</summary>
-        static System.Type Script(string name)
+        internal static System.Type Script(string name)
         {
             return typeof(GameLogic).Assembly.GetType(name, true);
         }

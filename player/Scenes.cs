@@ -51,6 +51,12 @@ namespace GamePlayer
         /// <summary>The scripts on a level's root (every scene the table does not name), beside the level's layout.</summary>
         static readonly Type[] LevelScripts = { typeof(GameLogic), typeof(GameGUI), typeof(NetworkLogic), typeof(Waves), typeof(UI) };
 
+        /// <summary>The scenario script a test scene holds on an object of its own beside its root.</summary>
+        static readonly Dictionary<string, string> Scenarios = new Dictionary<string, string>
+        {
+            { "Benchmark", "BenchmarkScenario" }, { "AllUnits", "AllUnitsScenario" }, { "BotWars2", "BotWarsScenario" },
+        };
+
         /// <summary>Every scene BuildSetup names: the table's, and each level.</summary>
         static IEnumerable<string> All()
         {
@@ -71,10 +77,12 @@ namespace GamePlayer
         static void Build(string scene)
         {
             Type[] own;
+            string scenario = null;
             if (!Table.TryGetValue(scene, out own))
             {
                 own = LevelScripts;
-                Level.Build();
+                Scenarios.TryGetValue(scene, out scenario);
+                Level.Build(scenario);
             }
             GameObject root = EngineHost.CreateSceneRoot(scene);
             Type[] disabled;
@@ -87,6 +95,8 @@ namespace GamePlayer
             string[] hidden;
             if (Hidden.TryGetValue(scene, out hidden))
                 foreach (var name in hidden) root.transform.FindChild(name).gameObject.SetActive(false);
+            if (scenario != null)
+                EngineHost.CreateSceneRoot(scenario).AddComponent(Level.Script(scenario));
             Type[][] objects;
             if (!Objects.TryGetValue(scene, out objects)) return;
             foreach (var types in objects)

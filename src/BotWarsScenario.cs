@@ -71,7 +71,7 @@ public class BotWarsScenario : NativeScenario
         {
             foreach (var spawn in The.gameLogic.buildingSpawns)
             {
-                if (spawn.building == null)
+                if (spawn.building == null && spawn.InitialBuilding != BuildingRole.None)
                     spawn.ImmediateBuild(spawn.InitialBuilding, The.Players.GetPlayer(spawn.InitialPlayer));
             }
 

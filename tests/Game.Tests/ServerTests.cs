@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The jobs that go through the game's web server: the stand-in runs on a free port with data of the test's own, and the player is pointed at it.</summary>
-    public class ServerTests : IDisposable
+    public partial class ServerTests : IDisposable
     {
         readonly string data = Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N") + ".json");
         readonly string oldServer = Environment.GetEnvironmentVariable("GAME_SERVER");
