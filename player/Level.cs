@@ -116,10 +116,15 @@ namespace GamePlayer
             float end = (Waypoints - 1) * Spacing;
             Slot("HumanMain", -3, Player.Human, BuildingRole.Main, WhoCanBuildEnum.None);
             Slot("ComputerMain", end + 3, Player.Computer, BuildingRole.Main, WhoCanBuildEnum.None);
+            // The bot wars scene starts both sides with a building in each slot (a generator of each resource and a tower), which
+            // its scenario rebuilds when they fall.
+            bool built = held == "BotWarsScenario";
+            BuildingRole[] roles = { BuildingRole.WoodGenerator, BuildingRole.CrystalGenerator, BuildingRole.Tower };
             for (int i = 1; i <= 3; i++)
             {
-                Slot("HumanSlot" + i, 4 * i - 1, Player.None, BuildingRole.None, WhoCanBuildEnum.Human);
-                Slot("ComputerSlot" + i, end - 4 * i + 1, Player.None, BuildingRole.None, WhoCanBuildEnum.Computer);
+                Slot("HumanSlot" + i, 4 * i - 1, built ? Player.Human : Player.None, built ? roles[i - 1] : BuildingRole.None, WhoCanBuildEnum.Human);
+                Slot("ComputerSlot" + i, end - 4 * i + 1, built ? Player.Computer : Player.None, built ? roles[i - 1] : BuildingRole.None,
+                    WhoCanBuildEnum.Computer);
             }
             foreach (FieldInfo field in fields.Where(f => f.FieldType == typeof(BuildingSpawn)))
             {
