@@ -96,7 +96,12 @@ namespace GamePlayer
                     holdKeys.ForEach(EngineHost.ReleaseKey);
                     Frame(1);
                     break;
-                case "gui": EngineHost.ClickGui(argument); Frame(1); break;
+                case "gui":
+                    int mark = argument.LastIndexOf('#'), nth;
+                    if (mark > 0 && int.TryParse(argument.Substring(mark + 1), out nth)) EngineHost.ClickGui(argument.Substring(0, mark), nth);
+                    else EngineHost.ClickGui(argument);
+                    Frame(1);
+                    break;
                 case "type": TypeText(argument); break;
                 case "wait":
                     float seconds;

@@ -51,7 +51,8 @@ public abstract class AbstractAI : MonoBehaviour
     }
 
     /// <summary>
-    /// The attacker's nearest living enemy (a unit or a building) in the spell's range, seen by the attacker's player if asked.
+    /// The attacker's nearest living enemy (a unit or a building, reached at its edge) in the spell's range, seen by the
+    /// attacker's player if asked.
     /// </summary>
     public static Attackable SearchTarget(Attackable attacker, Spell spell, bool onlyVisible)
     {
@@ -59,7 +60,7 @@ public abstract class AbstractAI : MonoBehaviour
         return The.Cells.GetAllUnits()
             .Where(u => u.IsAlive() && u.player != null && attacker.player != null && u.player.IsEnemyOf(attacker.player))
             .Where(u => !onlyVisible || The.gameLogic.IsVisible(attacker.player, u, attacker))
-            .Where(u => Vector3.Distance(u.Position, attacker.Position) <= range)
+            .Where(u => Vector3.Distance(u.Position, attacker.Position) <= range + (u.building != null ? u.building.levelConfig.UnitLevelConfig.HalfWidth : 0))
             .OrderBy(u => Vector3.Distance(u.Position, attacker.Position))
             .FirstOrDefault();
     }

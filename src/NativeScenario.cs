@@ -138,16 +138,18 @@ public class NativeScenario : Script
     {
         if (initialDelay > 0)
             yield return new WaitForSeconds(initialDelay);
+        bool wasOut = false;
         while (!The.gameLogic.GameEnded)
         {
             if (!Monster.IsAlive(player.Hero))
             {
-                if (player.Hero != null)
+                if (wasOut)
                     yield return new WaitForSeconds(respawnDelay);
                 SpawnHero(player, player.DefaultSpawn);
                 if (announce && player == The.Players.Local)
                     The.ui.messages.Add(Localization.Localize("HeroRespawned"), MessageKind.Centred);
             }
+            wasOut = true;
             yield return new WaitForSeconds(1);
         }
     }

@@ -38,9 +38,10 @@ class NetworkScenario : NativeScenario
     {
         while (player.Main == null) yield return null;
         while (true) {
-            // Polled once a second and never stopped, so Lose can be called again on later ticks.
+            // Polled once a second until the Main falls; the loss is told once.
             if (!Building.IsAlive(player.Main)) {
                 Lose(player);
+                yield break;
             }
             yield return new WaitForSeconds(1);
         }

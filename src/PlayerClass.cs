@@ -383,10 +383,14 @@ public class PlayerClass : IGameResources
             ResearchMonster(monster);
     }
 
+    /// <summary>
+    /// The default attack of the player's hero kind counts as researched, whether or not the hero is out yet.
+    /// </summary>
     public void ResearchDefaultAttack()
     {
-        if (Hero != null && Hero.SpellContainer != null && Hero.SpellContainer.DefaultSpell != null)
-            researchedSpells.Add(Hero.SpellContainer.DefaultSpell.spellKind);
+        SpellConfig attack = MonstersSetup.GetMonsterConfig(NativeScenario.HeroKind(this)).SpellConfig.FirstOrDefault(s => s.DefaultAttack);
+        if (attack != null)
+            researchedSpells.Add(attack.SpellKind);
     }
 
     public void UnlockSpellForScene(SpellKind spellKind, int level = 1)

@@ -18,6 +18,8 @@ namespace UnityEngine
 
         static List<GuiControl> guiPass;
         static string guiClick;
+        static int guiSkip;
+        static int guiSeen;
         static string guiTyped;
         static int guiTextFields;
         static int typeTarget;
@@ -48,9 +50,11 @@ namespace UnityEngine
             Input.held.Add(key);
         }
 
-        public static void ClickGui(string caption)
+        /// <summary>Clicks the nth control of a pass with that caption (the first by default).</summary>
+        public static void ClickGui(string caption, int nth = 1)
         {
             guiClick = caption;
+            guiSkip = nth - 1;
         }
 
         public static void TypeGui(string text)
@@ -66,7 +70,7 @@ namespace UnityEngine
 
         internal static bool TakeGuiClick(string caption)
         {
-            if (guiClick == null || caption != guiClick)
+            if (guiClick == null || caption != guiClick || guiSeen++ < guiSkip)
                 return false;
             guiClick = null;
             return true;
@@ -106,6 +110,7 @@ namespace UnityEngine
             typeTarget = layout == lastTypedLayout && lastTyped + 1 < fields ? lastTyped + 1 : 0;
             guiPass = new List<GuiControl>();
             guiTextFields = 0;
+            guiSeen = 0;
             typedThisPass = false;
         }
 

@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         /// <summary>What the level's enemies would do to a unit or building: takes all its HP, by the attacker if one is named.</summary>
-        static void Kill(string name, string attacker = null)
+        internal static void Kill(string name, string attacker = null)
         {
             var all = UnityEngine.Object.FindObjectsOfType(typeof(Attackable)).Cast<Attackable>().ToList();
             all.First(a => a.name.StartsWith(name)).OnHit(1e6f, attacker == null ? null : all.First(a => a.name.StartsWith(attacker)));
