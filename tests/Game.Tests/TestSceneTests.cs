@@ -37,9 +37,11 @@ namespace Game.Tests
             string shown = player.Run(Open("BotWars").Concat(new[] { "wait 20", "show" }).ToArray());
             Assert.Matches(@"\n(RevoGirl|Hammer|SawMachine|SteamoCopter|Cannon|SteamTank|Airship)Human\d+ \(", shown);
             Assert.Matches(@"\n(Mastadont|ElfArcher|Scorpion|Eagle|Ent|Druid|Dragon)Computer\d+ \(", shown);
-            LevelTests.Kill("NatureMain");
-            Assert.DoesNotContain("NatureMainComputer", player.Run("wait 0.5", "show"));
-            Assert.Contains("NatureMainComputer", player.Run("wait 10", "show"));
+            // The sides' races are those the last game chose (by default, Human and Nature).
+            string main = Regex.Match(shown, @"\n(\w+Main)Computer\d+ \(").Groups[1].Value + "Computer";
+            LevelTests.Kill(main);
+            Assert.DoesNotContain(main, player.Run("wait 0.5", "show"));
+            Assert.Contains(main, player.Run("wait 10", "show"));
         }
     }
 
