@@ -37,6 +37,24 @@ namespace GamePlayer
             // The outro beyond the enemy base, where the hero walks right to meet Charlie.
             { "Level03scenario.MeetingPoint", 90 }, { "Level03scenario.DisenergizerSpawn", 86 }, { "Level03scenario.UFOSpawn", 70 },
             { "Level03scenario.AdditionalCameraNode", 88 },
+            // Level10: the first squad comes from MonsterSpawn past MeetingPoint1 to MeetingPoint, far enough that its waits for
+            // MeetingPoint1, started with its last flyer 11 s after its leader, see it pass; the hero's arrival at MeetingPoint2 sends the
+            // second from MonsterSpawn1 past MeetingPoint3 to MeetingPoint4; at the end the hero is walked left to the reinforcements
+            // at LastPoint2 and the enemy's last wave comes at LastPoint.
+            { "Level10scenario.MeetingPoint", 25 }, { "Level10scenario.MeetingPoint1", 35 }, { "Level10scenario.MonsterSpawn", 80 },
+            { "Level10scenario.MeetingPoint2", 50 }, { "Level10scenario.MonsterSpawn1", 85 }, { "Level10scenario.MeetingPoint3", 75 },
+            { "Level10scenario.MeetingPoint4", 65 }, { "Level10scenario.LastPoint", 85 }, { "Level10scenario.LastPoint2", 10 },
+            // The Nature missions: their units stand along the middle of the lane, patrols go between MeetingPoint and MeetingPoint1.
+            { "SpawnPoint", 30 }, { "SpawnPoint1", 35 }, { "SpawnPoint2", 40 }, { "SpawnPoint3", 45 }, { "SpawnPoint4", 50 }, { "SpawnPoint5", 55 },
+            { "SpawnPoint6", 60 }, { "SpawnPoint7", 65 }, { "SpawnPoint8", 70 }, { "SpawnPoint9", 75 }, { "SpawnPoint10", 80 },
+            { "SpawnPoint11", 83 }, { "SpawnPoint12", 86 }, { "MeetingPoint", 55 }, { "MeetingPoint1", 70 }, { "MeetingPoint2", 30 },
+            // Nature06: the saw starts out of reach of the cage (MeetingPoint2), where the Ape waits.
+            { "Nature06Scenario.SpawnPoint1", 45 },
+            // Nature08: the freed Ent walks right past three checkpoints to where it dies.
+            { "PointOne", 45 }, { "PointTwo", 60 }, { "PointThree", 72 }, { "Nature08Scenario.LastPoint", 82 },
+            // Nature22: each dragon gives up its chase on nearing the point to its left.
+            { "Nature22Scenario.SpawnPoint", 40 }, { "Nature22Scenario.SpawnPoint1", 55 },
+            { "Nature22Scenario.MeetingPoint", 20 }, { "Nature22Scenario.MeetingPoint1", 36 },
         };
 
         /// <summary>A scenario's building slots: x beside the lane, and a building it starts with, by field name.</summary>
@@ -46,6 +64,13 @@ namespace GamePlayer
             { "Level01Scenario.SecondLumbermillPoint", (23, Player.None, BuildingRole.None) },
             { "Level03scenario.BuildingSpawnFirst", (15, Player.Human, BuildingRole.WoodGenerator) },
             { "Level03scenario.BuildingSpawn", (25, Player.None, BuildingRole.None) },
+            { "Nature06Scenario.Cage1", (30, Player.Neutral, BuildingRole.None) },
+        };
+
+        /// <summary>A scenario's slot that starts with a building of an exact kind (one no role names), by field name.</summary>
+        static readonly Dictionary<string, BuildingKind> Exact = new Dictionary<string, BuildingKind>
+        {
+            { "Nature06Scenario.Cage1", BuildingKind.Cage },
         };
 
         /// <summary>The scene's objects beside its root; built before the root's scripts, whose fields point into them.</summary>
@@ -115,6 +140,8 @@ namespace GamePlayer
                 var (x, player, building) = Slots.TryGetValue(scenario.Name + "." + field.Name, out var slot) || Slots.TryGetValue(field.Name, out slot)
                     ? slot : (end / 2, Player.None, BuildingRole.None);
                 named[field.Name] = Slot(field.Name, x, player, building, WhoCanBuildEnum.Human);
+                if (Exact.TryGetValue(scenario.Name + "." + field.Name, out BuildingKind exact))
+                    ((BuildingSpawn)named[field.Name]).InitialBuildingExact = exact;
             }
             EngineHost.CreateSceneRoot("Scenario").AddComponent(Script("NetworkScenario"));
         }

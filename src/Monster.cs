@@ -43,7 +43,7 @@ public class Monster : Script
             attackable.Configure(monsterConfig.UnitLevelConfig);
         graphTraveler = GetComponent<GraphTraveler>() ?? gameObject.AddComponent<GraphTraveler>();
         graphTraveler.monster = this;
-        if (monsterConfig != null && monsterConfig.UnitLevelConfig != null && monsterConfig.UnitLevelConfig.Speed > 0)
+        if (monsterConfig != null && monsterConfig.UnitLevelConfig != null)
             graphTraveler.speed = monsterConfig.UnitLevelConfig.Speed;
         animator = GetComponent<MobAnimator>() ?? gameObject.AddComponent<MobAnimator>();
         healthBar = GetComponent<HealthBar>() ?? gameObject.AddComponent<HealthBar>();

@@ -79,6 +79,7 @@ internal class Nature08Scenario : NativeScenario {
             ShowDialog(new DialogConfig(EntKiller, "nature_mis_8_ig_1_ent", 4f));
 
             yield return new WaitForSeconds(2.5f);
+            EntKiller.ai.Disable();
             EntKiller.StartMove(GraphDirection.Right);
             The.ui.SetGoal("nature_mis_8_goa_2");
 

@@ -39,13 +39,13 @@ namespace Game.Tests
         }
 
         /// <summary>A pint of the save as it is stored.</summary>
-        static string Masked(int value)
+        internal static string Masked(int value)
         {
             return "{\"value\":" + (value ^ 158320743) + "}";
         }
 
         /// <summary>What the level's enemies would do to a unit or building: takes all its HP, by the attacker if one is named.</summary>
-        static void Kill(string name, string attacker = null)
+        internal static void Kill(string name, string attacker = null)
         {
             var all = UnityEngine.Object.FindObjectsOfType(typeof(Attackable)).Cast<Attackable>().ToList();
             all.First(a => a.name.StartsWith(name)).OnHit(1e6f, attacker == null ? null : all.First(a => a.name.StartsWith(attacker)));
