@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         /// <summary>A pint of the save as it is stored.</summary>
-        static string Masked(int value)
+        internal static string Masked(int value)
         {
             return "{\"value\":" + (value ^ 158320743) + "}";
         }
