@@ -139,11 +139,12 @@ namespace GamePlayer
             return node;
         }
 
-        /// <summary>A building slot beside the lane: a node of its own, the Slot and its BuildingSpawn.</summary>
+        /// <summary>A building slot beside the lane: a node of its own, the Slot, its NetworkView and its BuildingSpawn.</summary>
         static BuildingSpawn Slot(string name, float x, Player initialPlayer, BuildingRole initialBuilding, WhoCanBuildEnum whoCanBuild)
         {
             GameObject go = Node(name, new Vector3(x, 0, 0), NodeKind.Other).gameObject;
             go.AddComponent<Slot>();
+            go.AddComponent<NetworkView>();
             var spawn = go.AddComponent<BuildingSpawn>();
             spawn.InitialPlayer = initialPlayer;
             spawn.InitialBuilding = initialBuilding;

@@ -1,4 +1,4 @@
-// The scene table of the start: each scene name with the project's components on its root.
+// The scene table of the start: each scene name with the components on its root (the project's, and the NetworkView of a root whose scripts send RPCs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,12 +18,12 @@ namespace GamePlayer
             { "LogoScene", new[] { typeof(LogoScene) } },
             { "Loader", new[] { typeof(LoaderUI), typeof(AssetBundleLoader) } },
             { "ResourceLoadStub", new[] { typeof(PrefabConfig) } },
-            { "MainMenu", new[] { typeof(MainMenu), typeof(Multiplayer), typeof(AdditiveLoader) } },
+            { "MainMenu", new[] { typeof(MainMenu), typeof(Multiplayer), typeof(AdditiveLoader), typeof(NetworkView) } },
             { "MainMenuAdditive", new Type[0] },
             { "Loading", new[] { typeof(Loading) } },
-            { "UpgradeScreen", new[] { typeof(UpgradeScreen), typeof(Multiplayer) } },
+            { "UpgradeScreen", new[] { typeof(UpgradeScreen), typeof(Multiplayer), typeof(NetworkView) } },
             { "FinalScreen", new[] { typeof(FinalScreen) } },
-            { "Multiplayer", new[] { typeof(Multiplayer) } },
+            { "Multiplayer", new[] { typeof(Multiplayer), typeof(NetworkView) } },
             { "level01comix", new[] { typeof(Level01Comixx) } },
             { "level04comix", new[] { typeof(Level04Comix) } },
             { "level05comix", new Type[0] },
@@ -45,11 +45,11 @@ namespace GamePlayer
         /// <summary>Objects of their own in a scene beside its root, each with its components.</summary>
         static readonly Dictionary<string, Type[][]> Objects = new Dictionary<string, Type[][]>
         {
-            { "MainMenu", new[] { new[] { typeof(IntegrationService) } } },
+            { "MainMenu", new[] { new[] { typeof(IntegrationService) }, new[] { typeof(Ping), typeof(NetworkView) } } },
         };
 
-        /// <summary>The scripts on a level's root (every scene the table does not name), beside the level's layout.</summary>
-        static readonly Type[] LevelScripts = { typeof(GameLogic), typeof(GameGUI), typeof(NetworkLogic), typeof(Waves), typeof(UI) };
+        /// <summary>The components on a level's root (every scene the table does not name), beside the level's layout.</summary>
+        static readonly Type[] LevelScripts = { typeof(GameLogic), typeof(GameGUI), typeof(NetworkLogic), typeof(Waves), typeof(UI), typeof(NetworkView) };
 
         /// <summary>Every scene BuildSetup names: the table's, and each level.</summary>
         static IEnumerable<string> All()

@@ -1477,9 +1477,9 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 
 		LobbyStatus status = null;
 
-		// Polls once per second until the lobby reports MATCHED_READY. The queue size is refreshed
-		// for QueueSize on each reply.
-		while (status == null || status.state != "MATCHED_READY")
+		// Polls once per second until the lobby reports MATCHED_READY, or a check gets no answer. The
+		// queue size is refreshed for QueueSize on each reply.
+		do
 		{
 			Debug.Log ("Checking status");
 			yield return new WaitForSeconds (1);
@@ -1491,6 +1491,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 				multiplayerState.queueSize = status.queueSize;
 			}
 		}
+		while (status != null && status.state != "MATCHED_READY");
 		if (status == null || status.state != "MATCHED_READY")
 		{
 			multiplayerState.GameType = MultiplayerGameType.None;

@@ -266,7 +266,7 @@ public class NetworkLogic : Script
         The.gameLogic.EndGame();
         PlayerClass winner = loser == The.Players.Network1.NetworkPlayer ? The.Players.Network2 : The.Players.Network1;
         The.networkLogic.SendPlayerCollectedResources(The.Players.Local);
-        The.networkLogic.SendPlayerCollectedResources(The.Players.Local);
+        The.networkLogic.SendPlayerCollectedResources(The.Players.RemotePlayer);
         networkView.RPC("SetWinnerRPC", RPCMode.Others, winner.NetworkPlayer);
         SetWinnerRPC(winner.NetworkPlayer);
     }

@@ -6,7 +6,7 @@ public class Node : MonoBehaviour
 {
     public NodeKind NodeKind;
     public List<Node> Links = new List<Node>();
-    internal int Id = -1;
+    int id = -1;
     internal List<Edge> edges = new List<Edge>();
 
     public Edge GetAnyEdge()
@@ -24,9 +24,15 @@ public class Node : MonoBehaviour
         get { return edges.Select(e => e.Other(this)); }
     }
 
+    /// <summary>The same on every peer: set by SyncronizeId, else the node's place in the level's graph.</summary>
+    internal int Id
+    {
+        get { return id >= 0 ? id : The.AllGraph.nodes.IndexOf(this); }
+    }
+
     public void SyncronizeId()
     {
-        Id = The.AllGraph.nodes.IndexOf(this);
+        id = The.AllGraph.nodes.IndexOf(this);
     }
 
     public static Node Find(int id)

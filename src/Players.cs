@@ -26,6 +26,7 @@ public class Players
             var client = Add(Player.Network2, PlayerControl.Network, Session.clientRace, Session.clientPlayerName);
             client.NetworkPlayer = Session.clientNetworkPlayer;
             Local = Network.isServer ? server : client;
+            Local.NetworkPlayer = Network.player;
             Local.Control = PlayerControl.Human;
             if (Session.sessionPlayer != null)
                 Local.session = Session.sessionPlayer;

@@ -201,8 +201,8 @@ public class ResourcesListener : MonoBehaviour, IResourcesListener {
                 if (ListenerResourceType == ResourceType.Energy) {
                     string energy = "0%";
                     // The.Players is not null-checked here, unlike the branches above.
-                    if (The.Players.Human.Hero != null) {
-                        energy = "" + string.Format("{0:0}%", The.Players.Human.Hero.attackable.Energy);
+                    if (The.Players.Local.Hero != null) {
+                        energy = "" + string.Format("{0:0}%", The.Players.Local.Hero.attackable.Energy);
                     }
                     labelSmall.text = energy;
                     labelDetails.text = energy;

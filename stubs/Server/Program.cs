@@ -1,4 +1,4 @@
-// The web server stand-in's start: `dotnet run --project stubs/Server -- [--port N] [--data FILE]`; it runs until it is stopped.
+// The web server (and master server) stand-in's start: `dotnet run --project stubs/Server -- [--port N] [--data FILE]`; it runs until it is stopped.
 using System;
 using System.IO;
 using System.Threading;

@@ -1,5 +1,6 @@
 // Stands in for the game's web server: the lobby list, the lobby's calls under /rest/ (authorisation, register, cloud save,
-// wealth reports, ping, player info, bonuses, matchmaking), the statistics address and the benchmark address.
+// wealth reports, ping, player info, bonuses, matchmaking), the statistics address and the benchmark address; and, under
+// /master/, for Unity's master server (MasterServer).
 // It answers from its own data (ServerData, a JSON file) and writes a log line a request. An error is {"error":...,"code":n} with HTTP 200.
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace GameServer
         readonly HttpListener listener = new HttpListener();
         readonly ServerData data;
         readonly Matchmaking matchmaking = new Matchmaking();
+        readonly MasterServer master = new MasterServer();
 
         public int Port { get; private set; }
 
@@ -142,6 +144,12 @@ namespace GameServer
                     Events = JsonDocument.Parse(form["events"] ?? "[]").RootElement.Clone(),
                 });
                 return new Reply { Body = "OK", Note = "statistics " + data.Statistics[data.Statistics.Count - 1].Events.GetArrayLength() + " events" };
+            }
+            if (path.StartsWith("/master/"))
+            {
+                string note;
+                string body = master.Call(path.Substring("/master/".Length), form, request.RemoteEndPoint.Address.ToString(), out note);
+                return new Reply { Body = body, Note = note };
             }
             if (path.EndsWith("/benchmark.php"))
             {

@@ -102,6 +102,7 @@ namespace UnityEngine
         {
             WWW.Pace(2f);
             Time.Advance();
+            Network.Poll();
             for (int pass = 0; pass < 10; pass++)
             {
                 List<Component> fresh = LiveComponents().Where(c => c.enabledState && !c.started).ToList();
@@ -147,6 +148,13 @@ namespace UnityEngine
                 PlayerPrefs.Save();
             }
             EndInputFrame();
+        }
+
+        /// <summary>Sends a message to every script on an active object, as the engine sends its network events.</summary>
+        internal static void SendToAll(string name, object value, bool hasValue)
+        {
+            foreach (Component c in LiveComponents())
+                Call(c, name, value, hasValue);
         }
 
         static List<Component> LiveComponents()

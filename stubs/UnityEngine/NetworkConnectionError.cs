@@ -4,7 +4,9 @@ namespace UnityEngine
     public enum NetworkConnectionError
     {
         EmptyConnectTarget = -4,
+        CreateSocketOrThreadFailure = -2,
         AlreadyConnectedToAnotherServer = -1,
-        NoError = 0
+        NoError = 0,
+        ConnectionFailed = 15
     }
 }

@@ -3,5 +3,6 @@ namespace UnityEngine
 {
     public enum NetworkDisconnection
     {
+        LostConnection = 20
     }
 }

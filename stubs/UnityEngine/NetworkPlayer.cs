@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public struct NetworkPlayer : IEquatable<NetworkPlayer>
     {
-        readonly int index;
+        internal readonly int index;
         readonly string address;
         readonly int portNumber;
 

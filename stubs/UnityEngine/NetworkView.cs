@@ -1,12 +1,25 @@
-// Stands in for UnityEngine.NetworkView: a component that sends RPCs to the legacy network's peers.
+// Stands in for UnityEngine.NetworkView: a component that sends RPCs to the legacy network's peers and runs those sent to it.
 using System.Reflection;
 
 namespace UnityEngine
 {
     public class NetworkView : Behaviour
     {
-        public NetworkViewID viewID { get; set; }
+        NetworkViewID assigned;
+
+        /// <summary>The id set on it, else a scene view's id from its place in the scene.</summary>
+        public NetworkViewID viewID
+        {
+            get { return assigned.id != 0 ? assigned : NetworkViewID.Scene(PathOf(transform)); }
+            set { assigned = value; }
+        }
+
         public int group { get; set; }
+
+        static string PathOf(Transform t)
+        {
+            return (object)t.parentTransform == null ? t.name : PathOf(t.parentTransform) + "/" + t.name;
+        }
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
@@ -15,8 +28,9 @@ namespace UnityEngine
                 Debug.LogError("Can't send RPC function since no connection was started");
                 return;
             }
+            Network.SendRPC(viewID, name, mode == RPCMode.Server ? Network.ServerTarget : Network.OthersTarget, mode == RPCMode.OthersBuffered || mode == RPCMode.AllBuffered, args);
             if (mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && Network.isServer))
-                InvokeLocal(name, args);
+                Invoke(name, args, Network.player);
         }
 
         public void RPC(string name, NetworkPlayer target, params object[] args)
@@ -27,10 +41,13 @@ namespace UnityEngine
                 return;
             }
             if (target == Network.player)
-                InvokeLocal(name, args);
+                Invoke(name, args, Network.player);
+            else
+                Network.SendRPC(viewID, name, target.index, false, args);
         }
 
-        void InvokeLocal(string name, object[] args)
+        /// <summary>Runs the RPC on the first script of this object that has the method, with the sender's info appended where it takes it.</summary>
+        internal void Invoke(string name, object[] args, NetworkPlayer sender)
         {
             foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
             {
@@ -43,9 +60,16 @@ namespace UnityEngine
                 {
                     call = new object[args.Length + 1];
                     args.CopyTo(call, 0);
-                    call[args.Length] = new NetworkMessageInfo(Network.player);
+                    call[args.Length] = new NetworkMessageInfo(sender);
                 }
-                method.Invoke(behaviour, call);
+                try
+                {
+                    method.Invoke(behaviour, call);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
                 return;
             }
             Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + gameObject.name + "'");
