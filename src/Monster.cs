@@ -66,6 +66,7 @@ public class Monster : Script
             player.Hero = this;
     }
 
+    /// <summary>A unit another peer made, set up as its owner set it up (its spells, and a unit's AI), so that this peer simulates it too.</summary>
     [RPC]
     void ConfigureMonsterRPC(NetworkPlayer owner, int monsterKind, int level, string unitName, float offset, bool hero)
     {
@@ -74,6 +75,17 @@ public class Monster : Script
         ConfigureComponents(player, kind, MonstersSetup.GetMonsterLevelConfig(kind, level), unitName, level, hero, null, false);
         graphTraveler.offset = offset;
         player.AddToNewGroup(attackable);
+        SpellContainer = new SpellContainer(attackable, animator, player);
+        SpellContainer.AddSpells(MonstersSetup.GetMonsterConfig(kind).SpellConfig, kind, level, true, level);
+        if (ai != null)
+        {
+            attackable.ai = ai;
+            ai.monster = this;
+            ai.attackable = attackable;
+            ai.SpellContainer = SpellContainer;
+            ai.enabled = true;
+            ai.ManualStart(false);
+        }
     }
 
     public T AddAI<T>() where T : AbstractAI

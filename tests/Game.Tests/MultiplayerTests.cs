@@ -100,7 +100,7 @@ namespace Game.Tests
             return printed;
         }
 
-        /// <summary>The other player hosts a game (registered with the master server) and this one sees it listed.</summary>
+        /// <summary>The other player hosts a game (registered with the master server); this one waits at the multiplayer menu.</summary>
         void PeerHosts()
         {
             player.Start();
