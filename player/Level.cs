@@ -153,11 +153,11 @@ namespace GamePlayer
             }
             foreach (FieldInfo field in fields.Where(f => f.FieldType == typeof(BuildingSpawn)))
             {
-                var (x, player, building) = Slots.TryGetValue(scenario.Name + "." + field.Name, out var slot) || Slots.TryGetValue(field.Name, out slot)
-                    ? slot : (end / 2, Player.None, BuildingRole.None);
-                named[field.Name] = Slot(field.Name, x, player, building, WhoCanBuildEnum.Human);
-                if (Exact.TryGetValue(scenario.Name + "." + field.Name, out BuildingKind exact))
-                    ((BuildingSpawn)named[field.Name]).InitialBuildingExact = exact;
+                var (x, player, building) = Find(Slots, scenario, field.Name, out var slot) ? slot : (end / 2, Player.None, BuildingRole.None);
+                BuildingSpawn spawn = Slot(field.Name, x, player, building, WhoCanBuildEnum.Human);
+                if (Find(Exact, scenario, field.Name, out BuildingKind exact))
+                    spawn.InitialBuildingExact = exact;
+                named[field.Name] = spawn;
             }
             if (held == null)
                 EngineHost.CreateSceneRoot("Scenario").AddComponent(Script("NetworkScenario"));
@@ -171,7 +171,13 @@ namespace GamePlayer
 
         static float Place(Type scenario, string field)
         {
-            return Points.TryGetValue(scenario.Name + "." + field, out float x) || Points.TryGetValue(field, out x) ? x : (Waypoints - 1) * Spacing / 2;
+            return Find(Points, scenario, field, out float x) ? x : (Waypoints - 1) * Spacing / 2;
+        }
+
+        /// <summary>A table's entry for the scenario's field: the scenario's own, else the field name's.</summary>
+        static bool Find<T>(Dictionary<string, T> table, Type scenario, string field, out T value)
+        {
+            return table.TryGetValue(scenario.Name + "." + field, out value) || table.TryGetValue(field, out value);
         }
 
         static Node Node(string name, Vector3 position, NodeKind kind)
