@@ -116,6 +116,8 @@ public class NativeScenario : Script
         monster.SpellContainer = new SpellContainer(monster.attackable, monster.animator, player);
         monster.SpellContainer.AddSpells(MonstersSetup.GetMonsterConfig(kind).SpellConfig, kind, level, true, level);
         player.Hero = monster;
+        foreach (SpellKind researched in player.researchedSpells)
+            player.AddHeroSpell(researched);
         if (NetworkLogic.IsNetworkGame())
             monster.networkView.RPC("ConfigureMonsterRPC", RPCMode.Others, Network.player, (int)kind, level, monster.name, monster.graphTraveler.offset, true);
         if (player.skirmishAI != null)
@@ -163,11 +165,14 @@ public class NativeScenario : Script
         }
     }
 
+    /// <summary>
+    /// A side casts through its hero; a side with none in play calls it in first.
+    /// </summary>
     public void Cast(SpellKind spellKind, Player player)
     {
         PlayerClass playerClass = The.Players.GetPlayer(player);
         if (!Monster.IsAlive(playerClass.Hero))
-            return;
+            SpawnHero(playerClass, playerClass.DefaultSpawn);
         Spell spell = playerClass.Hero.SpellContainer.Get(spellKind);
         if (spell != null && spell.CanCast())
             spell.Cast(playerClass.Hero.ai != null ? playerClass.Hero.ai.SearchTarget(spell, false) : null, true);

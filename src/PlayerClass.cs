@@ -360,6 +360,15 @@ public class PlayerClass : IGameResources
         if (consumeResources && !Consume(SpellsSetup.GetSpellConfig(spellKind).ResearchCost))
             return false;
         researchedSpells.Add(spellKind);
+        AddHeroSpell(spellKind);
+        return true;
+    }
+
+    /// <summary>
+    /// A researched spell goes to the hero in play, and to each hero that comes later.
+    /// </summary>
+    internal void AddHeroSpell(SpellKind spellKind)
+    {
         if (Hero != null && Hero.SpellContainer != null && Hero.SpellContainer.Get(spellKind) == null)
         {
             int level;
@@ -368,7 +377,6 @@ public class PlayerClass : IGameResources
             Hero.SpellContainer.AddSpell(SpellsSetup.GetSpellLevelConfig(spellKind, Hero.MonsterKind, Math.Max(1, level)),
                 PrefabLibrary.GetSpellPrefabConfig(spellKind, true));
         }
-        return true;
     }
 
     public void ResearchSpells(IEnumerable<SpellKind> spells)

@@ -31,12 +31,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BotWarsSidesSpawnAndALostMainReturns()
+        public void BotWarsSidesSpawnCastAndALostMainReturns()
         {
             player.Start();
             string shown = player.Run(Open("BotWars").Concat(new[] { "wait 20", "show" }).ToArray());
             Assert.Matches(@"\n(RevoGirl|Hammer|SawMachine|SteamoCopter|Cannon|SteamTank|Airship)Human\d+ \(", shown);
             Assert.Matches(@"\n(Mastadont|ElfArcher|Scorpion|Eagle|Ent|Druid|Dragon)Computer\d+ \(", shown);
+            // The heroes hold the spells researched before they came; no unit reaches the human base in 20 s, so what hurt it
+            // there was a spell of the computer's.
+            Assert.Contains("  CallTheBomb(Clone)", shown);
+            Assert.Contains("  GlobalLightning(Clone)", shown);
+            Assert.Contains(Regex.Matches(shown, @"\n\w+Human\d+ \(x ([\d.-]+), hp (\d+)/(\d+)\)").Cast<Match>(),
+                m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) < 15 && int.Parse(m.Groups[2].Value) < int.Parse(m.Groups[3].Value));
             // The sides' races are those the last game chose (by default, Human and Nature).
             string main = Regex.Match(shown, @"\n(\w+Main)Computer\d+ \(").Groups[1].Value + "Computer";
             LevelTests.Kill(main);
