@@ -1930,7 +1930,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		{
 			// Integer division, as with stars: rubies below the ratio buy no lives but are still
 			// consumed.
-			AddLocally (WealthType.LIVES, rubyCount / RubySetup.RubiesToLifeRatio, TransactionType.PurchaseLives);
+			Add (WealthType.LIVES, rubyCount / RubySetup.RubiesToLifeRatio, TransactionType.PurchaseLives);
 			return true;
 		}
 		return false;

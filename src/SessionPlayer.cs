@@ -359,6 +359,7 @@ public class SessionPlayer
             return false;
         }
         CurrentGold -= goldCost;
+        NotifyGoldAndRubies();
         return true;
     }
 

@@ -58,7 +58,9 @@ namespace Game.Tests
         public void UnitSpellAndBuildingUnlockForGold()
         {
             Open(7500);
-            Assert.Contains("popupName \"Hammer 1/20\"", Run("click Hammer", "wait 1", "click buttonUpgrade", "wait 1", "show"));
+            string hammer = Run("click Hammer", "wait 1", "click buttonUpgrade", "wait 1", "show");
+            Assert.Contains("popupName \"Hammer 1/20\"", hammer);
+            Assert.Matches(@"GoldCounter(\s+\w+)+\s+labelSmall ""5000""", hammer);
             Run("click CloseButton", "wait 1", "click equipmentButton", "wait 1", "click JetPack", "wait 1", "click buttonUpgrade", "wait 1");
             Assert.True(Session.Save.IsUnlocked(SpellKind.JetPack));
             Assert.Contains("headerLabel \"BuildingUnlockDone\"", Run("click CloseButton", "wait 1", "click buildButton", "wait 1", "click Lumbermill", "wait 1", "click buttonUpgrade", "wait 1", "show"));
@@ -113,8 +115,10 @@ namespace Game.Tests
             Assert.Contains("BuyScreenNew(Clone)", Run("click refillButton", "wait 1", "show"));
             BuyRubies(50);
             Run("click BuyScreenNew(Clone)/CloseButton", "wait 1", "click refillButton", "wait 1");
-            Assert.Equal(RubySetup.MaxLives, Session.IntegrationService.Get(WealthType.LIVES));
             Assert.Contains("DifficultySelector(Clone)", Run("wait 1", "show"));
+            Run("quit");
+            player.Start();
+            Assert.Equal(RubySetup.MaxLives, Session.IntegrationService.Get(WealthType.LIVES));
         }
 
         [Fact]
