@@ -873,6 +873,7 @@ public class MainMenu : GuiBase, IntegrationCallback
     private void RegisterError(string s, MainMenuState newState)
     {
         registrationFailed = true;
+        registrationSucceeded = false;
         registrationError = s;
         Session.LogWarning(s);
         SetState(newState);

@@ -109,6 +109,9 @@ namespace Game.Tests
             Assert.Contains("Text \"NoSavesFound (404)\"", loggedIn);
             Assert.Contains("\"SwitchAccount\"", loggedIn);
             Assert.DoesNotContain("Please wait", loggedIn);
+
+            // An entry refused here, after that success, still shows its message.
+            Assert.Contains("gui Label \"Password is empty\"", Run("click SwitchAccount", "wait 1", "type a@x.y", "type ", "gui Login", "wait 1", "show"));
         }
 
         [Fact]
