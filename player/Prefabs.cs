@@ -1,6 +1,7 @@
 // The start's prefab configs: the shape that scripts expect of the placeholder assets they load.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -25,6 +26,8 @@ namespace GamePlayer
             PrepareEquipment("prefabs/EquipScreen");
             PrepareMap("maps/HumanMap", Campaign.HumanCampaign);
             PrepareMap("maps/NatureMap", Campaign.NatureCampaign);
+            var english = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Localization", "English.txt"))) { name = "English" };
+            ((GameObject)Resources.Load("prefabs/Localization")).AddComponent<Localization>().languages = new[] { english };
         }
 
         /// <summary>Scene fields that the game's scenes set to a prefab or value of their own; a prefab config lists a placeholder popup and spell of every kind.</summary>
@@ -33,6 +36,7 @@ namespace GamePlayer
             object layout = Level.Fill(component, field);
             if (layout != null) return layout;
             if (component is LoaderUI && field.Name == "comixPrefab") return Resources.Load("comix/InitialComix", typeof(InitialComix));
+            if (component is CommonScript && field.Name == "Localization") return ((GameObject)Resources.Load("prefabs/Localization")).transform;
             if (component is LoaderUI && field.Name == "MusicConfig") return Track(MusicTrackKind.Initial);
             if ((component is MainMenu || component is UpgradeScreen) && field.Name == "prefabConfig")
                 return new List<PrefabConfig> { (PrefabConfig)Resources.Load("prefabs/MenuPrefabConfig", typeof(PrefabConfig)) };

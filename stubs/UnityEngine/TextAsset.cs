@@ -7,6 +7,15 @@ namespace UnityEngine
     {
         byte[] data = new byte[0];
 
+        public TextAsset()
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            data = Encoding.UTF8.GetBytes(text);
+        }
+
         public string text
         {
             get { return Encoding.UTF8.GetString(data); }

@@ -215,13 +215,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MultiplayerMenuShowsTheNickFromTheServer()
+        public void MultiplayerMenuShowsTheNickAndRatingFromTheServer()
         {
-            StartServer(d => { Device(d).Nick = "Ace"; });
+            StartServer(d => { Account device = Device(d); device.Nick = "Ace"; device.Rating = 1234; });
             Start();
             string menu = Run("click Multiplayer", "wait 2", "show");
             Assert.Contains("Chat joined as Ace", menu);
-            Assert.Contains("gui Label \"PlayerRating\"", menu);
+            Assert.Contains("gui Label \"PlayerRating 1234\"", menu);
         }
 
         [Fact]

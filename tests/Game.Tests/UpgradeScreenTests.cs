@@ -166,8 +166,8 @@ namespace Game.Tests
         {
             string levels = string.Join(",", Enumerable.Range(1, 24).Select(i => "\"level" + i.ToString("00") + "\":\"Normal\""));
             Open(0, "\"CompletedLevels\":{" + levels + "}");
-            Assert.Contains("Label \"EndlessLevelIndexSmall\"", Run("click levelsButton", "wait 1", "show"));
-            Assert.Contains("levelNameLabel \"EndlessLevelIndex\"", Run("click NextButton", "wait 1", "show"));
+            Assert.Contains("Label \"EndlessLevelIndexSmall 1\"", Run("click levelsButton", "wait 1", "show"));
+            Assert.Contains("levelNameLabel \"EndlessLevelIndex 1\"", Run("click NextButton", "wait 1", "show"));
 
             string tiles = Run("scene MainMenu", "wait 7", "click Singleplayer", "wait 1", "show").Replace("\r", "");
             Assert.Contains("campaign2\n" + new string(' ', 16) + "Label \"NatureCampaign\"\n" + new string(' ', 16) + "Stars \"0 / 96 [star]\"\n" + new string(' ', 16) + "Button", tiles);
