@@ -6,10 +6,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         public static Camera main
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
             }
         }
 
-        public static Camera[] allCameras
+        static Camera[] allCameras
         {
             get
             {
@@ -40,22 +40,22 @@ namespace UnityEngine
             }
         }
 
-        public Rect pixelRect
+        Rect pixelRect
         {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
 
-        public float pixelWidth
+        float pixelWidth
         {
             get { return pixelRect.width; }
         }
 
-        public float pixelHeight
+        float pixelHeight
         {
             get { return pixelRect.height; }
         }
 
-        public float aspect
+        float aspect
         {
             get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
         }
@@ -66,7 +66,7 @@ namespace UnityEngine
             return new Vector2(h * aspect, h);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
+        Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             Vector2 half = HalfExtents(local.z);
@@ -75,20 +75,20 @@ namespace UnityEngine
             return new Vector3(local.x / half.x * 0.5f + 0.5f, local.y / half.y * 0.5f + 0.5f, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
+        Vector3 ViewportToWorldPoint(Vector3 position)
         {
             Vector2 half = HalfExtents(position.z);
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect r = pixelRect;
             return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        Vector3 ScreenToViewportPoint(Vector3 position)
         {
             Rect r = pixelRect;
             return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);

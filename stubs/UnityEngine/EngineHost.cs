@@ -53,11 +53,6 @@ namespace UnityEngine
             return new GameObject(name, true, false) { sceneRoot = true };
         }
 
-        public static bool IsPlaceholder(GameObject go)
-        {
-            return go.placeholder;
-        }
-
         public static void LoadScene(string name)
         {
             if (!scenes.ContainsKey(name))

@@ -125,10 +125,5 @@ namespace UnityEngine
         {
             EngineHost.SendMessage(this, methodName, value, options, false, false);
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
     }
 }

@@ -66,10 +66,5 @@ namespace UnityEngine
         {
             get { return EngineHost.MousePosition; }
         }
-
-        public static int touchCount
-        {
-            get { return 0; }
-        }
     }
 }

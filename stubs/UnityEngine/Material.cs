@@ -9,21 +9,15 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : "";
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             textures = new Dictionary<string, Texture>(source.textures);
             color = source.color;
-            renderQueue = source.renderQueue;
         }
-
-        public Shader shader { get; set; }
-        public int renderQueue { get; set; } = -1;
 
         public Color color { get; set; } = Color.white;
 

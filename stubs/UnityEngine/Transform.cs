@@ -39,7 +39,7 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        internal Vector3 lossyScale
+        Vector3 lossyScale
         {
             get { return (object)parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
@@ -128,13 +128,13 @@ namespace UnityEngine
             return current;
         }
 
-        internal Vector3 PointToWorld(Vector3 local)
+        Vector3 PointToWorld(Vector3 local)
         {
             Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, local);
             return (object)parentTransform == null ? p : parentTransform.PointToWorld(p);
         }
 
-        internal Vector3 PointToLocal(Vector3 world)
+        Vector3 PointToLocal(Vector3 world)
         {
             Vector3 p = (object)parentTransform == null ? world : parentTransform.PointToLocal(world);
             return Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);

@@ -6,10 +6,10 @@ namespace UnityEngine
 {
     public struct Vector4 : IEquatable<Vector4>
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        float x;
+        float y;
+        float z;
+        float w;
 
         public Vector4(float x, float y, float z, float w)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 public class TweenAlpha : UITweener
 {
     public float from = 1f;
-    public float to = 1f;
+    float to = 1f;
 
     float alpha
     {

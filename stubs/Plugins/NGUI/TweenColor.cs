@@ -4,7 +4,7 @@ using UnityEngine;
 public class TweenColor : UITweener
 {
     public Color from = Color.white;
-    public Color to = Color.white;
+    Color to = Color.white;
 
     Color color
     {

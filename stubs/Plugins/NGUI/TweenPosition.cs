@@ -4,7 +4,7 @@ using UnityEngine;
 public class TweenPosition : UITweener
 {
     public Vector3 from;
-    public Vector3 to;
+    Vector3 to;
 
     Vector3 position
     {

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class TweenRotation : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
+    Vector3 from;
+    Vector3 to;
 
     Quaternion rotation
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
+    Vector3 to = Vector3.one;
 
     Vector3 scale
     {
