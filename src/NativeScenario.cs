@@ -197,7 +197,7 @@ public class NativeScenario : Script
     {
         foreach (var unit in The.Cells.GetAllUnits())
         {
-            if (unit.monster == null || !unit.monster.IsAlive() || unit.monster.IsHero)
+            if (unit.monster == null || !unit.monster.IsAlive() || unit.monster.IsHero || (unit.monster.ai != null && !unit.monster.ai.enabled))
                 continue;
             if (unit.monster.ai != null)
                 unit.monster.ai.Disable();

@@ -312,8 +312,9 @@ namespace Game.Tests
         {
             Enter(level: 3);
             string walked = Run("wait 8", "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "hold Alpha1 3",
-                "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "wait 15");
+                "hold RightArrow 3", "hold Alpha1 3", "hold RightArrow 3", "wait 15", "hold RightArrow 10", "show");
             Assert.Contains("[Tool] hum_mis_03_ig_05_goa", walked);
+            Assert.Matches(@"SteamHeroHuman\d+ \(x 90\.0", walked);
             Kill("NatureMainComputer");
             Assert.Contains("UfoAgainstAll", Run("wait 35", "show"));
             Assert.Contains("scene UpgradeScreen", Run("wait 30", "show"));
