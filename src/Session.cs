@@ -175,8 +175,7 @@ public static class Session
     /// <summary>
     /// The end of a level, once only. A campaign win pays and saves the level's results and goes back to the upgrade screen (after
     /// the last level, to the final screen), first showing what the gold won now buys; any other end shows the lose screen with
-    /// what its game allows: a campaign's Restart and Prepare, a skirmish's Restart, and Quit. A network game stops being one at
-    /// once, so leaving its scene reports no loss.
+    /// what its game allows: a campaign's Restart and Prepare, a skirmish's Restart, and Quit.
     /// </summary>
     public static void FinishLevel(FinishState finishState)
     {
@@ -185,8 +184,6 @@ public static class Session
         finishedLevel = The.gameLogic;
         if (!The.gameLogic.GameEnded)
             The.gameLogic.EndGame();
-        if (GameType == GameType.Network)
-            GameType = GameType.AfterNetwork;
         if (sessionPlayer != null)
             sessionPlayer.gameInfo.LevelTime = The.gameLogic.GetGameDuration();
         if (finishState == FinishState.Win && GameType == GameType.Campaign && sessionPlayer != null)

@@ -145,7 +145,10 @@ namespace UnityEngine
                 quitSent = true;
                 foreach (Component c in LiveComponents())
                     Call(c, "OnApplicationQuit", null, false);
+                foreach (GameObject root in Roots.OrderBy(r => r.dontDestroyOnLoad))
+                    DestroyNow(root);
                 PlayerPrefs.Save();
+                WWW.Pace(2f);
             }
             EndInputFrame();
         }

@@ -260,6 +260,11 @@ namespace Game.Tests
             Assert.Equal(1, (int)Session.sessionPlayer.CurrentHeroSkillLevel[SkillKind.MaxHp]);
             Assert.Matches(@"SteamHeroHuman\d+ \([^)]*/1100\)", picked);
             Assert.Equal(1, UnityEngine.Time.timeScale);
+
+            // Quitting mid-level soft-saves it.
+            Run("quit");
+            player.Start();
+            Assert.Equal(2, Session.LoadSave().CurrentHeroLevel);
         }
 
         [Fact]

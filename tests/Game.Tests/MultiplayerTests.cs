@@ -110,7 +110,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GameListJoinsACreatedGameUntilThePeerQuits()
+        public void GameListJoinsACreatedGameUntilThePeerIsGone()
         {
             PeerHosts();
             player.Run("gui GameList", "type bob");
@@ -123,7 +123,7 @@ namespace Game.Tests
             Assert.Contains("Player connected from 127.0.0.1:", PeerOutput);
             Assert.Contains("/master/unregister", serverLog.ToString());
 
-            Peer("quit");
+            peer.Kill();
             Until("PeerDisconnected", feedPeer: false);
             Until("LoseScreen(Clone)", feedPeer: false);
         }
@@ -157,6 +157,13 @@ namespace Game.Tests
             ((Attackable[])UnityEngine.Object.FindObjectsOfType(typeof(Attackable))).First(a => a.name.Contains("Mainbob")).OnHit(1e6f);
             Until("LoseScreen(Clone)");
             Until("LoseScreen(Clone)", true);
+
+            // Quit on the lose screen lets go of the connection: the same runs play a second match.
+            Peer("click QuitButton", "wait 1", "click Multiplayer", "wait 1", "gui CreateGame", "wait 1", "gui CreateGame");
+            player.Run("click QuitButton", "wait 1", "click Multiplayer", "wait 1", "gui GameList");
+            Until("ConnectToGame");
+            player.Run("gui ConnectToGame");
+            Assert.DoesNotContain("Exception", Until("GameStarted"));
         }
 
         [Fact]
@@ -172,9 +179,10 @@ namespace Game.Tests
             Assert.Contains("Registering host with gameId:game1", PeerOutput);
             Assert.Contains("/game/started -> game1 STARTED", serverLog.ToString());
 
-            // Leaving the match loses it: the server hears the game finished, and the other player wins.
-            player.Run("scene MainMenu");
-            Until("LoseScreen(Clone)", true);
+            // Quitting the match loses it: the server hears the game finished before the run ends, and the other player wins.
+            Peer("quit");
+            Assert.DoesNotContain("PeerDisconnected", Until("LoseScreen(Clone)", feedPeer: false));
+            peer.WaitForExit(9000);
             Assert.Contains("/game/finished -> game1 COMPLETE", serverLog.ToString());
         }
 
