@@ -118,11 +118,10 @@ namespace UnityEngine
         {
             GuiControls = guiPass ?? new List<GuiControl>();
             guiPass = null;
-            if (typedThisPass)
-            {
-                int fields;
-                lastTypedLayout = Layout(GuiControls, out fields);
-            }
+            int fields;
+            string layout = Layout(GuiControls, out fields);
+            if (typedThisPass || layout != lastTypedLayout)
+                lastTypedLayout = typedThisPass ? layout : null;
         }
 
         static partial void EndInputFrame()

@@ -158,11 +158,11 @@ namespace Game.Tests
             Until("LoseScreen(Clone)");
             Until("LoseScreen(Clone)", true);
 
-            // Quit on the lose screen lets go of the connection: the same runs play a second match.
+            // Quit on the lose screen lets go of the connection: the same runs play a second match, connected by address again.
+            lock (peerOutput) peerOutput.Clear();
             Peer("click QuitButton", "wait 1", "click Multiplayer", "wait 1", "gui CreateGame", "wait 1", "gui CreateGame");
-            player.Run("click QuitButton", "wait 1", "click Multiplayer", "wait 1", "gui GameList");
-            Until("ConnectToGame");
-            player.Run("gui ConnectToGame");
+            Until("ServerCreated", true);
+            player.Run("click QuitButton", "wait 1", "click Multiplayer", "wait 1", "gui ConnectToIP", "wait 1", "type bob", "type 127.0.0.1", "gui Connect");
             Assert.DoesNotContain("Exception", Until("GameStarted"));
         }
 
