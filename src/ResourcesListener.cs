@@ -200,8 +200,7 @@ public class ResourcesListener : MonoBehaviour, IResourcesListener {
 
                 if (ListenerResourceType == ResourceType.Energy) {
                     string energy = "0%";
-                    // The.Players is not null-checked here, unlike the branches above.
-                    if (The.Players.Local.Hero != null) {
+                    if (The.Players != null && The.Players.Local.Hero != null) {
                         energy = "" + string.Format("{0:0}%", The.Players.Local.Hero.attackable.Energy);
                     }
                     labelSmall.text = energy;
@@ -236,12 +235,16 @@ public class ResourcesListener : MonoBehaviour, IResourcesListener {
                             if (count < RubySetup.MaxLives) {
                                 labelSmall.text = "" + count;
                                 labelDetails.text = "" + count;
-                                NGUITools.SetActive(addInfo.gameObject, true);
+                                if (addInfo != null) {
+                                    NGUITools.SetActive(addInfo.gameObject, true);
+                                }
 
                             } else {
                                 labelSmall.text = "" + count;
                                 labelDetails.text = "" + Localization.Localize("MaxLives");
-                                NGUITools.SetActive(addInfo.gameObject, false);
+                                if (addInfo != null) {
+                                    NGUITools.SetActive(addInfo.gameObject, false);
+                                }
                             }
                         }
                         if (ListenerResourceType == ResourceType.PremiumAccount) {
@@ -374,7 +377,7 @@ public class ResourcesListener : MonoBehaviour, IResourcesListener {
             switch (newState) {
                 case ResourceListenerState.Closed:
                     transform.GetComponent<BoxCollider>().center = new Vector2(0, 0);
-                    transform.GetComponent<BoxCollider>().size = new Vector3(120, 92);
+                    transform.GetComponent<BoxCollider>().size = new Vector3(60, 46);
                     labelSmall.alpha = 1;
                     icon.transform.localPosition = new Vector2(0, 6);
                     icon.transform.localScale = new Vector2(24, 24);

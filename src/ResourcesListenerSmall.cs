@@ -153,7 +153,7 @@ public class ResourcesListenerSmall : MonoBehaviour, IResourcesListener {
 
 	            if (ListenerResourceType == ResourceType.Energy) {
 	                string energy = "0%";
-	                if (The.Players.Human.Hero != null) {
+	                if (The.Players != null && The.Players.Human.Hero != null) {
 	                    energy = "" + string.Format("{0:0}%", The.Players.Human.Hero.attackable.Energy);
 	                }
 	                SetText(energy);
@@ -183,6 +183,7 @@ public class ResourcesListenerSmall : MonoBehaviour, IResourcesListener {
 	                            // Countdown is re-armed on each refresh while below the lives cap;
 	                            // on expiry it refreshes, re-arms and raises onTimerEnd.
 	                            if(labelTimer != null && labelCountdown != null && Session.IntegrationService != null){
+	                                NGUITools.SetActive(labelTimer.gameObject, true);
 	                                labelCountdown.SetTimer(Session.IntegrationService.GetNextWealthUpdateDelay(WealthType.LIVES), RubySetup.WealthUpdateTimeout);
 									labelCountdown.action = () => {
 										                            UpdateResources();

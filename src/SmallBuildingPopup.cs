@@ -245,6 +245,10 @@ public class SmallBuildingPopup : DefaultSmallPopup
       else
         DefaultUnlockButton.UpdateDependenciesGeneric(buildingKind, currentLevel);
     }
+    else if (unlockButtonState == UnlockButtonState.LockedReqs)
+    {
+      SmallPopup.CallSmallPopup(transform, Localization.Localize("CannotUpgrade"), Utils.GetSpriteName(buildingKind, "icon90"), string.Empty, string.Format(Localization.Localize("CannotUpgradeBuilding"), Localization.Localize(buildingKind.ToString())), null);
+    }
     else
     {
       GuiBase.OpenPaymentWindow(transform, UpdatePopupContents);

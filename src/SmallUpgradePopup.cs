@@ -55,6 +55,10 @@ public abstract class SmallUpgradePopup : DefaultSmallPopup
         {
             Bought(go);
         }
+        else if (unlockButtonState == UnlockButtonState.LockedReqs)
+        {
+            SmallPopup.CallSmallPopup(transform, Localization.Localize("CannotUpgrade"), Utils.GetSpriteName(Kind, "icon90"), string.Empty, popupDescr, null);
+        }
         else
         {
             GuiBase.OpenPaymentWindow(transform, UpdatePopupContents);

@@ -108,11 +108,11 @@ public class WindowPanelUnlock : MonoBehaviour
                 })
             });
         };
-        // With artifacts off the hero tab button is destroyed, yet other tabs' next and prev
-        // handlers still lead to the hero screen.
+        // With artifacts off the hero tab button is hidden (every tab still sets its header), yet
+        // other tabs' next and prev handlers still lead to the hero screen.
         if (!GlobalSetup.ArtifactsEnabled)
         {
-            NGUITools.DestroyImmediate(heroButton.gameObject);
+            NGUITools.SetActive(heroButton.gameObject, false);
         }
     }
 
@@ -361,7 +361,7 @@ public class WindowPanelUnlock : MonoBehaviour
                 // CreatePanelHeader decides where arrows go.
                 nextButton.GetComponent<UIEventListener>().onClick(nextButton.gameObject);
             }
-            if (Utils.GetKeyDown(KeyCode.LeftArrow) && prevButton.isEnabled)
+            if (Utils.GetKeyDown(KeyCode.LeftArrow) && prevButton.isEnabled && prevButton.gameObject.activeSelf)
             {
                 prevButton.GetComponent<UIEventListener>().onClick(prevButton.gameObject);
             }

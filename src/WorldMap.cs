@@ -201,7 +201,7 @@ public class WorldMap : MonoBehaviour
 
         // Resizing comes before scrolling because it resets the scroll position to 0.
         ResizeWorldMap();
-        SetWorldMapDescription(maxUnlockedLevel);
+        SetWorldMapDescription(Session.sessionPlayer.AllLevelsCompleted() ? 0 : maxUnlockedLevel);
         ScrollToLevel(maxUnlockedLevel);
     }
 }

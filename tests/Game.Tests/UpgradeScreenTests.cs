@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -119,6 +120,14 @@ namespace Game.Tests
             Run("quit");
             player.Start();
             Assert.Equal(RubySetup.MaxLives, Session.IntegrationService.Get(WealthType.LIVES));
+        }
+
+        [Fact]
+        public void ALifeSpentAtTheCapShowsTheTimerAgain()
+        {
+            Assert.DoesNotContain("labelTimer\n", Regex.Match(Open(0).Replace("\r", ""), @"LifeCounter\n( {18}.*\n)*").Value);
+            Session.IntegrationService.Consume(WealthType.LIVES, 1, TransactionType.SpendLife);
+            Assert.Contains("labelTimer\n", Regex.Match(Run("wait 1", "show").Replace("\r", ""), @"LifeCounter\n( {18}.*\n)*").Value);
         }
 
         [Fact]
