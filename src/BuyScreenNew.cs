@@ -142,7 +142,9 @@ public class BuyScreenNew : IngamePopup
 
     void InitButtons()
     {
-        // Each call appends all six offers again.
+        // Each call lists the six offers afresh and restarts their hover loops.
+        buttonList.Clear();
+        StopAllCoroutines();
         buttonList.Add(buyRuby1);
         buttonList.Add(buyRuby2);
         buttonList.Add(buyRuby3);

@@ -597,16 +597,17 @@ public class GuiBase : Script {
 		// Starts the queue only when this call made it one long, so adding to a running queue does
 		// not show a second popup at once.
 		if(PopupQueue != null && PopupQueue.Count == 1) {
-			RunPopupQueue();	
+			PopupQueue[0]();	
 		}		
 	}
 	
 	public static void RunPopupQueue() {
 		if (PopupQueue != null && PopupQueue.Count > 0) {
-			// The entry is removed after it runs, so while it is shown it still counts and blocks
-			// AddPopupQueue from starting another; if it throws, it stays at the front.
-			PopupQueue[0]();
+			// The shown entry stays at the front until its popup closes, so while it is shown it
+			// still counts and blocks AddPopupQueue from starting another; the close removes it and
+			// shows the next.
 			PopupQueue.RemoveAt(0);
+			if (PopupQueue.Count > 0) PopupQueue[0]();
 		}
 	}
 

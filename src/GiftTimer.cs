@@ -13,7 +13,8 @@ public class GiftTimer : MonoBehaviour {
 	void OnEnable() {
         // Reuses an existing CountDown so repeated enables do not stack components on the same
         // object.
-        var countDown = GetComponent<CountDown>() ?? gameObject.AddComponent<CountDown>();
+        var countDown = GetComponent<CountDown>();
+        if (countDown == null) countDown = gameObject.AddComponent<CountDown>();
         if (countDown != null) {
             float timeLeft = 0;
             // A missing giftTimer counts as zero time left, which falls through to the "00:00"

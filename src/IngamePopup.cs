@@ -177,10 +177,11 @@ public class IngamePopup : MonoBehaviour {
 	
 	protected void Pause()
 	{
-		// Network games never pause; prevStatus is saved so Unpause can restore the UI status.
+		// Network games never pause; prevStatus is saved by the first pausing popup so the last
+		// one's Unpause can restore the UI status.
 		if (Session.GameType != GameType.Network && The.gameLogic != null && !The.gameLogic.GameEnded)
 		{
-			prevStatus = The.ui.uiStatus;
+			if (!popups.Exists(p => p.alreadyPaused)) prevStatus = The.ui.uiStatus;
 			The.ui.uiStatus = UIStatus.Popup();
 			The.gameLogic.PushPause(false);
 			alreadyPaused = true;
@@ -197,7 +198,7 @@ public class IngamePopup : MonoBehaviour {
 				The.gameLogic.PopPause();
 				alreadyPaused = false;
 			}
-			The.ui.uiStatus = prevStatus;
+			if (!popups.Exists(p => p != this && p.alreadyPaused)) The.ui.uiStatus = prevStatus;
 		}
 	}
 	
@@ -366,7 +367,8 @@ public class IngamePopup : MonoBehaviour {
 	{
 		if (is3D)
 		{
-			PanWithMouse panWithMouse = gameObject.AddComponent<PanWithMouse>();
+			PanWithMouse panWithMouse = GetComponent<PanWithMouse>();
+			if (panWithMouse == null) panWithMouse = gameObject.AddComponent<PanWithMouse>();
 			panWithMouse.degrees = new Vector2(3, 3);
 		}
 	}

@@ -17,6 +17,7 @@ public class LoaderUI : LoadingCommon
     public MusicConfig MusicConfig;
 
     Comix comix;
+    bool loadingMainMenu;
 
     void Start()
 	{
@@ -58,6 +59,9 @@ public class LoaderUI : LoadingCommon
 
     IEnumerator LoadMainMenu()
     {
+        // Skipping and the comic's finish may both ask; only the first request loads.
+        if (loadingMainMenu) yield break;
+        loadingMainMenu = true;
         StartLoading();
         // Waits for both the stub and MainMenu scenes; the bar shows their combined size, so it
         // fills only when all three are ready.
@@ -75,7 +79,7 @@ public class LoaderUI : LoadingCommon
 
     void StartLoading() 
     {
-        NGUITools.SetActive(SkipStepButton.gameObject, false);
+        if (SkipStepButton != null) NGUITools.SetActive(SkipStepButton.gameObject, false);
         NGUITools.SetActive(SkipButton.gameObject, false);
         NGUITools.SetActive(Loading.gameObject, true);
         // Finish is called only when a comic was created, so the no-comic path skips it.
@@ -85,8 +89,8 @@ public class LoaderUI : LoadingCommon
     void ShowComix()
     {
         comix = NGUITools.AddChild(GuiBase.PanelCenter, comixPrefab.gameObject).GetComponent<Comix>();
-        // Skipping and the comic's own finish callback both start LoadMainMenu; each click or
-        // callback starts another run.
+        // Skipping and the comic's own finish callback both start LoadMainMenu; only the first
+        // run goes on.
         UIEventListener.Get(SkipButton).onClick = delegate
         {
             StartLoading();

@@ -55,6 +55,7 @@ public class LogoScene : GuiBase
         if (www.error != null)
         {
             Debug.Log(www.error);
+            www.Dispose();
             StartLoader();
         }
         else
@@ -64,7 +65,6 @@ public class LogoScene : GuiBase
             {
                 Logo.mainTexture = mTex;
             }
-            // The request is disposed only on success; the error path leaves it to be collected.
             www.Dispose();
         }
     }

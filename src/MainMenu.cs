@@ -303,9 +303,11 @@ public class MainMenu : GuiBase, IntegrationCallback
         Transform quickButtonsPanel = NGUITools.AddChild(PanelTopRight, LanguageSelector).transform;
         Transform languageSelector = quickButtonsPanel.FindChild("LanguageSelector");
         languageSelector.GetComponent<UIPopupList>().eventReceiver = gameObject;
-        // The popup lists only the current language, and its selection is applied once through
-        // OnOnLanguageChange, so the translated strings exist before any menu draws.
-        languageSelector.GetComponent<UIPopupList>().items = new List<string> { Localization.instance.currentLanguage };
+        // The popup lists the shipped languages with the current one selected, and its selection is
+        // applied once through OnOnLanguageChange, so the translated strings exist before any menu draws.
+        languageSelector.GetComponent<UIPopupList>().items = Localization.instance.languages != null
+            ? Localization.instance.languages.Select(language => language.name).ToList()
+            : new List<string> { Localization.instance.currentLanguage };
         languageSelector.GetComponent<UIPopupList>().selection = Localization.instance.currentLanguage;
         this.OnOnLanguageChange(Localization.instance.currentLanguage);
         // With one language or fewer the selector is hidden. If the language list is null, the

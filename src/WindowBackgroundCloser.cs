@@ -3,6 +3,12 @@ using UnityEngine;
 class WindowBackgroundCloser : MonoBehaviour
 {
     public bool closeOnClick = false;
+    Vector3 startPosition;
+
+    void Awake()
+    {
+        startPosition = transform.localPosition;
+    }
 
     void Start()
     {
@@ -34,8 +40,8 @@ class WindowBackgroundCloser : MonoBehaviour
         // Four screen sizes, never scaled below 1, so the backdrop stays wider than the visible
         // area on any resize factor, e.g. 800 px wide at 0.5 still gives 3200.
         transform.localScale = new Vector2(Screen.width * 4 * kofX, Screen.height * 4 * kofX);
-        // Each call moves the backdrop one unit further along z, so every enable pushes it deeper.
-        transform.localPosition = (transform.localPosition + new Vector3(0, 0, 1));
+        // The backdrop sits one unit behind where it was laid out, however often it is enabled.
+        transform.localPosition = (startPosition + new Vector3(0, 0, 1));
     }
 
     private void Close(GameObject go)

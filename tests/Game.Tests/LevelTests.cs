@@ -207,6 +207,17 @@ namespace Game.Tests
             Assert.Equal(0, UnityEngine.Time.timeScale);
             Assert.Contains("bottomButtonPanel", Run("click CloseButton", "wait 1", "show"));
             Assert.Equal(1, UnityEngine.Time.timeScale);
+
+            // A shop opened over the popup: once both are closed the HUD takes clicks again.
+            Run("click SteamoCopter", "wait 1", "click buttonUpgradeRuby", "wait 1", "click BuyScreenNew(Clone)/CloseButton", "wait 1", "click CloseButton", "wait 1");
+            Assert.False(The.ui.GuiElementIsBlocked(null));
+
+            // Queued popups show one at a time.
+            GuiBase.AddPopupQueue(() => GuiBase.OpenPaymentWindow());
+            GuiBase.AddPopupQueue(() => GuiBase.OpenPaymentWindow());
+            Assert.Single(Regex.Matches(Run("wait 1", "show"), "BuyScreenNew"));
+            Assert.Single(Regex.Matches(Run("click CloseButton", "wait 1", "show"), "BuyScreenNew"));
+            Assert.DoesNotContain("BuyScreenNew", Run("click CloseButton", "wait 1", "show"));
         }
 
         [Fact]

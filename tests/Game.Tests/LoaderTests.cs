@@ -51,6 +51,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkipLeadsToMainMenuWithoutASkipStepButton()
+        {
+            host.Start("Loader");
+            ((LoaderUI)Object.FindObjectOfType(typeof(LoaderUI))).SkipStepButton = null;
+            Assert.Contains("scene MainMenu", Run("wait 1", "click SkipButton", "wait 1", "show"));
+        }
+
+        [Fact]
         public void LogoSceneWithoutLogoStartsTheLoader()
         {
             host.Start("LogoScene");

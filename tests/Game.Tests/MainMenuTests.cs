@@ -99,6 +99,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LanguageSelectorListsEveryLanguage()
+        {
+            StartAtMain();
+            Localization.instance.languages = new[] { Localization.instance.languages[0], new UnityEngine.TextAsset("") { name = "Russian" } };
+            Run("scene MainMenu", "wait 1");
+            Assert.Equal(new[] { "English", "Russian" }, ((UIPopupList)UnityEngine.Object.FindObjectOfType(typeof(UIPopupList))).items);
+        }
+
+        [Fact]
         public void QuitEndsThePlayer()
         {
             StartAtMain();
