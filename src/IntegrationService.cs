@@ -38,6 +38,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 	TransactionContainer transactionContainer = new TransactionContainer ();
 	bool savingProgress;
 	bool localSaveBroken;
+	bool reportingPayments;
 
 	internal Dictionary<string, FriendInfo> ourFriends;
 	List<GiftResponse> currentGifts;
@@ -144,7 +145,8 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			paymentService.SetCallback (aCallback);
 			aCallback.OnAuthorizationSuccessSaveReady ();
 
-			//show gifts if there is a popupReady
+			//show gifts if there is a popupReady; a popup of the scene before went with it
+			shownGiftPopup = false;
 			ShowGiftsAndBonusesPopup ();
 		}
 		else
@@ -356,9 +358,10 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			saveState.localSaveHash = null;
 		}
 
-		// start payments checking
-		if (!PartnerSetup.CurrentPartnerConfig.AuthDisabled)
+		// start payments checking, once: ReInitPayments runs this again
+		if (!PartnerSetup.CurrentPartnerConfig.AuthDisabled && !reportingPayments)
 		{
+			reportingPayments = true;
 			StartCoroutine (ReportPaymentsCoroutine ());
 		}
 		if (PartnerSetup.CurrentPartnerConfig.AuthDisabled)
@@ -609,6 +612,11 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			// we shouldn't show popups in battle
 			return;
 		}
+		// One popup at a time: the next waits until this one closes.
+		if(shownGiftPopup)
+		{
+			return;
+		}
 		
 		if (Session.IntegrationService.LoginData.bonuses.Count > 0)
 		{
@@ -816,6 +824,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 						Session.SaveToServer (true, false, false);
 						callback.OnAuthorizationSuccessSaveReady ();
 					}
+					Ready = true;
 				}
 			}));
 	}
@@ -930,7 +939,8 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 	}
 
 	/// <summary>
-	/// Every 10 seconds, sends queued transactions when the network is reachable. It works on a
+	/// Every 10 seconds, sends queued transactions when authorised and the network is reachable
+	/// (one loop for the whole run, also while ReInitPayments authorises again). It works on a
 	/// copy, and only the sent items are removed after success. Transactions queued during the
 	/// request stay for the next round.
 	/// </summary>
@@ -939,7 +949,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		while (true)
 		{
 			yield return new WaitForSeconds (10);
-			if (transactionContainer.transactionQueue.Count == 0)
+			if (transactionContainer.transactionQueue.Count == 0 || currentAuth == null)
 			{
 				continue;
 			}
@@ -1132,8 +1142,8 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 	}
 
 	/// <summary>
-	/// Saves run one at a time: later calls wait on savingProgress until the previous request's
-	/// callback clears it.
+	/// Saves run one at a time: later calls wait on savingProgress until the previous request has
+	/// ended, answered or not.
 	/// </summary>
 	IEnumerator SaveProgressCoroutine (string saveText, string desc, string currentHash, bool overwrite, int format)
 	{
@@ -1170,7 +1180,11 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			try
 			{
 				var info = WWWRequestEncoder.DecodeResponse<SaveLogInfo> (www);
-				saveState.remoteSaveHash = info.saveHash;
+				// No answer (a network error) keeps the last known hash.
+				if (info != null)
+				{
+					saveState.remoteSaveHash = info.saveHash;
+				}
 			}
 			catch (Error err)
 			{
@@ -1181,7 +1195,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		}
 		Debug.Log ("Start saving to server, currentHash:" + currentHash + " lastKnownRemoteSave:" + saveState.remoteSaveHash);
 		StatisticCollector.SaveInfo (currentHash, saveState.remoteSaveHash, String.Empty, desc, "start_saving");
-		StartCoroutine (SendPostRequest (SaveProgressRequest (saveText, desc, currentHash, saveState.remoteSaveHash, format), request =>
+		yield return StartCoroutine (SendPostRequest (SaveProgressRequest (saveText, desc, currentHash, saveState.remoteSaveHash, format), request =>
 		{
 			try
 			{
@@ -1225,6 +1239,8 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 				StatisticCollector.SaveInfo (currentHash, saveState.remoteSaveHash, "unknown", e.ToString (), "fatal_error");
 			}
 		}));
+		// A request that failed or was never sent calls back nothing.
+		savingProgress = false;
 	}
 
 	Request SaveProgressRequest (string aData, string aDesc, string currentHash, string lastSaveHash, int format)
@@ -1648,9 +1664,14 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 				}
 
 				Debug.Log ("Log info: " + info);
-				if (!ignoreSave)
+				if (!ignoreSave && info != null)
 				{
 					LoadServerSave (info);
+				}
+				else if (!ignoreSave)
+				{
+					// A save of a format this client cannot read counts as none, as NoSavesFound below.
+					SessionPlayer.DeleteLocalProgress ();
 				}
 				onSuccess ();
 			}
@@ -1972,7 +1993,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 	}
 
 	/// <summary>
-	/// Returns true when the bonus can be dropped from the list. Gold needs a loaded save. A bad
+	/// Returns true when the bonus can be dropped from the list. Gold and items need a loaded save. A bad
 	/// item name is logged and still dropped, so it is not retried forever. Rubies return false.
 	/// Any other reward type throws.
 	/// </summary>
@@ -2003,6 +2024,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 					Session.SoftSave ();
 					return true;
 				}
+				return false;
 			}
 			catch (Exception e)
 			{

@@ -282,7 +282,7 @@ public class Multiplayer : Script, MultiplayerCallback
 		GUILayout.EndHorizontal();
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		if(GUILayout.Button(Localization.Localize("Back")) || Utils.Back())
+		if(GUILayout.Button(Localization.Localize("Back")) || Escape())
 			OpenMenu(State.MultiplayerMenu);
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -756,8 +756,7 @@ public class Multiplayer : Script, MultiplayerCallback
 
 	void OnMasterServerEvent(MasterServerEvent msEvent)
 	{
-		if(msEvent != MasterServerEvent.RegistrationSucceeded
-			&& msEvent != MasterServerEvent.HostListReceived)
+		if(msEvent == MasterServerEvent.RegistrationSucceeded)
 			Log("Server registered");
 	}
 

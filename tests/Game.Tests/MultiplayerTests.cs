@@ -201,6 +201,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackFromTheGameListReturnsToTheMultiplayerMenu()
+        {
+            player.Start();
+            Assert.Contains("gui Label \"MultiplayerMenu\"", player.Run("click Multiplayer", "wait 1", "gui GameList", "wait 1", "key Escape", "wait 1", "show"));
+        }
+
+        [Fact]
         public void SilentPeerTimesOut()
         {
             PeerHosts();

@@ -147,6 +147,28 @@ namespace Game.Tests
             Assert.Contains("campaignSelectionScreenPrefab(Clone)", Run("click Singleplayer", "wait 1", "show"));
         }
 
+        [Fact]
+        public void ASaveThatFailsLetsTheNextOneThrough()
+        {
+            Start();
+            server.Stop();
+            Run("click Options", "wait 1", "click Reset profile", "wait 2", "scene MainMenu", "wait 7", "click Options", "wait 1");
+            StartServer();
+            Run("click Reset profile", "wait 2");
+            Assert.Contains("/save/store -> stored", serverLog.ToString());
+        }
+
+        [Fact]
+        public void LoginKeepsAServerSaveOfAnotherFormat()
+        {
+            Start();
+            Run("click Options", "wait 1", "click Reset profile", "wait 2", "scene MainMenu", "wait 7", "click Profile", "wait 1", "click Register", "wait 1",
+                "type e@x.y", "type pw", "type pw", "gui Register", "wait 2");
+            StartServer(d => { d.Accounts.Single().Save.Format = 99; });
+            Run("click SwitchAccount", "wait 1", "type e@x.y", "type pw", "gui Login", "wait 3");
+            Assert.Equal(99, Data.Accounts.Single().Save.Format);
+        }
+
         /// <summary>The local save changed while the server was out of reach, and the server's changed meanwhile.</summary>
         string StartWithBothSavesChanged(string serverHash)
         {
