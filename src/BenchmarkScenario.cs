@@ -133,7 +133,9 @@ internal class BenchmarkScenario : NativeScenario
         StartCoroutine(Check("hidden_ai(10)"));
         StartCoroutine(SpawnWave(MonsterKind.RevoGirl, Player.Human, 0.1f, 5, HumanSpawn));
         StartCoroutine(SpawnWave(MonsterKind.ElfArcher, Player.Computer, 0.1f, 5, ComputerSpawn));
-        // Kills the units just spawned, so the next wave reuses pooled objects.
+        // Kills the units spawned once the check and the waves are done, so the next wave reuses
+        // pooled objects.
+        yield return new WaitForSeconds(3f);
         RemoveMobs();
         yield return new WaitForSeconds(10f);
 

@@ -159,11 +159,11 @@ public class BuildingSpawn : Spawn
                 throw new Exception("Failed to construct initial building without a player at slot " + name);
             }
             var player = GetInitialPlayer();
-            // Only the owning side builds the initial role building; other peers get it through
-            // the buffered configure RPC.
+            // Only the owning side builds the initial role building, raw even on a client, so it
+            // stands before its HP is set; other peers get it through the buffered configure RPC.
             if (player.IsOwner)
             {
-                ImmediateBuild(InitialBuilding, player);
+                AddBuildingRaw(player.GetBuildingKind(InitialBuilding), player, false, true);
                 // Campaign computer Main HP and armor come from the campaign tables by level index
                 // and take precedence over MaxHP; InitialHP is still applied afterwards.
                 if (Session.GameType == GameType.Campaign && this.player.player == Player.Computer && building.buildingRole == BuildingRole.Main)
@@ -369,8 +369,7 @@ public class BuildingSpawn : Spawn
     }
 
     /// <summary>
-    /// A limit of zero or less means no scene cap here, unlike GetMaxLevel, which applies any
-    /// stored value.
+    /// A limit of zero or less means no scene cap here, as in GetMaxLevel.
     /// </summary>
     public int GetBuildingMaxLevelForScene(BuildingKind buildingKind, PlayerClass player)
     {
@@ -476,7 +475,7 @@ public class BuildingSpawn : Spawn
     {
         int res = GameLogic.GetBuildingMaxLevelForMission(buildingKind, player);
 
-        if (buildingLevelLimit.ContainsKey(buildingKind))
+        if (buildingLevelLimit.ContainsKey(buildingKind) && buildingLevelLimit[buildingKind] > 0)
         {
             res = Mathf.Min(res, buildingLevelLimit[buildingKind]);
         }

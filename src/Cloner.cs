@@ -28,7 +28,7 @@ public static class Cloner
             else
             {
                 // Looks up Clone on the declared field type, not on the runtime type of the value.
-                MethodInfo cloneMethod = fieldType.GetMethod("Clone", ~BindingFlags.Static);
+                MethodInfo cloneMethod = fieldType.GetMethod("Clone", ~BindingFlags.Static & ~BindingFlags.DeclaredOnly);
                 if (cloneMethod != null)
                 {
                     object cloneValue;

@@ -544,7 +544,7 @@ public class GameLogic : Script
         {
             if (Time.timeScale != 0)
                 Time.timeScale = 20;
-            GameTimeScale = 10;
+            GameTimeScale = 20;
         }
 
         if (Input.GetKeyUp(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.RightShift))

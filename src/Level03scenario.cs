@@ -48,6 +48,7 @@ internal class Level03scenario : Tutorial
     private Monster Masta1;
     private Monster Disen;
     private Monster Tarelka;
+    private bool girlRetreats;
     /// <summary>
     /// The hero must exist before MainScenario starts, because the coroutines read hero right away.
     /// </summary>
@@ -293,8 +294,9 @@ internal class Level03scenario : Tutorial
 
     /// <summary>
     /// This polls every 5 s, plus any dialog time. When the hero is more than 10 units away, the
-    /// girl is made invulnerable and passive, and she may comment. Otherwise her AI and damage
-    /// return. It restarts itself, so it runs until the object stops its coroutines.
+    /// girl is made invulnerable and passive, and she may comment. Otherwise, unless she is in a
+    /// GirlHP retreat, her AI and damage return. It restarts itself, so it runs until the object
+    /// stops its coroutines.
     /// </summary>
     private IEnumerator GirlFollow() 
     {
@@ -321,7 +323,7 @@ internal class Level03scenario : Tutorial
 
             yield return null;
         }
-        else 
+        else if (!girlRetreats)
         {
             girl.ai.Enable();
             girl.attackable.ClearInvul();    
@@ -432,6 +434,7 @@ internal class Level03scenario : Tutorial
 
         girl.ai.Disable();
         girl.attackable.SetInvul();
+        girlRetreats = true;
         girl.StartMove(GraphDirection.Left);
         yield return ShowDialog(new DialogConfig(girl, "gir_hp_dia_03", 1.5f, null, null), false);
         yield return new WaitForSeconds(4.5f);
@@ -441,6 +444,7 @@ internal class Level03scenario : Tutorial
 
         yield return StartCoroutine(WaitForUnitHpMorePercent(girl.attackable, 0.5f));
         girl.ai.Enable();
+        girlRetreats = false;
         girl.Follow(hero.graphTraveler, 3f);
 
         yield return ShowDialog(new DialogConfig(girl, "gir_hp_dia_04", 2f, null, null), false);

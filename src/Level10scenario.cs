@@ -205,6 +205,8 @@ internal class Level10scenario : NativeScenario
 		// start.
 		while (UnityEngine.Vector3.Distance(this.HeroSpawn.transform.position, this.hero.transform.position) > 105f)
 		{
+			if (The.gameLogic.WinLevelCalled)
+				yield break;
 			The.Players.Local.MoveHero(GraphDirection.Left);
 			yield return null;
 		}
@@ -219,6 +221,8 @@ internal class Level10scenario : NativeScenario
 	private System.Collections.IEnumerator End()
 	{
 		yield return new UnityEngine.WaitForSeconds(10f);
+		if (The.gameLogic.WinLevelCalled)
+			yield break;
 		this.PreWin();
 		this.Win();
 		yield break;

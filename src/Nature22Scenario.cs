@@ -68,14 +68,15 @@ class Nature22Scenario : NativeScenario
     }
 	
     IEnumerator Dragon1HP() {
-	// Any damage below 99% lets the dragon chase; Dragon1Range then caps how far the chase goes.
-	yield return StartCoroutine(WaitForUnitHpLessPercent (Dragon1.attackable, 0.99f));
+	// Any damage below 99%, and once re-armed any new hit, lets the dragon chase; Dragon1Range then
+	// caps how far the chase goes.
+	yield return StartCoroutine(WaitForUnitHpLessPercent (Dragon1.attackable, Mathf.Min(0.99f, Dragon1.attackable.HpPercent)));
         Dragon1.ai.AllowMove = true;
 	StartCoroutine(Dragon1Range());
     }
 	
     IEnumerator Dragon2HP() {
-	yield return StartCoroutine(WaitForUnitHpLessPercent (Dragon2.attackable, 0.99f));
+	yield return StartCoroutine(WaitForUnitHpLessPercent (Dragon2.attackable, Mathf.Min(0.99f, Dragon2.attackable.HpPercent)));
         Dragon2.ai.AllowMove = true;
 	StartCoroutine(Dragon2Range());
     }

@@ -68,7 +68,11 @@ public class lfloat : List<Curve>
 {
     public lfloat(IEnumerable<Curve> values)
         : base(values)
-    { }
+    {
+        a = EncodeA(0);
+        b = EncodeB(0);
+        c = EncodeC(0);
+    }
 
     public lfloat(lfloat lf)
         : base(lf)

@@ -60,6 +60,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheThirdMissionsGirlCannotBeKilledWhileSheRetreatsBesideTheHero()
+        {
+            Enter(false, 3);
+            player.SkipComix();
+            player.Run("wait 25");
+            var girl = UnityEngine.Object.FindObjectsOfType(typeof(Attackable)).Cast<Attackable>().First(a => a.name.StartsWith("RevoGirlHuman"));
+            // After her two warnings (4 s) she retreats; the follow check comes within 5 s, the hero beside her.
+            girl.OnHit(2400);
+            player.Run("wait 9.5");
+            Kill("RevoGirlHuman");
+            string shown = player.Run("wait 1", "show");
+            Assert.Contains("RevoGirlHuman", shown);
+            Assert.DoesNotContain("los_dia_01", shown);
+        }
+
+        [Fact]
         public void TheTenthMissionsSquadComesInReachAndItsLastPushEndsInAWin()
         {
             Enter(false, 10);

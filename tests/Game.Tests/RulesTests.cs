@@ -16,6 +16,7 @@ namespace Game.Tests
             Assert.Equal(10 + 2 + 1 + 1 + 100f, value.GetValue(2, DifficultyLevel.Hard), 3);
             Assert.Equal(10 + 2 * 5 + 25f, value.GetValue(6, DifficultyLevel.Hard), 3);
             Assert.Equal(2, new lfloat(1.14f, 0).GetIntValue(1, DifficultyLevel.Easy));
+            Assert.Equal(1.5f, new lfloat(new[] { new Curve(2, 5, 1, 0.5f) }).GetValue(3, DifficultyLevel.Easy), 3);
             Assert.Equal(5f + 5 * 0.1f * 2, lfloat.ApplyKoef(5f, 0.1f, 3, 5), 3);
             Assert.Equal(5f + 5 * 0.5f, lfloat.ApplyKoef(5f, 0.1f, 5, 5), 3);
             Assert.Equal(5f - 5 * 0.05f, lfloat.ApplyKoef(5f, 0.1f, 0, 5), 3);
@@ -38,6 +39,7 @@ namespace Game.Tests
             public List<Item> values;
             public Dictionary<int, Item> table;
             public HashSet<int> set;
+            public int[] levels;
         }
 
         public class Uncloneable
@@ -53,7 +55,7 @@ namespace Game.Tests
                 number = 3, text = "t", value = new lfloat(4, 1),
                 values = new List<Item> { new Item { level = 1 }, null },
                 table = new Dictionary<int, Item> { { 1, new Item { level = 2 } } },
-                set = new HashSet<int> { 5 },
+                set = new HashSet<int> { 5 }, levels = new[] { 7 },
             };
             var copy = Cloner.Clone(source);
             source.values.Add(new Item());
@@ -68,6 +70,8 @@ namespace Game.Tests
             Assert.Null(copy.values[1]);
             Assert.Equal(102, copy.table[1].level);
             Assert.Equal(new HashSet<int> { 5 }, copy.set);
+            Assert.Equal(new[] { 7 }, copy.levels);
+            Assert.NotSame(source.levels, copy.levels);
             var error = Assert.Throws<Exception>(() => Cloner.Clone(new Uncloneable { inner = source }));
             Assert.Contains("Cannot clone", error.Message);
         }

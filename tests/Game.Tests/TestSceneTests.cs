@@ -57,7 +57,9 @@ namespace Game.Tests
         public void BenchmarkSendsItsMarksAndShowsItsDialog()
         {
             Start();
-            string shown = Run(TestSceneTests.Open("Benchmark").Concat(new[] { "wait 200", "show" }).ToArray());
+            // The first hidden-AI waves are gone before the pooled wave comes.
+            Assert.DoesNotContain("RevoGirlHuman", Run(TestSceneTests.Open("Benchmark").Concat(new[] { "wait 37", "show" }).ToArray()));
+            string shown = Run("wait 166", "show");
             Assert.Contains("Running skirmish3", shown);
             Assert.Contains("Dialog Benchmark result #1 saved", shown);
             var result = Data.Benchmarks.Single();
