@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-using ManualStart = System.Collections.IEnumerator;
 using Role = BuildingRole;
 using Kind = MonsterKind;
 using Random = UnityEngine.Random;
