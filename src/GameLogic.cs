@@ -662,8 +662,7 @@ public class GameLogic : Script
         var spellConfig = MonstersSetup.GetMonsterLevelConfig(monsterKind, level);
         var monsterConfig = PrefabLibrary.GetMonsterPrefabConfig(monsterKind, true);
 
-        Node monsterSpawn = spawn;
-        Monster monster = AddUnit(player, monsterKind, spellConfig, level, false, monsterSpawn, idle);
+        Monster monster = AddUnit(player, monsterKind, spellConfig, level, false, spawn, idle);
         // The same AI component is shared by the monster and its attackable. Its references are
         // filled in after the spell container exists.
         monster.attackable.ai = monster.ai = monster.GetComponent<AbstractAI>();
