@@ -659,10 +659,10 @@ public class GameLogic : Script
         // check below.
         int level = forceLevel ?? player.GetMonsterUpgradeLevel(monsterKind);
         var config = MonstersSetup.GetMonsterConfig(monsterKind);
-        var spellConfig = MonstersSetup.GetMonsterLevelConfig(monsterKind, level);
-        var monsterConfig = PrefabLibrary.GetMonsterPrefabConfig(monsterKind, true);
+        var levelConfig = MonstersSetup.GetMonsterLevelConfig(monsterKind, level);
+        var monsterPrefabConfig = PrefabLibrary.GetMonsterPrefabConfig(monsterKind, true);
 
-        Monster monster = AddUnit(player, monsterKind, spellConfig, level, false, spawn, idle);
+        Monster monster = AddUnit(player, monsterKind, levelConfig, level, false, spawn, idle);
         // The same AI component is shared by the monster and its attackable. Its references are
         // filled in after the spell container exists.
         monster.attackable.ai = monster.ai = monster.GetComponent<AbstractAI>();
@@ -692,7 +692,7 @@ public class GameLogic : Script
             monster.ai.ManualStart(idle);
         }
         if (player == The.Players.Local)
-            soundQueue.Add(monsterConfig.SpawnSounds.GetRandomSound(), monster.audio,
+            soundQueue.Add(monsterPrefabConfig.SpawnSounds.GetRandomSound(), monster.audio,
                            priority: TiersSetup.GetMonsterTier(The.Players.Local.Race, monsterKind));
 
         return monster;
@@ -902,9 +902,9 @@ public class GameLogic : Script
             // The chance is the player's drop multiplier times the configured value for the
             // current level, with negative values treated as 0. A product of 1 or more always
             // drops.
-            float val = Session.sessionPlayer.GetDropMultiplier() * Mathf.Max(0, dropItem.Value.GetValue(Session.CurrentLevel.Index));
+            float chance = Session.sessionPlayer.GetDropMultiplier() * Mathf.Max(0, dropItem.Value.GetValue(Session.CurrentLevel.Index));
             float rand = Random.value;
-            if (rand < val)
+            if (rand < chance)
             {
                 DropArtifact(dropItem.Key, level, position, dropIndex);
                 // Only successful drops advance the index, so spread offsets follow the order in
