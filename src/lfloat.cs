@@ -200,17 +200,17 @@ public class lfloat : List<Curve>
         float delta;
         if (level >= maxLevel)
         {
-            delta = koef * (float)level;
+            delta = koef * level;
         }
         else
         {
-            if (level <= (float)0)
+            if (level <= 0)
             {
-                delta = koef / 2.0f * (float)(level - 1);
+                delta = koef / 2.0f * (level - 1);
             }
             else
             {
-                delta = koef * (float)(level - 1);
+                delta = koef * (level - 1);
             }
         }
         return GetValue(param, level) + (GetValue(param, 1) * delta);        
