@@ -32,11 +32,11 @@ public class Curve
         this.difficultyLevel = difficultyLevel;
     }
 
-    public float GetValue(int level, DifficultyLevel difficultyLevel1)
+    public float GetValue(int level, DifficultyLevel currentDifficulty)
     {
         if (from <= level && level <= to)
         {
-            if (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1)
+            if (!difficultyLevel.HasValue || difficultyLevel.Value == currentDifficulty)
             {
                 return add + (level - from) * addPerLevel;
             }
@@ -47,11 +47,11 @@ public class Curve
     /// <summary>
     /// Returns null outside the range instead of 0. The value is truncated toward zero.
     /// </summary>
-    public int? GetNullableValue(int level, DifficultyLevel difficultyLevel1)
+    public int? GetNullableValue(int level, DifficultyLevel currentDifficulty)
     {
         if (from <= level && level <= to)
         {
-            if (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1)
+            if (!difficultyLevel.HasValue || difficultyLevel.Value == currentDifficulty)
             {
                 return (int)(add + (level - from) * addPerLevel);
             }
