@@ -107,8 +107,8 @@ public class BuildingSpawn : Spawn
         // judged by its level 1 config.
         if (AllowedBuildings.Count == 0)
         {
-            BuildingKind building = player.GetBuildingKind(buildingRole);
-            BuildingLevelConfig levelConfig = BuildingsSetup.GetBuildingLevelConfig(building, 1);
+            BuildingKind buildingKind = player.GetBuildingKind(buildingRole);
+            BuildingLevelConfig levelConfig = BuildingsSetup.GetBuildingLevelConfig(buildingKind, 1);
             return levelConfig.BuildingRole != BuildingRole.Main && levelConfig.UnitLevelConfig.Race == player.Race;
         }
         else
@@ -213,9 +213,9 @@ public class BuildingSpawn : Spawn
     static int globalRequestNumber = 0;
     Dictionary<int, bool> ServerReply = new Dictionary<int, bool>();
 
-    public void ImmediateBuild(BuildingRole buildingKind, PlayerClass player)
+    public void ImmediateBuild(BuildingRole buildingRole, PlayerClass player)
     {
-        AddBuilding(buildingKind, player, false, true);
+        AddBuilding(buildingRole, player, false, true);
     }
     public void Build(BuildingRole buildingRole, PlayerClass player)
     {
