@@ -26,5 +26,5 @@ public enum UnitCategory
 	/// HumanBuilding is Building | Ground, which is 1024 | 1 = 1025. Because it includes the Ground
 	/// bit, a test for Ground also matches it.
 	/// </summary>
-	HumanBuilding= Building | 1 << 0,
+	HumanBuilding= Building | Ground,
 }
