@@ -56,11 +56,11 @@ public static class PrefabLibrary
     /// </summary>
     public static SpellPrefabConfig GetSpellPrefabConfig(SpellKind spellKind, bool assert = true)
     {
-        SpellPrefabConfig net;
-        if (spells.TryGetValue(spellKind, out net)
-            && net != null)
+        SpellPrefabConfig prefabConfig;
+        if (spells.TryGetValue(spellKind, out prefabConfig)
+            && prefabConfig != null)
         {
-            return net;
+            return prefabConfig;
         }
         if (assert)
         {
