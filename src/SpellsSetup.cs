@@ -75,15 +75,15 @@ public static class SpellsSetup
             SpellLevelCache.Add(Session.DifficultyLevel, new Dictionary<SpellKind, Map<MonsterKind, Dictionary<int, SpellLevelConfig>>>());
         }
 
-        var skl = SpellLevelCache[Session.DifficultyLevel];
-        if (!skl.ContainsKey(spellKind))
+        var bySpell = SpellLevelCache[Session.DifficultyLevel];
+        if (!bySpell.ContainsKey(spellKind))
         {
-            skl.Add(spellKind, new Map<MonsterKind, Dictionary<int, SpellLevelConfig>>());
+            bySpell.Add(spellKind, new Map<MonsterKind, Dictionary<int, SpellLevelConfig>>());
         }
 
-        if (!skl[spellKind].ContainsKey(monsterKind))
+        if (!bySpell[spellKind].ContainsKey(monsterKind))
         {
-            skl[spellKind].Add(monsterKind, new Dictionary<int, SpellLevelConfig>());
+            bySpell[spellKind].Add(monsterKind, new Dictionary<int, SpellLevelConfig>());
         }
 
         // The monster level goes in the upper bits and the spell level in the lower 16 bits. For
@@ -91,14 +91,14 @@ public static class SpellsSetup
         // of 65536 or more would collide with these keys.
         int cacheKey = (monsterLevel.HasValue ? monsterLevel.Value << 16 : 0) | spellLevel;
 
-        if (!skl[spellKind][monsterKind].ContainsKey(cacheKey))
+        if (!bySpell[spellKind][monsterKind].ContainsKey(cacheKey))
         {
             // The level config is built once per key. Later callers get the same instance, so
             // changing it affects everyone who uses that key.
             SpellLevelConfig config = spellConfig.MakeLevel(spellLevel, monsterLevel);
-            skl[spellKind][monsterKind].Add(cacheKey, config);
+            bySpell[spellKind][monsterKind].Add(cacheKey, config);
         }
-        return skl[spellKind][monsterKind][cacheKey];
+        return bySpell[spellKind][monsterKind][cacheKey];
     }
 
     private static void AddSpells(IEnumerable<SpellConfig> spells)
