@@ -63,12 +63,12 @@ public abstract class Comix : MonoBehaviour
         }
         // Each page gets a collider twice the screen size so a tap anywhere hits it, e.g.
         // 2048x1536 for 1024x768. Pages start hidden.
-        foreach (var selectButton in comixPages)
+        foreach (var comixPage in comixPages)
         {
-            var collider = selectButton.AddComponent<BoxCollider>();
+            var collider = comixPage.AddComponent<BoxCollider>();
             collider.size = new Vector3(GuiBase.screenWidth, GuiBase.screenHeight) * 2;
-            UIEventListener.Get(selectButton.gameObject).onClick = SkipComixStep;
-            NGUITools.SetActive(selectButton, false);
+            UIEventListener.Get(comixPage.gameObject).onClick = SkipComixStep;
+            NGUITools.SetActive(comixPage, false);
         }
     }
 
