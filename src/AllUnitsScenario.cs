@@ -55,8 +55,8 @@ public class AllUnitsScenario : NativeScenario
     private void AddTierUnits(Race race)
     {
         // Tier 4 units of the race; kinds whose config race differs are skipped.
-        var monsters = TiersSetup.GetMonsters(race, 4);
-        foreach (MonsterKind kind in monsters)
+        var kinds = TiersSetup.GetMonsters(race, 4);
+        foreach (MonsterKind kind in kinds)
         {
             if (added.Contains(kind)) continue;
             MonsterConfig config = MonstersSetup.GetMonsterConfig(kind);
