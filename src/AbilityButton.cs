@@ -116,8 +116,8 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
           keyName = string.Format("Unit{0}", abilityIndex + 1);
       }
 
-      // With keyoffset 49 (set for spells) and index 0 the result is KeyCode 49, which the check
-      // below shows as "1".
+      // With keyoffset Alpha1 (set for spells) and index 0 the result is KeyCode.Alpha1, which the
+      // check below shows as "1".
       KeyCode key = (KeyCode)(keyoffset + abilityIndex);
       string value = key.ToString();
 
@@ -198,13 +198,13 @@ public class AbilityButton : MonoBehaviour,ISpellListener {
             switch (_buttonType)
             {
                 case ButtonType.Monster:
-                    keyoffset = 282;
+                    keyoffset = (int)KeyCode.F1;
                     Cost = MonstersSetup.GetMonsterConfig(monsterKind).ResearchCost;
                     break;
                 case ButtonType.Spell:
                 case ButtonType.Special:
                     Cost = SpellsSetup.GetSpellConfig(spellKind).ResearchCost;
-                    keyoffset = 49;
+                    keyoffset = (int)KeyCode.Alpha1;
                     break;
             }
         }

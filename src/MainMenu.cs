@@ -453,7 +453,7 @@ public class MainMenu : GuiBase, IntegrationCallback
                 {
                     GUILayout.Label(string.Format(Localization.Localize("GameVersion"),
                         GlobalSetup.GameVersion,
-                        14,
+                        GlobalSetup.CurrentSaveFormatVersion,
                         GlobalSetup.NetworkProtocolVersion,
                         PartnerSetup.Parther,
                         GlobalSetup.Cheats ? Localization.Localize("CheatsOn") : string.Empty,
