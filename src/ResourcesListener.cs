@@ -384,7 +384,7 @@ public class ResourcesListener : MonoBehaviour, IResourcesListener {
                     resOrb.color = new Color(0.6f, 0.6f, 0.6f);
                     labelDetails.alpha = 0;
                     resBg.transform.localScale = new Vector2(40, 36);
-                    resFrame.transform.localScale = new Vector2(ResourceGenerationInfoPeriod, 46);
+                    resFrame.transform.localScale = new Vector2(60, 46);
                     if (addInfo != null) {
                         addInfo.GetComponent<UIPanel>().alpha = 0;
                     }
