@@ -453,7 +453,7 @@ public class IngamePopup : MonoBehaviour {
 				{
 					UICamera.selectedObject = button;
 				} else {
-					UICamera.Notify(button, "OnHover", (object)true);
+					UICamera.Notify(button, "OnHover", true);
 				}
 				break;
 			}

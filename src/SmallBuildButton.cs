@@ -179,7 +179,7 @@ public class SmallBuildButton : MonoBehaviour
         }
 
         var penaltyBarCount = 0;
-        var penaltyBarFill = (float)0;
+        var penaltyBarFill = 0f;
 
         if (buildingConfig.ConstructionCost != null)
         {

@@ -424,7 +424,7 @@ public class SmallUpgradeButton : MonoBehaviour, IBuildingStateListener
             TweenColor.Begin(Texture.gameObject, destroyTweenDuration, new Color(1f,0f,0f));
             TweenColor.Begin(Life.gameObject, destroyTweenDuration, new Color(1f, 0f, 0f));
             // BorderBG is optional, so its tween is skipped when Awake did not find it.
-            if ((bool)borderBG)
+            if (borderBG)
             {
                 TweenColor.Begin(borderBG.gameObject, destroyTweenDuration, new Color(1f, 0f, 0f));
             }
