@@ -1071,9 +1071,9 @@ public class MainMenu : GuiBase, IntegrationCallback
 
         LocalizedQualityNames = QualityDetection.GetAllowedQualityLevels().Select(x => Localization.Localize(x.ToString())).ToArray();
 
-        foreach (TextureByLanguage textureLzNister in FindObjectsOfType(typeof(TextureByLanguage)))
+        foreach (TextureByLanguage textureByLanguage in FindObjectsOfType(typeof(TextureByLanguage)))
         {
-            textureLzNister.UpdateLanguage();
+            textureByLanguage.UpdateLanguage();
         }
     }
 
