@@ -25,9 +25,9 @@ public class SmallBuildingPopup : DefaultSmallPopup
     UpdatePopupContents();
   }
 
-  public void SetBuildingKind(BuildingKind buildingKind1)
+  public void SetBuildingKind(BuildingKind kind)
   {
-    buildingKind = buildingKind1;
+    buildingKind = kind;
     buildingRole =  BuildingsSetup.GetBuildingRole(buildingKind);
     UpdatePopupContents();
   }
@@ -181,12 +181,12 @@ public class SmallBuildingPopup : DefaultSmallPopup
     }
     UIEventListener.Get(buttonUpgradeRuby).onClick = BuyForRubies;
     UIEventListener.Get(buttonUpgrade).onClick = BuyForGold;
-    var buttonLabel = buttonUpgradeRuby.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
-    buttonLabel.text = string.Format(rubyForMoreGoldText, costInRubies);
-    SmallPopupButton.SetButtonColor(buyButtonType, buttonLabel, buttonUpgradeRuby.transform.FindChild("ButtonBg").GetComponent<UISprite>(), buttonUpgradeRuby.transform);
-    var buttonLabel1 = buttonUpgrade.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
-    buttonLabel1.text = buildingUpgradeCostText;
-    SmallPopupButton.SetButtonColor(buyButtonType, buttonLabel1, buttonUpgrade.transform.FindChild("ButtonBg").GetComponent<UISprite>(), buttonUpgrade.transform);
+    var rubyButtonLabel = buttonUpgradeRuby.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
+    rubyButtonLabel.text = string.Format(rubyForMoreGoldText, costInRubies);
+    SmallPopupButton.SetButtonColor(buyButtonType, rubyButtonLabel, buttonUpgradeRuby.transform.FindChild("ButtonBg").GetComponent<UISprite>(), buttonUpgradeRuby.transform);
+    var goldButtonLabel = buttonUpgrade.transform.FindChild("ButtonLabel").GetComponent<UILabel>();
+    goldButtonLabel.text = buildingUpgradeCostText;
+    SmallPopupButton.SetButtonColor(buyButtonType, goldButtonLabel, buttonUpgrade.transform.FindChild("ButtonBg").GetComponent<UISprite>(), buttonUpgrade.transform);
     SetContents(buildName, Utils.GetSpriteName(buildingKind, "icon90"), Localization.Localize(buildingKind.ToString()), Localization.Localize(buildingKind + "DescriptionMedium"), new[] { buildingConfig.ToPopup(Session.sessionPlayer), popupDescr });
   }
 
@@ -295,13 +295,13 @@ public class SmallBuildingPopup : DefaultSmallPopup
         var kv = currentConfigPopup[i];
         var kvNew = nextConfigPopup[i];
 
-        float vPrev, vcurrent;
+        float currentValue, nextValue;
         string additionalColoredInfo = string.Empty;
-        if (float.TryParse(kv.Value, out vPrev) && float.TryParse(kvNew.Value, out vcurrent))
+        if (float.TryParse(kv.Value, out currentValue) && float.TryParse(kvNew.Value, out nextValue))
         {
           // The difference is rounded through decimal to 3 places to hide float noise. For example
           // 1.2 - 1.1 shows as +0.1. A zero difference adds nothing.
-          var v = (float)Math.Round((decimal)(vcurrent - vPrev),3);
+          var v = (float)Math.Round((decimal)(nextValue - currentValue),3);
           if (v > 0)
           {
             additionalColoredInfo = " [right] [ffff00]" + kvNew.Value + "[-] [008800](+" + v + ")[-]";
@@ -347,13 +347,13 @@ public class SmallBuildingPopup : DefaultSmallPopup
       {
         nextPopupSpell = spell.ToPopup(nextSpellLevelConfig, spellKind);
       }
-      var count1 = currentPopupSpell != null ? currentPopupSpell.Count : nextPopupSpell.Count;
+      var spellRowCount = currentPopupSpell != null ? currentPopupSpell.Count : nextPopupSpell.Count;
       // Spells with no rows are left out, heading included.
-      if (count1 == 0)
+      if (spellRowCount == 0)
         continue;
 
       descriptions.Append("[ffff00]").Append(Localization.Localize(spellKind.ToString())).Append("[-]\n"); ;
-      for (int i = 0; i < count1; i++)
+      for (int i = 0; i < spellRowCount; i++)
       {
         if (currentPopupSpell == null)
         {
@@ -370,11 +370,11 @@ public class SmallBuildingPopup : DefaultSmallPopup
           var kv = currentPopupSpell[i];
           var kvNew = nextPopupSpell[i];
 
-          float vPrev, vcurrent;
+          float currentValue, nextValue;
           string additionalColoredInfo = string.Empty;
-          if (float.TryParse(kv.Value, out vPrev) && float.TryParse(kvNew.Value, out vcurrent))
+          if (float.TryParse(kv.Value, out currentValue) && float.TryParse(kvNew.Value, out nextValue))
           {
-            var v = (float)Math.Round((decimal)(vcurrent - vPrev), 3);
+            var v = (float)Math.Round((decimal)(nextValue - currentValue), 3);
             if (v > 0)
             {
               additionalColoredInfo = " [right] [ffff00]" + kvNew.Value + "[-] [008800](+" + v + ")[-]";
