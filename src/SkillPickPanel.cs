@@ -130,9 +130,9 @@ public class SkillPickPanel : MonoBehaviour
         levelUpParticles.GetComponentInChildren<TweenScale>().onFinished = delegate(UITweener a) { Destroy(levelUpParticles); };
     }
 
-    public void SetSessionPlayer(SessionPlayer sessionPlayer1)
+    public void SetSessionPlayer(SessionPlayer player)
     {
-        sessionPlayer = sessionPlayer1;
+        sessionPlayer = player;
     }
 
     internal void DrawSkills()
@@ -144,7 +144,7 @@ public class SkillPickPanel : MonoBehaviour
         skillLabel.text = sessionPlayer.SkillPoints[sessionPlayer.HeroMonster].GetValue().ToString();
 
         // Counts only skills shown in the UI, so button slots stay contiguous.
-        int skilleri = 0;
+        int shownSkills = 0;
         foreach (var kind in sessionPlayer.GetSkillsForUpgrade())
         {
             if (ExpSetup.ShowInUI(kind))
@@ -152,17 +152,17 @@ public class SkillPickPanel : MonoBehaviour
                 SkillUpgradeButton skillUpgradeButton = NGUITools.AddChild(innerPanel.gameObject, skillUpgradeButtonPrefab).GetComponent<SkillUpgradeButton>();
                 skillUpgradeButton.SetSessionPlayer(sessionPlayer);
                 skillUpgradeButton.SetPanel(this);
-                skillUpgradeButton.SetPositionIndex(skilleri);
+                skillUpgradeButton.SetPositionIndex(shownSkills);
                 skillUpgradeButton.SetSkillKind(kind);
                 skillUpgradeButtons.Add(skillUpgradeButton);
                 skillUpgradeButton.Disable();
-                skilleri++;
+                shownSkills++;
             }
         }
 
         // When no skill can be upgraded, the picker closes and the skill info popup opens in its
         // place.
-        if (skilleri == 0)
+        if (shownSkills == 0)
         {
             Terminate();
 
