@@ -21,13 +21,13 @@ public class DifficultySelector : IngamePopup
     public UILabel oneTimeLabel;
 
     /// <summary>
-    /// Stores the level and the callback, then rebuilds the whole popup. A null action1 makes each
+    /// Stores the level and the callback, then rebuilds the whole popup. A null onChosen makes each
     /// difficulty button load the level through Session.LoadLevel.
     /// </summary>
-    public void SetLevel(LevelConfig levelConfig, Action action1)
+    public void SetLevel(LevelConfig levelConfig, Action onChosen)
     {
         currentLevel = levelConfig;
-        action = action1;
+        action = onChosen;
         Init();
     }
 

@@ -252,11 +252,11 @@ public class SpellUnlockButton : DefaultUnlockButton
     /// <summary>
     /// Scans every loaded SpellUnlockButton; returns the first match or null.
     /// </summary>
-    public static SpellUnlockButton FindButton(SpellKind spellKind1)
+    public static SpellUnlockButton FindButton(SpellKind spellKind)
     {
         foreach (SpellUnlockButton button in FindObjectsOfType(typeof(SpellUnlockButton)))
         {
-            if (button.spellKind == spellKind1)
+            if (button.spellKind == spellKind)
             {
                 return button;
             }

@@ -15,9 +15,9 @@ public class WaitingRubyPopup : IngamePopup, IResourcesListener
         };
     }
 
-    public void SetRubies(int get)
+    public void SetRubies(int rubies)
     {
-        rubyCount = get;
+        rubyCount = rubies;
     }
 
     public void UpdateResources()
