@@ -21,9 +21,9 @@ public class TextureLoader : MonoBehaviour {
         // The alpha map goes into the material's _AlphaTex slot, which changes the material every
         // UITexture using it shares.
         if (curSprite.material.GetTexture("_AlphaTex") == null && AlphaTexture != null) {
-			var any = new Texture2D(Width, Height);
-			any.LoadImage(AlphaTexture.bytes);
-			curSprite.material.SetTexture("_AlphaTex", any);
+			var alphaMap = new Texture2D(Width, Height);
+			alphaMap.LoadImage(AlphaTexture.bytes);
+			curSprite.material.SetTexture("_AlphaTex", alphaMap);
 		}
 	}
 }

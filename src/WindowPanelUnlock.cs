@@ -456,10 +456,10 @@ public class WindowPanelUnlock : MonoBehaviour
             return;
         }
         // Searches the whole scene, so unlock buttons outside this panel are refreshed too.
-        var startLessons = FindObjectsOfType(typeof(DefaultUnlockButton)) as DefaultUnlockButton[];
-        foreach (var cr in startLessons)
+        var unlockButtons = FindObjectsOfType(typeof(DefaultUnlockButton)) as DefaultUnlockButton[];
+        foreach (var button in unlockButtons)
         {
-            cr.GetNewState();
+            button.GetNewState();
         }
     }
 }
