@@ -144,8 +144,8 @@ public class BuyScreen : IngamePopup
 
         int rubies = Session.IntegrationService.Get(WealthType.RUBIES);
         // Math.Max keeps at least 2 steps. With 0 rubies the slider still has its two ends.
-        int num = Mathf.Max(2, (rubies + 1));
-        if (num <= 11)
+        int steps = Mathf.Max(2, (rubies + 1));
+        if (steps <= 11)
         {
             // At 10 rubies or fewer, each step is one ruby. For example, 4 rubies gives 5 steps:
             // 0, 1, 2, 3 and 4.

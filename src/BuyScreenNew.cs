@@ -211,33 +211,33 @@ public class BuyScreenNew : IngamePopup
     /// Pulses the hover state for 0.3 s, then waits 3 s, with starts staggered by 0.07 s per offer.
     /// The loop never ends on its own. Unity stops it when this component is disabled or destroyed.
     /// </summary>
-    private IEnumerator HoverAnimation(UIButton button2, int i)
+    private IEnumerator HoverAnimation(UIButton button, int i)
     {
         yield return new WaitForSeconds(i * 0.07f);
 
         while (true)
         {
-            button2.OnHover(true);
+            button.OnHover(true);
 
             yield return new WaitForSeconds(0.3f);
 
-            button2.OnHover(false);
+            button.OnHover(false);
 
             yield return new WaitForSeconds(3);
         }
     }
 
-    private IEnumerator HoverAnimation(UIButtonScale button2, int i)
+    private IEnumerator HoverAnimation(UIButtonScale button, int i)
     {
         yield return new WaitForSeconds(i * 0.1f);
 
         while (true)
         {
-            button2.OnHover(true);
+            button.OnHover(true);
 
             yield return new WaitForSeconds(0.3f);
 
-            button2.OnHover(false);
+            button.OnHover(false);
 
             yield return new WaitForSeconds(2);
         }

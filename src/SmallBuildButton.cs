@@ -301,8 +301,8 @@ public class SmallBuildButton : MonoBehaviour
         var time = 0.5f + 0.2f * buttonIndex;
         TweenPosition tween = TweenPosition.Begin(this.gameObject, time, currentposition);
         tween.method = UITweener.Method.BounceIn;
-        TweenAlpha tween_ = TweenAlpha.Begin(gameObject, 0.5f, 1);
-        tween_.from = 0;
+        TweenAlpha fadeIn = TweenAlpha.Begin(gameObject, 0.5f, 1);
+        fadeIn.from = 0;
     }
 
     internal void NotifyBuildingStatusChange(UIStatus uiStatus)
