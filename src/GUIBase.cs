@@ -237,97 +237,97 @@ public class GuiBase : Script {
 	/// can be sent at all, or an invite prompt if not. The action runs when whichever popup appears
 	/// closes.
 	/// </summary>
-	public static void SendMassGift(Transform transform1 = null, System.Action action = null) {
+	public static void SendMassGift(Transform prevPopup = null, System.Action action = null) {
 	    if (Session.IntegrationService.LoginData.CanGiftsBeSentNow) {
 	        var massGiftPrefab = PrefabLibrary.GetPopup(typeof(SendMassGiftPopup));
 	        var selectSocialPopup = NGUITools.AddChild(PopupPanel, massGiftPrefab.gameObject).GetComponent<SendMassGiftPopup>();
 	        selectSocialPopup.ReloadFriends();
 	        selectSocialPopup.onClose = action;
-	        selectSocialPopup.StartAnimation(transform1);
+	        selectSocialPopup.StartAnimation(prevPopup);
 	    }else {
-	        ShowDefaultIngamePopup(transform1, action, Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral ? typeof(GiftNotSentTimerPopup) : typeof(GiftNotSentInvitePopup));
+	        ShowDefaultIngamePopup(prevPopup, action, Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral ? typeof(GiftNotSentTimerPopup) : typeof(GiftNotSentInvitePopup));
             
         } 
 	}
 
-	public static void ShowDailyPopup(Transform transform1, BonusResponse bonusResponse, System.Action updateDailyBonus) {
+	public static void ShowDailyPopup(Transform prevPopup, BonusResponse bonusResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(DailyBonusPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<DailyBonusPopup>();
 		popup.SetBonus(bonusResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowBonusRubyPopup(Transform transform1, BonusResponse bonusResponse, System.Action updateDailyBonus) {
+	public static void ShowBonusRubyPopup(Transform prevPopup, BonusResponse bonusResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupRuby));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<BonusPopupRuby>();
 		popup.SetBonus(bonusResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowBonusGoldPopup(Transform transform1, BonusResponse bonusResponse, System.Action updateDailyBonus) {
+	public static void ShowBonusGoldPopup(Transform prevPopup, BonusResponse bonusResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupGold));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<BonusPopupGold>();
 		popup.SetBonus(bonusResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowBonusArtifactPopup(Transform transform1, BonusResponse bonusResponse, System.Action updateDailyBonus) {
+	public static void ShowBonusArtifactPopup(Transform prevPopup, BonusResponse bonusResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupArtifact));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<BonusPopupArtifact>();
 		popup.SetBonus(bonusResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowBonusLifePopup(Transform transform1, BonusResponse bonusResponse, System.Action updateDailyBonus) {
+	public static void ShowBonusLifePopup(Transform prevPopup, BonusResponse bonusResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupLife));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<BonusPopupLife>();
 		popup.SetBonus(bonusResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowReceivedGiftPopup(Transform transform1, GiftResponse giftResponse, System.Action updateDailyBonus) {
+	public static void ShowReceivedGiftPopup(Transform prevPopup, GiftResponse giftResponse, System.Action updateDailyBonus) {
 		var prefab = PrefabLibrary.GetPopup(typeof(ReceivedGiftPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<ReceivedGiftPopup>();
 		popup.SetGift(giftResponse);
 		popup.onClose = updateDailyBonus;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
     /// <summary>
     /// Opens any IngamePopup prefab by type; the prefab must carry an IngamePopup component or
     /// GetComponent returns null.
     /// </summary>
-    public static void ShowDefaultIngamePopup(Transform transform1, System.Action close, Type type) {
+    public static void ShowDefaultIngamePopup(Transform prevPopup, System.Action close, Type type) {
 		var prefab = PrefabLibrary.GetPopup(type);
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<IngamePopup>();
 		popup.onClose = close;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void SendGiftPopup(Transform transform1, System.Action action, FriendInfo friendInfo) {
+	public static void SendGiftPopup(Transform prevPopup, System.Action action, FriendInfo friendInfo) {
 	    if (Session.IntegrationService.LoginData.CanGiftsBeSentNow) {
 	        var prefab = PrefabLibrary.GetPopup(typeof(SendGiftPopup));
 	        var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<SendGiftPopup>();
 	        popup.SetFriendInfo(friendInfo);
 	        popup.onClose = action;
-	        popup.StartAnimation(transform1);
+	        popup.StartAnimation(prevPopup);
 	    }else {
-	        ShowDefaultIngamePopup(transform1, action, Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral ? typeof(GiftNotSentTimerPopup) : typeof(GiftNotSentInvitePopup));
+	        ShowDefaultIngamePopup(prevPopup, action, Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral ? typeof(GiftNotSentTimerPopup) : typeof(GiftNotSentInvitePopup));
 	    }
         
 	}
 
-	public static void ShowProfilePanelPopup(Transform transform1, System.Action close = null) {
+	public static void ShowProfilePanelPopup(Transform prevPopup, System.Action close = null) {
 		var prefab = PrefabLibrary.GetPopup(typeof(ProfilePanel));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<ProfilePanel>();
 		popup.UpdateData();
 		popup.onClose = close;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
 	public static void OpenGoldPaymentWindow(Transform prevPopup = null, int gold = 1, string descrKey = null, System.Action onClose = null, System.Action onConvert = null) {
@@ -365,19 +365,19 @@ public class GuiBase : Script {
 	/// With lives missing, shows the life refill popup; with lives full, shows the VIP popup
 	/// instead.
 	/// </summary>
-	public static void ShowLifeAndVipPopup(Transform transform1 = null, System.Action onClose = null) {
+	public static void ShowLifeAndVipPopup(Transform prevPopup = null, System.Action onClose = null) {
 	    if (RubySetup.MaxLives - Session.IntegrationService.Get(WealthType.LIVES) > 0) {
 	        var prefab = PrefabLibrary.GetPopup(typeof (LifePopup));
 	        var lifePopup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<LifePopup>();
 	        lifePopup.SetMissingLives();
 	        lifePopup.onClose = onClose;
-	        lifePopup.StartAnimation(transform1);
+	        lifePopup.StartAnimation(prevPopup);
 	    } else {
 	        var vipPrefab = PrefabLibrary.GetPopup(typeof (VipPopup));
 	        var vipPopup = NGUITools.AddChild(PopupPanel, vipPrefab.gameObject).GetComponent<VipPopup>();
 	        vipPopup.onClose = onClose;
 	        vipPopup.SetText();
-	        vipPopup.StartAnimation(transform1);
+	        vipPopup.StartAnimation(prevPopup);
 	    }
 
 	}
@@ -448,76 +448,76 @@ public class GuiBase : Script {
     /// Small unit, building and spell popups use the no-resize panel so they are not scaled with
     /// the rest.
     /// </summary>
-    public static void ShowSmallUnitPopup(Transform transform1, MonsterKind monsterKind, System.Action action = null) {
+    public static void ShowSmallUnitPopup(Transform prevPopup, MonsterKind monsterKind, System.Action action = null) {
         var prefab = PrefabLibrary.GetPopup(typeof(SmallUnitPopup));
         var smallUnitPopup = NGUITools.AddChild(PopupPanelNoResize, prefab.gameObject).GetComponent<SmallUnitPopup>();
 
         smallUnitPopup.SetMonsterKind(monsterKind);
         smallUnitPopup.onClose = action;
-        smallUnitPopup.StartAnimation(transform1);
+        smallUnitPopup.StartAnimation(prevPopup);
     }
 
-    public static void ShowSmallBuildingPopup(Transform transform1, BuildingKind buildingKind, System.Action action = null) {
+    public static void ShowSmallBuildingPopup(Transform prevPopup, BuildingKind buildingKind, System.Action action = null) {
         var prefab = PrefabLibrary.GetPopup(typeof(SmallBuildingPopup));
         var smallBuildingPopup = NGUITools.AddChild(PopupPanelNoResize, prefab.gameObject).GetComponent<SmallBuildingPopup>();
         smallBuildingPopup.SetBuildingKind(buildingKind);
         smallBuildingPopup.onClose = action;
-        smallBuildingPopup.StartAnimation(transform1);
+        smallBuildingPopup.StartAnimation(prevPopup);
     }
 
 
-    public static void ShowSmallSpellPopup(Transform transform1, SpellKind spellKind, System.Action action = null) {
+    public static void ShowSmallSpellPopup(Transform prevPopup, SpellKind spellKind, System.Action action = null) {
         var prefab = PrefabLibrary.GetPopup(typeof(SmallSpellPopup));
         var smallSpellPopup = NGUITools.AddChild(PopupPanelNoResize, prefab.gameObject).GetComponent<SmallSpellPopup>();
 
         smallSpellPopup.SetSpellKind(spellKind);
         smallSpellPopup.onClose = action;
-        smallSpellPopup.StartAnimation(transform1);
+        smallSpellPopup.StartAnimation(prevPopup);
     }
 
 
-    public static void ShowSmallItemPopup(Transform transform1, string spriteName, string text, System.Action action = null) {
+    public static void ShowSmallItemPopup(Transform prevPopup, string spriteName, string text, System.Action action = null) {
         var prefab = PrefabLibrary.GetPopup(typeof(SmallItemPopup));
         var smallItemPopup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<SmallItemPopup>();
 
         smallItemPopup.SetItem(spriteName, text);
         smallItemPopup.onClose = action;
-        smallItemPopup.StartAnimation(transform1);
+        smallItemPopup.StartAnimation(prevPopup);
     }
 
-    public static void ShowStatisticsPopup(Transform transform1, GameInfo gameInfo, string stats, System.Action action = null) {
+    public static void ShowStatisticsPopup(Transform prevPopup, GameInfo gameInfo, string stats, System.Action action = null) {
 		var prefab = PrefabLibrary.GetPopup(typeof(StatisticsPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<StatisticsPopup>();
 		popup.onClose = action;
 		popup.gameInfo = gameInfo;
 		popup.stats = stats;
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowWaitingRubyPopup(Transform transform1) {
+	public static void ShowWaitingRubyPopup(Transform prevPopup) {
 		var prefab = PrefabLibrary.GetPopup(typeof(WaitingRubyPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<WaitingRubyPopup>();
 
 	    popup.SetRubies(Session.IntegrationService.Get(WealthType.RUBIES));
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowCollectArtifactPopup(Transform transform1, Artifact artifact) {
+	public static void ShowCollectArtifactPopup(Transform prevPopup, Artifact artifact) {
 		var prefab = PrefabLibrary.GetPopup(typeof(CollectArtifactPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<CollectArtifactPopup>();
 
 		popup.SetArtifact(artifact);
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowEquipmentScreenPopup(Transform transform1) {
+	public static void ShowEquipmentScreenPopup(Transform prevPopup) {
 		var prefab = PrefabLibrary.GetPopup(typeof(EquipmentScreenPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<EquipmentScreenPopup>();
 
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void ShowSharpenPopup(Transform transform1, Artifact item, System.Action onClose) {
+	public static void ShowSharpenPopup(Transform prevPopup, Artifact item, System.Action onClose) {
 		var prefab = PrefabLibrary.GetPopup(typeof(SharpenPopup));
 
 		// Passing true before the popup opens changes the item cursor while the popup is shown.
@@ -525,10 +525,10 @@ public class GuiBase : Script {
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<SharpenPopup>();
 		popup.SetArtifact(item);
 		popup.onClose = onClose;
-		popup.ShowPopup(transform1);
+		popup.ShowPopup(prevPopup);
 	}
 
-	public static void OpenRepairPopup(Transform transform1, Artifact item, System.Action onCloseAction = null, System.Action onRepairSuccess = null) {
+	public static void OpenRepairPopup(Transform prevPopup, Artifact item, System.Action onCloseAction = null, System.Action onRepairSuccess = null) {
 		if (item == null) {
 			return;
 		}
@@ -545,13 +545,13 @@ public class GuiBase : Script {
 			if (onCloseAction != null) onCloseAction();
 			StandartItemSlot.UpdateCursor(false);
 		};
-		popup.ShowPopup(transform1);
+		popup.ShowPopup(prevPopup);
 	}
 	
 	/// <summary>
 	/// Unlike the repair popup, the cursor is changed here but not restored on close.
 	/// </summary>
-	public static void OpenSellPopup(Transform transform1, Artifact item, System.Action action) {
+	public static void OpenSellPopup(Transform prevPopup, Artifact item, System.Action action) {
 		if (item == null) {
 			return;
 		}
@@ -563,22 +563,22 @@ public class GuiBase : Script {
 
 		popup.SetArtifact(item);
 		popup.onClose = action;
-		popup.ShowPopup(transform1);
+		popup.ShowPopup(prevPopup);
 	}
 
-	public static void OpenSkillInfoPopup(Transform transform1, SessionPlayer sessionPlayer, System.Action action = null) {
+	public static void OpenSkillInfoPopup(Transform prevPopup, SessionPlayer sessionPlayer, System.Action action = null) {
 		var prefab = PrefabLibrary.GetPopup(typeof(SkillInfoPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<SkillInfoPopup>();
 		popup.onClose = action;
 		popup.SetSessionPlayer(sessionPlayer);
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
 
-	public static void DestroyConfirmPopup(Transform transform1, Building building) {
+	public static void DestroyConfirmPopup(Transform prevPopup, Building building) {
 		var prefab = PrefabLibrary.GetPopup(typeof(DestroyConfirmPopup));
 		var popup = NGUITools.AddChild(PopupPanel, prefab.gameObject).GetComponent<DestroyConfirmPopup>();
 		popup.SetBuilding(building);
-		popup.StartAnimation(transform1);
+		popup.StartAnimation(prevPopup);
 	}
     
 	#endregion
