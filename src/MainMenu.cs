@@ -453,7 +453,7 @@ public class MainMenu : GuiBase, IntegrationCallback
                 {
                     GUILayout.Label(string.Format(Localization.Localize("GameVersion"),
                         GlobalSetup.GameVersion,
-                        14,
+                        GlobalSetup.CurrentSaveFormatVersion,
                         GlobalSetup.NetworkProtocolVersion,
                         PartnerSetup.Parther,
                         GlobalSetup.Cheats ? Localization.Localize("CheatsOn") : string.Empty,
@@ -1071,9 +1071,9 @@ public class MainMenu : GuiBase, IntegrationCallback
 
         LocalizedQualityNames = QualityDetection.GetAllowedQualityLevels().Select(x => Localization.Localize(x.ToString())).ToArray();
 
-        foreach (TextureByLanguage textureLzNister in FindObjectsOfType(typeof(TextureByLanguage)))
+        foreach (TextureByLanguage textureByLanguage in FindObjectsOfType(typeof(TextureByLanguage)))
         {
-            textureLzNister.UpdateLanguage();
+            textureByLanguage.UpdateLanguage();
         }
     }
 
