@@ -894,13 +894,13 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			jsonString = Encryption.AutoDecryptJson (prefsString);
 			if (jsonString == null)
 			{
-				return default(T) ?? new T ();
+				return new T ();
 			}
 		}
 		catch (FormatException e)
 		{
 			Debug.Log ("Wrong Prefs format " + e);
-			return default(T) ?? new T ();
+			return new T ();
 		}
 		JsonHelper.SaveRandom = GlobalSetup.WealthKey;
 		JsonHelper.CheckSave = true;
@@ -916,7 +916,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 				{
 					JsonHelper.ClearHacking ();
 				}
-				return default(T) ?? new T ();
+				return new T ();
 			}
 
 			return t;
@@ -925,7 +925,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		{
 			Debug.LogWarning (e);
 			JsonHelper.ClearPath ();
-			return default(T) ?? new T ();
+			return new T ();
 		}
 	}
 
@@ -1317,7 +1317,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 						{
 							GlobalSetup.LevelOfStatistic = response.sl;
 						}
-						if ((object)response.gifts != null && !response.gifts.IsEmpty ())
+						if (response.gifts != null && !response.gifts.IsEmpty ())
 						{
 							AddGifts (response.gifts);
 						}
