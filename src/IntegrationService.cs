@@ -1878,9 +1878,9 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		return request;
 	}
 
-	Request GetChatMessage (int pos, string msg, string rmNm,MsgType  type)
+	Request GetChatMessage (int pos, string msg, string roomName,MsgType  type)
 	{
-		var request = new SendMessageRequest (pos, msg,rmNm,type);
+		var request = new SendMessageRequest (pos, msg,roomName,type);
 		WrapRequest (request);
 		return request;
 	}
@@ -2082,17 +2082,17 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
         List<FriendInfo> removed = new List<FriendInfo>();
         foreach (var kvpair in ourFriends)
         {
-            var declined = false;
+            var stillListed = false;
 
             foreach (var receivedFriend in friends)
             {
                 if (receivedFriend.uid == kvpair.Key)
                 {
-                    declined = true;
+                    stillListed = true;
                     break;
                 }
             }
-            if (!declined)
+            if (!stillListed)
             {
                 removed.Add(kvpair.Value);
             }
@@ -2146,9 +2146,9 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
             }));
     }
 
-    private Request GetInventoryGiveRequest(string itemName, DateTime? duration)
+    private Request GetInventoryGiveRequest(string itemName, DateTime? expireDate)
     {
-        InventoryGiveRequest inventoryGiveRequest = new InventoryGiveRequest(itemName, duration);
+        InventoryGiveRequest inventoryGiveRequest = new InventoryGiveRequest(itemName, expireDate);
         WrapRequest(inventoryGiveRequest);
         return inventoryGiveRequest;
     }
