@@ -21,7 +21,7 @@ public class FriendList : MonoBehaviour
     {
     }
 
-    public void SetMultiplayer(Multiplayer multiplayer1)
+    public void SetMultiplayer(Multiplayer multiplayer)
     {
     }
 

@@ -676,7 +676,7 @@ public class Multiplayer : Script, MultiplayerCallback
 	}
 
 	[RPC]
-	void ReceiveClientInfoRPC(int clientProtocolVersion, string clientName1, int clientRace1)
+	void ReceiveClientInfoRPC(int clientProtocolVersion, string clientName, int clientRace)
 	{
 		// A version mismatch is reported to the client before the connection is closed, so the
 		// client can log the reason.
@@ -687,8 +687,8 @@ public class Multiplayer : Script, MultiplayerCallback
 		}
 		else
 		{
-			Session.clientRace = (Race)clientRace1;
-			Session.clientPlayerName = clientName1;
+			Session.clientRace = (Race)clientRace;
+			Session.clientPlayerName = clientName;
 
 			// The client receives the scene and host identity, then both sides load the scene
 			// independently.
@@ -728,13 +728,13 @@ public class Multiplayer : Script, MultiplayerCallback
 	}
 
 	[RPC]
-	void ReceiveLevelRPC(string scene, NetworkPlayer server, string serverPlayerName1, int serverRace1)
+	void ReceiveLevelRPC(string scene, NetworkPlayer server, string serverPlayerName, int serverRace)
 	{
 		Session.serverNetworkPlayer = server;
 		Session.CurrentLevel.Scene = scene;
 		Session.CurrentLevel.Name = scene;
-		Session.serverRace = (Race)serverRace1;
-		Session.serverPlayerName = serverPlayerName1;
+		Session.serverRace = (Race)serverRace;
+		Session.serverPlayerName = serverPlayerName;
 		StartGame();
 	}
 
