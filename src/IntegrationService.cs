@@ -1604,13 +1604,13 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		}
 	}
 
-	Request GetRegisterRequest (string username, string passBytes)
+	Request GetRegisterRequest (string username, string base64pass)
 	{
 		if (currentAuth == null)
 		{
 			return null;
 		}
-		RegisterRequest request = new RegisterRequest (username, passBytes);
+		RegisterRequest request = new RegisterRequest (username, base64pass);
 		WrapRequest (request);
 		return request;
 	}
