@@ -894,13 +894,13 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 			jsonString = Encryption.AutoDecryptJson (prefsString);
 			if (jsonString == null)
 			{
-				return default(T) ?? new T ();
+				return new T ();
 			}
 		}
 		catch (FormatException e)
 		{
 			Debug.Log ("Wrong Prefs format " + e);
-			return default(T) ?? new T ();
+			return new T ();
 		}
 		JsonHelper.SaveRandom = GlobalSetup.WealthKey;
 		JsonHelper.CheckSave = true;
@@ -916,7 +916,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 				{
 					JsonHelper.ClearHacking ();
 				}
-				return default(T) ?? new T ();
+				return new T ();
 			}
 
 			return t;
@@ -925,7 +925,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		{
 			Debug.LogWarning (e);
 			JsonHelper.ClearPath ();
-			return default(T) ?? new T ();
+			return new T ();
 		}
 	}
 
@@ -1317,7 +1317,7 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 						{
 							GlobalSetup.LevelOfStatistic = response.sl;
 						}
-						if ((object)response.gifts != null && !response.gifts.IsEmpty ())
+						if (response.gifts != null && !response.gifts.IsEmpty ())
 						{
 							AddGifts (response.gifts);
 						}
@@ -1604,13 +1604,13 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		}
 	}
 
-	Request GetRegisterRequest (string username, string passBytes)
+	Request GetRegisterRequest (string username, string base64pass)
 	{
 		if (currentAuth == null)
 		{
 			return null;
 		}
-		RegisterRequest request = new RegisterRequest (username, passBytes);
+		RegisterRequest request = new RegisterRequest (username, base64pass);
 		WrapRequest (request);
 		return request;
 	}
@@ -1878,9 +1878,9 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
 		return request;
 	}
 
-	Request GetChatMessage (int pos, string msg, string rmNm,MsgType  type)
+	Request GetChatMessage (int pos, string msg, string roomName,MsgType  type)
 	{
-		var request = new SendMessageRequest (pos, msg,rmNm,type);
+		var request = new SendMessageRequest (pos, msg,roomName,type);
 		WrapRequest (request);
 		return request;
 	}
@@ -2082,17 +2082,17 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
         List<FriendInfo> removed = new List<FriendInfo>();
         foreach (var kvpair in ourFriends)
         {
-            var declined = false;
+            var stillListed = false;
 
             foreach (var receivedFriend in friends)
             {
                 if (receivedFriend.uid == kvpair.Key)
                 {
-                    declined = true;
+                    stillListed = true;
                     break;
                 }
             }
-            if (!declined)
+            if (!stillListed)
             {
                 removed.Add(kvpair.Value);
             }
@@ -2146,9 +2146,9 @@ public class IntegrationService : SingletonScript, PlayerWealth, IntegrationCall
             }));
     }
 
-    private Request GetInventoryGiveRequest(string itemName, DateTime? duration)
+    private Request GetInventoryGiveRequest(string itemName, DateTime? expireDate)
     {
-        InventoryGiveRequest inventoryGiveRequest = new InventoryGiveRequest(itemName, duration);
+        InventoryGiveRequest inventoryGiveRequest = new InventoryGiveRequest(itemName, expireDate);
         WrapRequest(inventoryGiveRequest);
         return inventoryGiveRequest;
     }
